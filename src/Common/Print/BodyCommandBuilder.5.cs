@@ -1,0 +1,485 @@
+namespace TELRIVIA.MLV5.Common.Print {
+    public partial class BodyCommandBuilder : CommandBuilder {
+        private void BuildLineObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Line oLine, string sDesignObjectData) {
+            // A line can be drawn either natively or as a bitmap. The command is rejected only if
+            // the printer has neither.
+            if (!m_oPrinter.PrinterInfo.LineCommand.Exist && !m_oPrinter.PrinterInfo.GraphicCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            // Any mode other than Graphic uses the native line commands.
+            if (oLine.GetPrintingMode(m_oPrinter.PrinterInfo) != TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
+                if (oLine.Direction == TELRIVIA.MLV5.Common.Design.EnumDirection.Vertical) {
+                    // A fresh GeneratedCommand is created per registered command. This keeps each
+                    // stored command as its own entry when pregenerating.
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command = this.CreateVerticalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor);
+                    this.RegistCommand(oLine, command);
+                } else {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command2 = this.CreateHorizontalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor);
+                    this.RegistCommand(oLine, command2);
+                }
+            } else {
+                this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = oLine.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red
+                });
+                // Only axis-aligned lines can use the object's own X/Y as the graphic origin.
+                // Other directions get their origin from GetGraphicDataFree.
+                if (oLine.Direction == TELRIVIA.MLV5.Common.Design.EnumDirection.Horizontal || oLine.Direction == TELRIVIA.MLV5.Common.Design.EnumDirection.Vertical) {
+                    this.ReplaceLocateCommand(oLine.Rotation, oLine.X, oLine.Y, ref _command);
+                    int num = 0;
+                    int num2 = 0;
+                    byte[] graphicData = oLine.GetGraphicData(false, out num, out num2);
+                    // Width and height must both be positive multiples of 8, with one bit per dot.
+                    // Otherwise they cannot be expressed in whole bytes for the graphic command.
+                    // For example, 64x16 dots need exactly 64*16/8 = 128 bytes; any other data
+                    // length is rejected.
+                    if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                        throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                    }
+                    // Dimensions are passed in units of 8 dots. For example, 64x16 dots become 8
+                    // and 2.
+                    byte[] command3 = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
+                    this.RegistCommand(oLine, command3);
+                } else {
+                    int num3 = 0;
+                    int num4 = 0;
+                    int num5 = 0;
+                    int num6 = 0;
+                    // For a free-direction line the bitmap has its own bounding box. The first two
+                    // outputs are the origin used for locating, and the last two are the bitmap
+                    // size in dots.
+                    byte[] graphicDataFree = oLine.GetGraphicDataFree(false, out num3, out num4, out num5, out num6);
+                    if (num5 <= 0 || num6 <= 0 || num5 % 8 != 0 || num6 % 8 != 0 || graphicDataFree == null || graphicDataFree.Length != num5 * num6 / 8) {
+                        throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                    }
+                    // Locating happens after validation here because the origin is only known once
+                    // the free graphic data has been computed.
+                    this.ReplaceLocateCommand(oLine.Rotation, num3, num4, ref _command);
+                    byte[] command4 = this.ConvertGraphicCommand(num5 / 8, num6 / 8, graphicDataFree, ref _command);
+                    this.RegistCommand(oLine, command4);
+                }
+            }
+        }
+        private void BuildRectangleObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Rectangle oRectangle, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.LineCommand.Exist && !m_oPrinter.PrinterInfo.GraphicCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            // Bitmap path. The whole rectangle, including any rounded corners, is rendered as a
+            // single graphic.
+            if (oRectangle.GetPrintingMode(m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
+                this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = oRectangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red
+                });
+                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref _command);
+                int num = 0;
+                int num2 = 0;
+                byte[] graphicData = oRectangle.GetGraphicData(false, out num, out num2);
+                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                    throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                }
+                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
+                this.RegistCommand(oRectangle, command);
+            } else {
+                TELRIVIA.MLV5.Common.Design.IntPoint position = new TELRIVIA.MLV5.Common.Design.IntPoint(oRectangle.X, oRectangle.Y);
+                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array;
+                // The returned shape type determines how many entries the array holds and what
+                // each one means. Rectangle and Circle use [0]. Ovals use [0]-[1] for arcs and
+                // [2]-[3] for straight sides. Rounded rectangles use [0]-[3] for corner quadrants,
+                // [4]-[5] for horizontal sides and [6]-[7] for vertical sides.
+                TELRIVIA.MLV5.Common.Design.RoundRectType rectangleRects = oRectangle.GetRectangleRects(out array);
+                if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    // The vertical border thickness is passed before the horizontal one, and
+                    // height before width. This follows the parameter order of
+                    // CreateRectangleCommand.
+                    byte[] command11 = this.CreateRectangleCommand(oRectangle.Rotation, array[0].X, array[0].Y, oRectangle.BorderThicknessV, oRectangle.BorderThicknessH, array[0].Height, array[0].Width, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command11);
+                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command10 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command10);
+                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command12 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command12);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command13 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command13);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command14 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command14);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command15 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command15);
+                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command16 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command16);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command17 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command17);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command18 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command18);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command19 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command19);
+                } else {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command2 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command2);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command3 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command3);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command4 = this.CreateArcCommand(oRectangle.Rotation, position, array[2], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command4);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command5 = this.CreateArcCommand(oRectangle.Rotation, position, array[3], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command5);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command6 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[4], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command6);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command7 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[5], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command7);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command8 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[6], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command8);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command9 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[7], oRectangle.PrintColor);
+                    this.RegistCommand(oRectangle, command9);
+                }
+            }
+            // Reverse is not a drawing colour. After the outline has been emitted, a reverse area
+            // of the full object size is added over it. Its bytes come after the shape's bytes.
+            if (oRectangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Reverse) {
+                this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                string _command2 = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref _command2);
+                this.ReplaceBodyParam("[ReverseWidth]", ref _command2, new object[]{
+                    oRectangle.Width
+                });
+                this.ReplaceBodyParam("[ReverseHeight]", ref _command2, new object[]{
+                    oRectangle.Height
+                });
+                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+                this.RegistCommand(oRectangle, bytes);
+            }
+        }
+        private void BuildTriangleObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Triangle oTriangle, string sDesignObjectData) {
+            // Triangles need either the native triangle command or graphic support.
+            if (!m_oPrinter.PrinterInfo.TriangleCommand.Exist && !m_oPrinter.PrinterInfo.GraphicCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            // In this method and the circle method, a single GeneratedCommand is enough because
+            // exactly one command is registered.
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            if (oTriangle.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
+                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = (oTriangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
+                });
+                this.ReplaceLocateCommand(oTriangle.Rotation, oTriangle.X, oTriangle.Y, ref _command);
+                int num = 0;
+                int num2 = 0;
+                byte[] graphicData = oTriangle.GetGraphicData(false, out num, out num2);
+                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                    throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                }
+                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
+                this.RegistCommand(oTriangle, command);
+            } else {
+                string _command2 = this.GetCommand("Triangle", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = (oTriangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
+                });
+                // The native triangle command is positioned from GetCommandLocate rather than from
+                // X/Y.
+                TELRIVIA.MLV5.Common.Design.IntPoint commandLocate = oTriangle.GetCommandLocate();
+                this.ReplaceLocateCommand(oTriangle.Rotation, commandLocate.X, commandLocate.Y, ref _command2);
+                this.ReplaceBodyParam("[SideLength]", ref _command2, new object[]{
+                    oTriangle.GetSideLength()
+                });
+                this.ReplaceBodyParam("[TriangleLineWidth]", ref _command2, new object[]{
+                    oTriangle.BorderThickness
+                });
+                this.ReplaceBodyParam("[BaseLength]", ref _command2, new object[]{
+                    oTriangle.Width
+                });
+                // The print colour itself fills the grayscale placeholder, formatted by
+                // ReplaceBodyParam.
+                this.ReplaceBodyParam("[TriangleGrayscale]", ref _command2, new object[]{
+                    oTriangle.PrintColor
+                });
+                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+                this.RegistCommand(oTriangle, bytes);
+            }
+        }
+        private void BuildCircleObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Circle oCircle, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.ArcCommand.Exist && !m_oPrinter.PrinterInfo.GraphicCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            if (oCircle.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
+                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = (oCircle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
+                });
+                this.ReplaceLocateCommand(oCircle.Rotation, oCircle.X, oCircle.Y, ref _command);
+                int num = 0;
+                int num2 = 0;
+                byte[] graphicData = oCircle.GetGraphicData(false, out num, out num2);
+                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                    throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                }
+                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
+                this.RegistCommand(oCircle, command);
+            } else {
+                // The native arc command is positioned from GetCommandLocate and takes the radius.
+                // The Arc value selects which part of the circle is drawn.
+                TELRIVIA.MLV5.Common.Design.IntPoint commandLocate = oCircle.GetCommandLocate();
+                byte[] command2 = this.CreateArcCommand(oCircle.Rotation, commandLocate.X, commandLocate.Y, oCircle.GetRadius(), oCircle.BorderThickness, oCircle.Arc, oCircle.PrintColor);
+                this.RegistCommand(oCircle, command2);
+            }
+        }
+        private void BuildTableObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Table oTable, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.LineCommand.Exist && !m_oPrinter.PrinterInfo.GraphicCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            if (oTable.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
+                this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                    TwoColor = (oTable.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
+                });
+                this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref _command);
+                int num = 0;
+                int num2 = 0;
+                byte[] graphicData = oTable.GetGraphicData(false, out num, out num2);
+                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                    throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
+                }
+                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
+                this.RegistCommand(oTable, command);
+            } else {
+                TELRIVIA.MLV5.Common.Design.IntPoint position = new TELRIVIA.MLV5.Common.Design.IntPoint(oTable.X, oTable.Y);
+                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array;
+                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array2;
+                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array3;
+                // array has the same layout as in the rectangle case and describes the outer
+                // border. array2 holds the inner vertical rules and array3 the inner horizontal
+                // rules. Those are drawn after the border.
+                TELRIVIA.MLV5.Common.Design.RoundRectType tableRects = oTable.GetTableRects(out array, out array2, out array3);
+                if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    // The table has a single border thickness, which is used for both the vertical
+                    // and horizontal edges.
+                    byte[] command11 = this.CreateRectangleCommand(oTable.Rotation, array[0].X, array[0].Y, oTable.BorderThickness, oTable.BorderThickness, array[0].Height, array[0].Width, oTable.PrintColor);
+                    this.RegistCommand(oTable, command11);
+                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command10 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oTable.PrintColor);
+                    this.RegistCommand(oTable, command10);
+                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command12 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oTable.PrintColor);
+                    this.RegistCommand(oTable, command12);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command13 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oTable.PrintColor);
+                    this.RegistCommand(oTable, command13);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command14 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor);
+                    this.RegistCommand(oTable, command14);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command15 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor);
+                    this.RegistCommand(oTable, command15);
+                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command18 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oTable.PrintColor);
+                    this.RegistCommand(oTable, command18);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command19 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oTable.PrintColor);
+                    this.RegistCommand(oTable, command19);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command20 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor);
+                    this.RegistCommand(oTable, command20);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command21 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor);
+                    this.RegistCommand(oTable, command21);
+                } else {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command2 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oTable.PrintColor);
+                    this.RegistCommand(oTable, command2);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command3 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oTable.PrintColor);
+                    this.RegistCommand(oTable, command3);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command4 = this.CreateArcCommand(oTable.Rotation, position, array[2], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oTable.PrintColor);
+                    this.RegistCommand(oTable, command4);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command5 = this.CreateArcCommand(oTable.Rotation, position, array[3], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oTable.PrintColor);
+                    this.RegistCommand(oTable, command5);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command6 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[4], oTable.PrintColor);
+                    this.RegistCommand(oTable, command6);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command7 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[5], oTable.PrintColor);
+                    this.RegistCommand(oTable, command7);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command8 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[6], oTable.PrintColor);
+                    this.RegistCommand(oTable, command8);
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command9 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[7], oTable.PrintColor);
+                    this.RegistCommand(oTable, command9);
+                }
+                // Each inner vertical rule becomes its own command. An empty array adds nothing.
+                foreach (TELRIVIA.MLV5.Common.Design.Data.IntRect intRect in array2) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command16 = this.CreateVerticalLineCommand(oTable.Rotation, position, intRect, oTable.PrintColor);
+                    this.RegistCommand(oTable, command16);
+                }
+                foreach (TELRIVIA.MLV5.Common.Design.Data.IntRect intRect2 in array3) {
+                    this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+                    byte[] command17 = this.CreateHorizontalLineCommand(oTable.Rotation, position, intRect2, oTable.PrintColor);
+                    this.RegistCommand(oTable, command17);
+                }
+            }
+            // Non-reverse tables are complete at this point. Reverse tables get a full-size
+            // reverse area after their lines.
+            if (oTable.PrintColor != TELRIVIA.MLV5.Common.Design.EnumPrintColor.Reverse) {
+                return;
+            }
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            string _command2 = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref _command2);
+            this.ReplaceBodyParam("[ReverseWidth]", ref _command2, new object[]{
+                oTable.Width
+            });
+            this.ReplaceBodyParam("[ReverseHeight]", ref _command2, new object[]{
+                oTable.Height
+            });
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+            this.RegistCommand(oTable, bytes);
+        }
+        /// <summary>
+        /// The reverse area needs the printer's reverse command. There is no bitmap alternative.
+        /// </summary>
+        private void BuildReverseObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Reverse oReverse, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.ReverseCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            string _command = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceLocateCommand(oReverse.Rotation, oReverse.X, oReverse.Y, ref _command);
+            this.ReplaceBodyParam("[ReverseWidth]", ref _command, new object[]{
+                oReverse.Width
+            });
+            this.ReplaceBodyParam("[ReverseHeight]", ref _command, new object[]{
+                oReverse.Height
+            });
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            this.RegistCommand(oReverse, bytes);
+        }
+        /// <summary>
+        /// The red area is given as a vertical span from Y to Y + Height, together with the head
+        /// block. For example, Y = 100 and Height = 50 produce a start of 100 and an end of 150.
+        /// </summary>
+        private void BuildRedAreaObjectCommand(TELRIVIA.MLV5.Common.Design.Data.RedArea oReadArea, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.RedAreaCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            string _command = this.GetCommand("RedArea", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceBodyParam("[HeadBlock]", ref _command, new object[]{
+                oReadArea.HeadBlock
+            });
+            this.ReplaceBodyParam("[VerticalStart]", ref _command, new object[]{
+                oReadArea.Y
+            });
+            this.ReplaceBodyParam("[VerticalEnd]", ref _command, new object[]{
+                oReadArea.Y + oReadArea.Height
+            });
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            this.RegistCommand(oReadArea, bytes);
+        }
+        /// <summary>
+        /// The object's data is inserted as raw bytes. If the object is not in the design area, the
+        /// output is just the decoded data with no locate prefix.
+        /// </summary>
+        private void BuildCommandObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Command oCommand, string sDesignObjectData) {
+            string text = string.Empty;
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            if (oCommand.IsDesignArea) {
+                // When printing directly, the locate template is looked up and its '^' characters
+                // are turned into ESC bytes. When pregenerating, the text is left empty and the
+                // entry is only marked IsLocate.
+                if (!this.IsPregenerate) {
+                    text = this.m_oReplaceFormatList.GetCommand("&Locate&");
+                    text = text.Replace('^', '\u001B');
+                } else {
+                    this.m_oPregeneratedCommand.IsLocate = true;
+                }
+                this.ReplaceLocateCommand(oCommand.Rotation, oCommand.X, oCommand.Y, ref text);
+            }
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(text);
+            // Escape-format data is parsed by GetByteData. All other data is Base64 and will throw
+            // FormatException if malformed.
+            byte[] dataBytes = oCommand.IsEscapeDataFormat ? base.GetByteData(sDesignObjectData) : System.Convert.FromBase64String(sDesignObjectData);
+            if (dataBytes != null) {
+                // The data is appended after the locate prefix, since the insert position is the
+                // end of the prefix and nothing is replaced. A null result leaves only the prefix.
+                bytes = CommandBuilder.ReplaceByteData(bytes, bytes.Length, 0, dataBytes);
+            }
+            this.RegistCommand(oCommand, bytes);
+        }
+        private void BuildRfidObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Rfid oRfid, string sDesignObjectData) {
+            if (!m_oPrinter.PrinterInfo.RfidCommand.Exist) {
+                throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
+            }
+            this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
+            string _command = this.GetCommand("RFID", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceBodyParam("[InletType]", ref _command, new object[]{
+                oRfid.InletType
+            });
+            this.ReplaceBodyParam("[ErrorDisregard]", ref _command, new object[]{
+                oRfid.TagErrorIgnore,
+                oRfid.TagErrorIgnoreNumber
+            });
+            // The data length placeholder is filled from the raw design string.
+            this.ReplaceBodyParam("[RfidDataLength]", ref _command, new object[]{
+                sDesignObjectData
+            });
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            // The placeholder offset is found in the string but applied to the encoded byte array.
+            // This only matches while every character before it encodes to exactly one byte.
+            int num = _command.IndexOf("[Data]");
+            if (num >= 0) {
+                byte[] byteData = base.GetByteData(sDesignObjectData);
+                if (byteData != null) {
+                    // The 6-character "[Data]" placeholder is replaced by the decoded tag bytes.
+                    // If the template has no placeholder, or the data cannot be decoded, the
+                    // placeholder or template is sent unchanged.
+                    bytes = CommandBuilder.ReplaceByteData(bytes, num, "[Data]".Length, byteData);
+                }
+            }
+            this.RegistCommand(oRfid, bytes);
+        }
+        /// <summary>
+        /// Routes finished bytes to one of two sinks. In pregenerate mode the bytes are attached to
+        /// the current m_oPregeneratedCommand and stored on the object. Otherwise they are appended
+        /// to the body command list. Every caller must set m_oPregeneratedCommand to a fresh
+        /// GeneratedCommand before each call. If it does not, the same instance is added twice and
+        /// its BinaryData is overwritten by the later command.
+        /// </summary>
+        private void RegistCommand(TELRIVIA.MLV5.Common.Design.Data.DesignObject oObject, byte[] command) {
+            // The pregenerated entry takes a reference to the array, not a copy. Callers must not
+            // reuse or modify the array after registering it.
+            if (this.IsPregenerate) {
+                this.m_oPregeneratedCommand.BinaryData = command;
+                oObject.PregeneratedCommands.Add(this.m_oPregeneratedCommand);
+                return;
+            }
+            this.m_oBodyCommand.Add(command);
+        }
+    }
+}
