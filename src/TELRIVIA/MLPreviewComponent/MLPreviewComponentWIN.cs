@@ -300,6 +300,9 @@ namespace TELRIVIA.MLPreviewComponent
 
     }
 
+    // A second copy of IObjectSafety: IObjectSafety.cs holds the one with the interface's standard IID,
+    // so this copy stays out of the build.
+#if false
     [ComVisible(true), ComImport(), GuidAttribute("7DD95801-9882-11CF-9FA9-00AA006C42C4"), 
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     interface IObjectSafety
@@ -310,6 +313,7 @@ namespace TELRIVIA.MLPreviewComponent
         [PreserveSig()]
         uint SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions);
     }
+#endif
 
 
 
