@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
-using TELRIVIA.MLV5.Common.UI.Data;
 
 namespace TELRIVIA.MLV5
 {
@@ -462,6 +461,54 @@ namespace TELRIVIA.MLV5
         SaveFailed,
         NoModified,
         Exception
+    }
+
+    /// <summary>
+    /// チェックデジットの種類
+    /// </summary>
+    public enum EnumCheckDigitType
+    {
+        /// <summary>なし</summary>
+        None = 0,
+        /// <summary>JAN/EAN モジュラス10 (ウエイト3・1)</summary>
+        JAN_EAN_MOD10,
+        /// <summary>JAN/EAN モジュラス11</summary>
+        JAN_EAN_MOD11,
+        /// <summary>UPC-E モジュラス10</summary>
+        UPC_E_MOD10,
+        /// <summary>NW-7 モジュラス16</summary>
+        CODABAR_NW7_MOD16,
+        /// <summary>NW-7 7DR</summary>
+        CODABAR_NW7_7DR,
+        /// <summary>NW-7 7DSR</summary>
+        CODABAR_NW7_7DSR,
+        /// <summary>NW-7 9DR</summary>
+        CODABAR_NW7_9DR,
+        /// <summary>NW-7 9DSR</summary>
+        CODABAR_NW7_9DSR,
+        /// <summary>CODE39 モジュラス43</summary>
+        CODE39_MOD43,
+        /// <summary>CODE128 (設定値で計算)</summary>
+        CODE128,
+        /// <summary>QRコード連結パリティ</summary>
+        QRParity,
+        /// <summary>カスタム (設定値で計算)</summary>
+        CUSTOM,
+    }
+
+    /// <summary>
+    /// ODBC のカラムのデータ種別
+    /// </summary>
+    public enum EnumSqlDataType
+    {
+        /// <summary>その他</summary>
+        Other = 0,
+        /// <summary>数値</summary>
+        Numeric,
+        /// <summary>文字列</summary>
+        String,
+        /// <summary>日時</summary>
+        DateTime,
     }
 
 }

@@ -1,7 +1,7 @@
 namespace TELRIVIA.MLV5
 {
-    using TELRIVIA.MLV5.Win32APIs.GDI32;
-    using TELRIVIA.MLV5.Win32APIs.Kernel32;
+    using static TELRIVIA.MLV5.Win32APIs.GDI32;
+    using TELRIVIA.MLV5.Win32APIs;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -174,7 +174,7 @@ namespace TELRIVIA.MLV5
                     if (hOldFont == IntPtr.Zero)
                     {
                         if(bIsGDIFont)
-                            throw new Win32APIs.GDI32.Exception.WindowsFontGDIException();
+                            throw new WindowsFontGDIException();
 
                         int nErrorCode = Marshal.GetLastWin32Error();
                         throw new System.ComponentModel.Win32Exception(nErrorCode);
@@ -185,7 +185,7 @@ namespace TELRIVIA.MLV5
                     if (bRes == false)
                     {
                         if (bIsGDIFont)
-                            throw new Win32APIs.GDI32.Exception.WindowsFontGDIException();
+                            throw new WindowsFontGDIException();
 
                         int nErrorCode = Marshal.GetLastWin32Error();
                         throw new System.ComponentModel.Win32Exception(nErrorCode);

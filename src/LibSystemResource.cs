@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 using System.Windows.Interop;
-using TELRIVIA.MLV5.Common.Win32;
 using System.Windows.Forms;
 
 

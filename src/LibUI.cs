@@ -136,7 +136,7 @@ namespace TELRIVIA.MLV5
                     int nLengthWith = 13;
                     // In edit mode with a check digit the user types one digit fewer, because the
                     // digit is added later: 13 becomes 12.
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode)
                         {
@@ -167,7 +167,7 @@ namespace TELRIVIA.MLV5
                     int nLengthWith_2 = 8;
                     // Same rule as EAN-13: 8 digits, or 7 while editing with a check digit
                     // enabled.
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode)
                         {
@@ -226,7 +226,7 @@ namespace TELRIVIA.MLV5
                     // 1 (odd) while editing with a check digit, so that digit makes it even: 5
                     // typed + 1 = 6.
                     int nEvenNumberLength = 0;
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode)
                         {
@@ -279,7 +279,7 @@ namespace TELRIVIA.MLV5
                     // オブジェクトを選択するときは表示し、システム初期値の1文字、nEvenNumberLength = 0と判断します。
                     int nMinLength_4 = 1;
                     int nMaxLength = 99;
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode)
                         {
@@ -419,7 +419,7 @@ namespace TELRIVIA.MLV5
                     int nLength_UPCA_Printer_13 = 13;
 
                     // The range is 11 to 13 digits, or 10 to 12 while editing with a check digit.
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode) // 11.109.0.0 ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
                         {
@@ -448,7 +448,7 @@ namespace TELRIVIA.MLV5
                     // オブジェクトを選択するときは表示し、システム初期値の12文字で判断します。
                     int nLength_UPCA = 12;
                     // Exactly 12 digits, or 11 while editing with a check digit.
-                    if (barcode.CheckDigitType != EnumCheckDigitType.NONE)
+                    if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
                         if (bIsEditMode)    // 11.109.0.0 ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
                         {

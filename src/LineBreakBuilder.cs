@@ -223,6 +223,42 @@ namespace TELRIVIA.MLV5
             this.Parse(textFormats, separator as object, isRemoveSeparator);
         }
 
+        /// <summary>
+        /// TextFormatごとの描画文字列を改行文字で区切り、行ごとの配列を作り直します。
+        /// 書式は区切られた各部分に引き継がれ、改行文字が連続する場合は空の行になります。
+        /// </summary>
+        /// <param name="textFormats">解析対象のフォーマット配列</param>
+        /// <param name="separator">改行文字(char または string)</param>
+        /// <param name="isRemoveSeparator">改行文字を削除するか(削除しない場合は行末に残す)</param>
+        private void Parse(List<TextFormat> textFormats, object separator, bool isRemoveSeparator)
+        {
+            string sSeparator = (separator is char) ? separator.ToString() : separator as string;
+
+            var lines = new List<List<TextFormat>>();
+            var line = new List<TextFormat>();
+            foreach (TextFormat format in textFormats)
+            {
+                string text = format.DrawingText ?? string.Empty;
+                int start = 0;
+                int index;
+                while (!string.IsNullOrEmpty(sSeparator) && 0 <= (index = text.IndexOf(sSeparator, start, StringComparison.Ordinal)))
+                {
+                    int end = isRemoveSeparator ? index : index + sSeparator.Length;
+                    if (start < end) line.Add(format.CreateNew(text.Substring(start, end - start)));
+                    lines.Add(line);
+                    line = new List<TextFormat>();
+                    start = index + sSeparator.Length;
+                }
+
+                if (start < text.Length) line.Add(format.CreateNew(text.Substring(start)));
+            }
+            lines.Add(line);
+
+            this._allLineFormat = lines;
+            this._inlineLastLineIndex = 0;
+            this._inLineLastFormatIndex = 0;
+            this._inLineLastTextIndex = 0;
+        }
 
         #endregion
 

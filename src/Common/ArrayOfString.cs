@@ -6,7 +6,7 @@ namespace TELRIVIA.MLV5.Common
     /// Strings are immutable, so copying references gives an independent list.
     /// </summary>
     [Serializable]
-    public class ArrayOfString : TELRIVIA.MLV5.Common.File.MLDataCollectionBase<string>
+    public class ArrayOfString : MLDataCollectionBase<string>
     {
 		public override object Clone()
 		{

@@ -1,7 +1,6 @@
 namespace TELRIVIA.MLV5.Common.App
 {
     using System.Windows;
-    using TELRIVIA.MLV5.Common.UI.Data;
 
     /// <summary>
     /// There is only one member, so every uncast value of this type is Seven.
@@ -198,5 +197,33 @@ namespace TELRIVIA.MLV5.Common.App
         /// 電卓型
         /// </summary>
         Calculator
+    }
+
+    /// <summary>
+    /// AIの特殊処理(組み合わせ可)
+    /// </summary>
+    [System.Flags]
+    public enum EnumSpecialTypeAI
+    {
+        /// <summary>なし</summary>
+        None = 0,
+
+        /// <summary>データのバイト数をAIに付加</summary>
+        Len = 1,
+
+        /// <summary>小数点分離(固定長)</summary>
+        DecimalLen = 2,
+
+        /// <summary>小数点分離(可変長)</summary>
+        DecimaVariablelLen = 4,
+
+        /// <summary>全角CDチェック付加</summary>
+        CdReplace = 8,
+
+        /// <summary>年月日補正</summary>
+        Date = 16,
+
+        /// <summary>ゼロ抑制</summary>
+        ZeroSuppression = 32,
     }
 }

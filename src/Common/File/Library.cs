@@ -20,6 +20,8 @@ using TELRIVIA.MLV5.Common.InputSetting;
 using TELRIVIA.MLV5.Common.Table.Data;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using DisplaySettings = TELRIVIA.MLV5.Common.Input.Data.DisplaySettings;
+using WindowsFontSettings = TELRIVIA.MLV5.Common.Design.Data.WindowsFontSettings;
 
 namespace TELRIVIA.MLV5.Common.File
 {
@@ -1371,12 +1373,12 @@ namespace TELRIVIA.MLV5.Common.File
             }
             
             //上記で作ったXML結果を使って必要なところだけ保存する（ドキュメントのルート要素を入れ替えなどを行う）
-            if (oMLFile.FileType.Equals(EnumFileType.Normal))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout))
             {
                 ReplaceElement(oSourceDoc.Root, oNowDoc.Root, "DefaultPrinter");
             }
 
-            if (oMLFile.FileType.Equals(EnumFileType.Normal))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout))
             {
                 //  >>20130128_【MLV560対応】ヘッドスピードの保存バグ
                 //  デザインの更新      
@@ -1408,7 +1410,7 @@ namespace TELRIVIA.MLV5.Common.File
                 ReplaceElement(oSourceBackPrintDetailSettings, oTargetBackPrintDetailSettings, "DepthRange");
             }
 
-            if (oMLFile.FileType.Equals(EnumFileType.Normal) || oMLFile.FileType.Equals(EnumFileType.Sort))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout) || oMLFile.FileType.Equals(EnumFileType.Sort))
             {
                 XElement oSourceInputSettings = GetElement(oSourceDoc.Root, "InputSettings");
                 XElement oTargetInputSettings = GetElement(oNowDoc.Root, "InputSettings");
@@ -1424,19 +1426,19 @@ namespace TELRIVIA.MLV5.Common.File
                 UpdatePreviewSettings(oSourceInputSettings, oTargetInputSettings, "PreviewSettings");
             }
 
-            if (oMLFile.FileType.Equals(EnumFileType.Normal) || oMLFile.FileType.Equals(EnumFileType.Sort))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout) || oMLFile.FileType.Equals(EnumFileType.Sort))
             {
                 // Row widths and zoom are written as values into the existing elements. The Input
                 // elements themselves are not replaced.
                 SetInputRowWidth(oNowDoc, oMLFile);
             }
 
-            if (oMLFile.FileType.Equals(EnumFileType.Normal) || oMLFile.FileType.Equals(EnumFileType.Sort))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout) || oMLFile.FileType.Equals(EnumFileType.Sort))
             {
                 SetInputZoomRatio(oNowDoc, oMLFile);
             }
 
-            if (oMLFile.FileType.Equals(EnumFileType.Normal) || oMLFile.FileType.Equals(EnumFileType.Global))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout) || oMLFile.FileType.Equals(EnumFileType.Global))
             {
                 // This runs only for Normal and Global files, and only for variables that
                 // HasSaveValue.
@@ -1477,7 +1479,7 @@ namespace TELRIVIA.MLV5.Common.File
         /// <param name="oNewDoc"> 今保存を行おうとしていた保存予定のXmlDoc</param>
         private static void SetTableDisplaySettings(XDocument oNowDoc, MLFile oMLFile, XDocument oNewDoc)
         {
-            if (oMLFile.FileType.Equals(EnumFileType.Normal) || oMLFile.FileType.Equals(EnumFileType.Sort))
+            if (oMLFile.FileType.Equals(EnumFileType.Layout) || oMLFile.FileType.Equals(EnumFileType.Sort))
             {
                 string objectIdPropertyName = "ObjectID";
 
@@ -1711,7 +1713,7 @@ namespace TELRIVIA.MLV5.Common.File
                         var oInputs = oMLFile.InputSettings.InputObjects.GetInputItems(TELRIVIA.MLV5.Common.Input.EnumGetInputItemsMask.All);
                         foreach (var oInput in oInputs)
                         {
-                            if (oInput.EditDisplaySettings != null && oInput.EditDisplaySettings.EditType == EnumEditDisplayType.Price)
+                            if (oInput.EditDisplaySettings != null && oInput.EditDisplaySettings.EditType == EnumEditType.Price)
                             {   
                                 PriceSettings oPriceSettings = oInput.EditDisplaySettings.EditTypeSettings as PriceSettings;
 
@@ -2557,7 +2559,7 @@ namespace TELRIVIA.MLV5.Common.File
                         var oInputs = oMLFile.InputSettings.InputObjects.GetInputItems(TELRIVIA.MLV5.Common.Input.EnumGetInputItemsMask.All);
                         foreach (var oInput in oInputs)
                         {
-                            if (oInput.EditDisplaySettings != null && oInput.EditDisplaySettings.EditType == EnumEditDisplayType.Price)
+                            if (oInput.EditDisplaySettings != null && oInput.EditDisplaySettings.EditType == EnumEditType.Price)
                             {
                                 PriceSettings oPriceSettings = oInput.EditDisplaySettings.EditTypeSettings as PriceSettings;
                                 if ((oPriceSettings != null) && (oPriceSettings.TaxEditSettings.IsFixed ==true ))

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
-using Library;
+using static TELRIVIA.MLV5.Common.File.Library;
 
 namespace TELRIVIA.MLV5.Common.File
 {

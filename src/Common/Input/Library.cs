@@ -2,6 +2,7 @@ namespace TELRIVIA.MLV5.Common.Input
 {
     using TELRIVIA.MLV5.Common.Sort.Data;
     using TELRIVIA.MLV5.Common.Input.Data;
+    using InputData = TELRIVIA.MLV5.Common.Input.Data.InputData;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -443,7 +444,7 @@ namespace TELRIVIA.MLV5.Common.Input
 							}
 
 							// 数値の場合
-							if (oConditionItem.DataType == EnumOdbcFieldType.Decimal)
+							if (oConditionItem.DataType == EnumCompareDataType.Decimal)
 							{
 								// A Decimal condition must have compare data that
 								// LibString.IsMaskedDecimal accepts.
@@ -812,7 +813,7 @@ namespace TELRIVIA.MLV5.Common.Input
 							}
 
 							// 数値の場合
-							if (oConditionItem.DataType == EnumOdbcFieldType.Decimal)
+							if (oConditionItem.DataType == EnumCompareDataType.Decimal)
 							{
 								if (LibString.IsMaskedDecimal(oConditionItem.CompareData) == false)
 								{
@@ -1235,7 +1236,7 @@ namespace TELRIVIA.MLV5.Common.Input
 			}
 			else if (bIsRow == false)
 			{
-				eGetInputItemsMask = EnumGetInputItemsMask.Head;
+				eGetInputItemsMask = EnumGetInputItemsMask.Header;
 			}
 			else
 			{
@@ -1275,7 +1276,7 @@ namespace TELRIVIA.MLV5.Common.Input
             }
             else if (bIsRow == false)
             {
-                eGetInputItemsMask = EnumGetInputItemsMask.Head;
+                eGetInputItemsMask = EnumGetInputItemsMask.Header;
             }
             else
             {

@@ -5,16 +5,8 @@ using TELRIVIA.MLV5.Common;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.File.Data;
-using TELRIVIA.MLV5.Common.Drawing;
-using TELRIVIA.MLV5.Common.Drawing.Object;
-using TELRIVIA.MLV5.Common.Drawing.Object.ObjectData;
 using TELRIVIA.MLV5.Common.Design.Data;
-using TELRIVIA.MLV5.Common.Object.Data.FontOption;
-using TELRIVIA.MLV5.Common.Object.Data;
-using TELRIVIA.MLV5.Common.Object.Data.BarcodeError;
 using TELRIVIA.MLV5.Common.Input.Data;
-using TELRIVIA.MLV5.Common.Input.Data.File;
-using TELRIVIA.MLV5.Common.Symbol.Data;
 using TELRIVIA.MLV5.Common.Design;
 
 namespace TELRIVIA.MLV5.Common.Print

@@ -1012,7 +1012,7 @@ namespace TELRIVIA.MLV5.Common.Print
             if (sBodyContentsCommand.Contains("[StartCode]"))
             {
                 // A None start code removes the tag completely. Every other value is substituted.
-                if (oBarcode.CharSet == MLDs.EnumNStartCodeCharset.None)
+                if (oBarcode.CharSet == MLDs.EnumCharSet.None)
                 {
                     // スタートコードなしの場合、ControlTagを削除
                     sBodyContentsCommand = sBodyContentsCommand.Replace("[StartCode]", string.Empty);

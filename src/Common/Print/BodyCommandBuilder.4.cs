@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using System.Text;
-using TELRIVIA.MLV5.Common.Communication.Data;
-using TELRIVIA.MLV5.Common.Communication.Factory;
 using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Design.Data.Base;
 using TELRIVIA.MLV5.Common.File.Data;
-using TELRIVIA.MLV5.Common.Framework;
 using TELRIVIA.MLV5.Common.Input.Data;
 using TELRIVIA.MLV5.Common.Printer;
 

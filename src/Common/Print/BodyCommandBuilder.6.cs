@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Design.Data;
-using TELRIVIA.MLV5.Common.Design.Data.Descriptor;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
@@ -357,7 +356,7 @@ namespace TELRIVIA.MLV5.Common.Print
             case EnumArc.UpperLeftQuadrant:
             case EnumArc.UpperSemicircle:
             case EnumArc.LeftSemicircle:
-            case EnumArc.Complete:
+            case EnumArc.FullCircle:
                 nOffsetX = nRadius;
                 nOffsetY = nRadius;
                 break;

@@ -9,6 +9,9 @@ using TELRIVIA.MLV5.Common.Input.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using Line = TELRIVIA.MLV5.Common.Design.Data.Line;
+using Rectangle = TELRIVIA.MLV5.Common.Design.Data.Rectangle;
+using Triangle = TELRIVIA.MLV5.Common.Design.Data.Triangle;
 
 namespace TELRIVIA.MLV5.Common.Print
 {

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using TELRIVIA.ML;
 using TELRIVIA.MLV5.Common;
 using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
-using TELRIVIA.MLV5.Common.LayoutOperation;
 using TELRIVIA.MLV5.Common.Printer;
-using TELRIVIA.MLV5.Common.ProcessTimeLogger;
-using TELRIVIA.MLV5.Common.SelectData;
 using TELRIVIA.MLV5.Common.Variable.Data;
-using TELRIVIA.MLV5.Common.Variable.Data.Symbol;
-using TELRIVIA.MLV5.Common.Variable.Data.SymbolCommon;
 
 namespace TELRIVIA.MLV5.Common.Print
 {

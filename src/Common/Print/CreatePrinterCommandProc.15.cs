@@ -13,30 +13,6 @@ namespace TELRIVIA.MLV5.Common.Print
     /// </summary>
     public partial class CreatePrinterCommandProc
     {
-        #region enum
-
-        /// <summary>
-        /// プリンタへの変数編集データの有効／無効状態を表す列挙体です。
-        /// </summary>
-        private enum EnumVariableEditDataModify
-        {
-            /// <summary>
-            /// Trim+編集あり
-            /// </summary>
-            TrimAndPadding,
-
-            /// <summary>
-            /// 編集のみ
-            /// </summary>
-            Padding,
-
-            /// <summary>
-            /// 編集なし
-            /// </summary>
-            NotModify,
-        }
-        #endregion
-
         #region Fields
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using TELRIVIA.MLV5.Common.Xml;
 using TELRIVIA.MLV5.Common.File;
 using TELRIVIA.MLV5.Common.File.Data;
 using TELRIVIA.MLV5.Common.Printer;
@@ -12,8 +11,6 @@ using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Input.Data;
 
-using TELRIVIA.MLV5.Common.External;
-using TELRIVIA.MLV5.Common.RFIDWriting;
 
 
 namespace TELRIVIA.MLV5.Common.Print

@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.IO.MemoryMappedFiles;
 using System.IO;
 
-using TELRIVIA.MLV5.Common.Const;
 using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Input.Data;
-using TELRIVIA.MLV5.Common.Pilz;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.File.Data;
 using TELRIVIA.MLV5.Common.Printer.Data;
-using TELRIVIA.MLV5.Common.Translate;
-using TELRIVIA.MLV5.Common._Logger;
 
 namespace TELRIVIA.MLV5.Common.Print
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TELRIVIA.MLV5.Common;
-using TELRIVIA.MLV5.Common.Bury.Data;
 using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Design.Data;
-using TELRIVIA.MLV5.Common.Design.Util;
 using TELRIVIA.MLV5.Common.File.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
 using TELRIVIA.MLV5.Common.Variable;
@@ -14,9 +12,6 @@ using System.Windows;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using Microsoft.Win32.SafeHandles;
-using TELRIVIA.MLV5.Common.Resource;
-using TELRIVIA.MLV5.Common.Place.Util;
-using TELRIVIA.MLV5.Common.Driver;
 
 namespace TELRIVIA.MLV5.Common.Print
 {

@@ -6,8 +6,6 @@ using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.Printer;
-using TELRIVIA.MLV5.Common.Design.Data.Create;
-using TELRIVIA.MLV5.Common.Register;
 using TELRIVIA.MLV5.Common.File.Data;
 using System.Linq;
 

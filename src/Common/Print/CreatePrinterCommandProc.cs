@@ -9,25 +9,16 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using TELRIVIA.MLV5.Common.CellObject.Data;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.File.Data;
-using TELRIVIA.MLV5.Common.File.ExOperation;
-using TELRIVIA.MLV5.Common.Global;
-using TELRIVIA.MLV5.Common.Global.Data;
 using TELRIVIA.MLV5.Common.Graphic;
 using TELRIVIA.MLV5.Common.Graphic.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
-using TELRIVIA.MLV5.Common.NewPageFlag.Data;
 using TELRIVIA.MLV5.Common.Print.Data;
 using TELRIVIA.MLV5.Common.Printer;
-using TELRIVIA.MLV5.Common.Printer.FX3;
 using TELRIVIA.MLV5.Common.Table.Data;
-using TELRIVIA.MLV5.Common.TransferData.Data;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
-using TELRIVIA.MLV5.Common.Vessel;
-using TELRIVIA.MLV5.Common.MVuSoft;
 
 namespace TELRIVIA.MLV5.Common.Print
 {

@@ -6,13 +6,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 
-using TELRIVIA.MLV5.Common.Converter;
 using TELRIVIA.MLV5.Common.Design;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Design.Data.Base;
 using TELRIVIA.MLV5.Common.Design.UI.View;
 using TELRIVIA.MLV5.Common.Design.UI.View.Controls;
-using TELRIVIA.MLV5.Common.LayoutBase;
 using TELRIVIA.MLV5.Common.Printer;
 
 namespace TELRIVIA.MLV5.Common.Print

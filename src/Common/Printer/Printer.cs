@@ -216,7 +216,7 @@ namespace TELRIVIA.MLV5.Common.Printer
 				BitmapImage bmpinfo = null;
 				// Null is returned when the icon file is missing; the image holds the file through
 				// a Uri, not through loaded bytes.
-				if (File.Exists(sFilePath))
+				if (System.IO.File.Exists(sFilePath))
 				{
 					// PrinterInfoイメージファイルロード
 					bmpinfo = new BitmapImage(new Uri(sFilePath));

@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using TELRIVIA.MLV5.Common.File;
 using TELRIVIA.MLV5.Common.Design;
+using Library = TELRIVIA.MLV5.Common.Design.Library;
 
 namespace TELRIVIA.MLV5.Common.Printer
 {

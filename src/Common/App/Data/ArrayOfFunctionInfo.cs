@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 
-using TELRIVIA.MLV5.Common.Localize;
-using TELRIVIA.MLV5.Common.Utility;
 using System.IO;
 using System.Xml.Serialization;
 

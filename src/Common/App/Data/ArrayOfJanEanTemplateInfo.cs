@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Linq;
 using System.IO;
 
-using LocalizeWrapper;
 
 
 namespace TELRIVIA.MLV5.Common.App.Data

@@ -3,7 +3,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 	using System;
 
 	[Serializable]
-	public class ArrayOfTaxInfo : TELRIVIA.MLV5.Common.File.MLDataCollectionBase<TaxInfo>
+	public class ArrayOfTaxInfo : MLDataCollectionBase<TaxInfo>
 	{
 		/// <summary>
 		/// Deep copy: each element is cloned, not shared.

@@ -91,7 +91,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 		{
 			// Parsed on every read from HexCode; callers get a new array each time and edits to it
 			// do not write back.
-			get { return TELRIVIA.MLV5.Common.LibString.ToBytesFromHexString(this.m_sHexCode); }
+			get { return TELRIVIA.MLV5.LibString.ToBytesFromHexString(this.m_sHexCode); }
 		}
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 
-using LocalizeWrapper;
 
 
 namespace TELRIVIA.MLV5.Common.App.Data

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using System.Reflection;
 using System.Xml.Serialization;
 using TELRIVIA.MLV5.Common.File;
-using TELRIVIA.MLV5.Common.Win32;
+using CharacterInfo = TELRIVIA.MLV5.Common.Design.Data.CharacterInfo;
 
 namespace TELRIVIA.MLV5.Common.App.Data {
 #region CommonSettings 

@@ -169,7 +169,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
                         sFullPath = Path.Combine(oRootDirPath, sSystemDefaultEUDCFontFilePath);
                     }
 
-                    if (!File.Exists(sFullPath))
+                    if (!System.IO.File.Exists(sFullPath))
                     {
                         return false;
                     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 using TELRIVIA.MLV5.Common.InputSetting;
 using System.IO;
 using System.Xml.Schema;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
-using TELRIVIA.MLV5.Common.Extension;
 using TELRIVIA.MLV5.Common;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
@@ -91,7 +90,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 
                 // The file check and the read are not atomic, so the catch below still covers a
                 // file that disappears in between.
-                if (!File.Exists(FileName))
+                if (!System.IO.File.Exists(FileName))
                 {
                     return 0;
                 }
@@ -120,7 +119,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
                     return 0;
                 }
 
-                if (!File.Exists(FileName))
+                if (!System.IO.File.Exists(FileName))
                 {
                     return 0;
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using TELRIVIA.MLV5.Common.App.Data;
-using TELRIVIA.MLV5.Common.Input.ViewModel;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
 {

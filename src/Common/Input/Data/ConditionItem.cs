@@ -1,6 +1,4 @@
 using System;
-using Library.Common;
-using TELRIVIA.MLV5.Common.Editor.Element.Shape;
 using TELRIVIA.MLV5.Common.Input.Data;
 using TELRIVIA.MLV5.Common.InputSetting;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using TELRIVIA.MLV5.Common.Control;
 
 
 namespace TELRIVIA.MLV5.Common.Input.Data

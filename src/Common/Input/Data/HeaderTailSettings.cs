@@ -1,6 +1,5 @@
 using System;
 
-using TELRIVIA.MLV5.Common.Control;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Media.Imaging;
-using TelriviaLibrary.ImageTools;
 using System.Windows.Media;
 using System.Xml.Serialization;
 

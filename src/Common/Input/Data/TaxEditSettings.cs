@@ -3,6 +3,7 @@ using System.Windows;
 
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
 {

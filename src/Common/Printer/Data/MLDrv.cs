@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using TELRIVIA.MLV5.Common.Variable.Data;
-using TELRIVIA.MLV5.Common.Language;
 
 namespace TELRIVIA.MLV5.Common.Printer.Data
 {

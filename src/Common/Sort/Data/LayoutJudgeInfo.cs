@@ -178,7 +178,7 @@ namespace TELRIVIA.MLV5.Common.Sort.Data
                     }
 
                     // 判定対象をカウントアップ
-                    if (oJudgeValue.Values[nIndex].Condition == EnumJudgeCondition.Equal)
+                    if (oJudgeValue.Values[nIndex].Condition == EnumCondition.Equal)
                     {
                         nJudgeValid++;
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using TELRIVIA.MLV5.Common.Variable.Data;
-using TELRIVIA.MLV5.Common.Language;
 
 
 namespace TELRIVIA.MLV5.Common.Table.Data

@@ -601,7 +601,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
                 {
                     fileName = LibString.GetRootedPathFromBasePath(sTableFileFullPath, fileName);
                 }
-                if (File.Exists(fileName))
+                if (System.IO.File.Exists(fileName))
                 {
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using TELRIVIA.MLV5.Common.Input;
-using TELRIVIA.MLV5.Common.Variable.Editor;
 
 namespace TELRIVIA.MLV5.Common.Variable.Data
 {

@@ -1,5 +1,4 @@
 using System;
-using DalleTro.Utility;
 using System.Windows;
 using TELRIVIA.MLV5.Common.App.Data;
 using TELRIVIA.MLV5.Common;

@@ -1,7 +1,6 @@
 namespace TELRIVIA.MLV5.Common.Variable.Data
 {
   using System;
-  using TELRIVIA.MLV5.Common.Variable.Property;
 
   /// <summary>
   /// プリンタ連番疑似変数に保持させるデータクラス

@@ -6,7 +6,6 @@ using System.Text;
 using TELRIVIA.MLV5.Common.App.Data;
 using TELRIVIA.MLV5.Common.Table;
 using MControls = System.Windows.Controls;
-using TELRIVIA.MLV5.MLGraphics;
 using TELRIVIA.MLV5.Common.Print;
 
 namespace TELRIVIA.MLV5.Common.Variable.Data
@@ -3469,7 +3468,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
                         return false;
                     }
                     //配置設定使用できる場合
-                    if ( EditParameter.Alignment != EnumAlignment.None )
+                    if ( EditParameter.Alignment != EnumAlignmentEdit.None )
                     {
                         return false;
                     }
@@ -3691,7 +3690,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
             if (!this.DateTimeSettings.IsInput)
             {
                 //システム日時の種類が設定されている場合はfalse
-                if (this.DateTimeSettings.DateTimeType != EnumSystemDateTime.None)
+                if (this.DateTimeSettings.DateTimeType != EnumDateTimeType.None)
                 {
                     return false;
                 }

@@ -1,6 +1,5 @@
 namespace LanbeVo.Designer.Drawing
 {
-    using LanbeVo.Utilities;
     using System;
     using System.Drawing;
     using System.Drawing.Drawing2D;
@@ -1168,6 +1167,45 @@ namespace LanbeVo.Designer.Drawing
                     Monitor.Exit(lockObject); 
                 }
             }
+        }
+
+        /// <summary>
+        /// Has the encoder turn the data into bars. A non-zero result, or a call that throws
+        /// (no encoder), gives the empty pattern that Draw treats as failure.
+        /// </summary>
+        private unsafe BarcodeSymbol.BarcodeDrawingData GetBarcodeDrawingData()
+        {
+            BarcodeSymbol.BarRatioSettings barRatio = this.BarRatio;
+            short* ratio = stackalloc short[4];
+            ratio[0] = (short)barRatio.NarrowSpace;
+            ratio[1] = (short)barRatio.NarrowBar;
+            ratio[2] = (short)barRatio.WideSpace;
+            ratio[3] = (short)barRatio.WideBar;
+            byte[] data = this.mEncoding.GetBytes(this.mData);
+            // An empty array gives a null pointer under fixed, so one zero byte keeps the address
+            // valid; the length passed stays 0.
+            byte[] workBytes = (data.Length > 0) ? data : new byte[1];
+            BarcodeSymbol.BITD bitd = default(BarcodeSymbol.BITD);
+            short ret;
+            fixed (byte* p = workBytes)
+            {
+                BarcodeSymbol.BDT bdt;
+                bdt.len = (short)data.Length;
+                bdt.dt = p;
+                try
+                {
+                    ret = Bcd_Bit((short)this.mSymbolType, (short)(this.IsGuardBar ? 1 : 0), (short)(this.IsAnnotation ? 1 : 0), ratio, &bdt, &bitd);
+                }
+                catch
+                {
+                    ret = -1;
+                }
+            }
+            if (ret != 0)
+            {
+                return default(BarcodeSymbol.BarcodeDrawingData);
+            }
+            return new BarcodeSymbol.BarcodeDrawingData(bitd, this.mSymbolType);
         }
 
         /// <summary>

@@ -14,7 +14,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 using TELRIVIA.MLV5.Common.Design.UI.View.Shapes;
-using TELRIVIA.MLV5.Common.Resources.Lng;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Controls
 {

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using TELRIVIA.MLV5.Common.Design.Definition;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Controls
 {
@@ -99,13 +98,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Controls
             if (m_oShape == null) return;
 
             // オブジェクトがテキストかつ編集中ならUIを表示しない。
-            if (m_oShape.ObjectData.ObjectType == EnumObjectType.TEXT)
+            if (m_oShape.ObjectData.ObjectType == EnumObjectType.Text)
             {
                 // The icon is hidden only for fixed text being edited, so it does not overlap the
                 // inline editor; text bound to other data types still shows it.
                 Text oText = m_oShape.ObjectData as Text;
                 if (oText != null
-                    && oText.DataType == EnumTextDataType.FIX
+                    && oText.DataType == EnumDataType.Fixed
                     && m_bIsEditing)
                 {
                     return;

@@ -12,14 +12,14 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using BitmapLib;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Design.UI.View.Controls;
 using TELRIVIA.MLV5.Effects;
-using TELRIVIA.PnPPrinterServerAddIn;
+using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 {
+	[ContentProperty("ShapeContents")]
 	public class AreaShapeBase : ShapeBase, IDisposable	//! IDisposable非継承クラス対応
 	{
 		#region 定数

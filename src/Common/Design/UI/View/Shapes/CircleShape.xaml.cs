@@ -7,12 +7,9 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 
-using TELRIVIA.MLV5.Compatibility;
 
-using US = TELRIVIA.MLV5.Common.Design.UI.Shapes ;
 using UI = TELRIVIA.MLV5.Common.Design.UI;
 using DESIGN = TELRIVIA.MLV5.Common.Design.Data;
-using PRINTER = TELRIVIA.MLV5.Printer;
 using COMMON = TELRIVIA.MLV5.Common;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
@@ -32,7 +29,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public CircleShape(CircleViewModelBase oCircleViewModel, UI.DesignViewModelBase oViewModel)
+        public CircleShape(CircleViewModelBase oCircleViewModel, UI.View.DesignViewModelBase oViewModel)
             : base(EnumShapeType.Circle, oCircleViewModel, oViewModel, AreaShapeBase.EnumEffectType.None)
         {
             lock (m_oLockObject)
@@ -109,7 +106,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// <param name="bIsMirrorRotated"></param>
         /// <param name="ObjectData"></param>
         /// <returns></returns>
-        public static void GetPrintUIElement(UI.DesignViewModelBase oDesignViewModel, Boolean bIsSheetRotated, Boolean bIsMirrorRotated, DESIGN.Circle ObjectData, out UIElement oUI, out COMMON.Structure.IntPoint oRelativeShapePlace)
+        public static void GetPrintUIElement(UI.View.DesignViewModelBase oDesignViewModel, Boolean bIsSheetRotated, Boolean bIsMirrorRotated, DESIGN.Circle ObjectData, out UIElement oUI, out IntPoint oRelativeShapePlace)
         {
             // A throwaway shape is built only to lay out the circle; its canvas is taken out
             // before the shape is disposed.

@@ -1,6 +1,5 @@
 using System.Text;
 
-using TELRIVIA.MLV5.Common.Language;
 using TELRIVIA.MLV5.Common.Design.Data;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes

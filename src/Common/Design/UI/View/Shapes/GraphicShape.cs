@@ -78,7 +78,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             DesignViewModelBase oDesignViewModel,
             bool bIsSheetRotated,
             bool bIsMirrorRotated,
-            Graphic ObjectData,
+            Data.Graphic ObjectData,
             bool bIsRevision,
             out UIElement oUI,
             out IntPoint oRelativeShapePlace)
@@ -172,7 +172,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         public static void GetPrintGraphicAlignment(
             bool bIsSheetRotated,
             bool bIsMirrorRotated,
-            Graphic ObjectData,
+            Data.Graphic ObjectData,
             out VerticalAlignment verticalAlignment,
             out HorizontalAlignment horizontalAlignment)
         {

@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 using TELRIVIA.MLV5.Common.Design.Data;
 
-using TELRIVIA.MLV5.Common.Queue;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 {

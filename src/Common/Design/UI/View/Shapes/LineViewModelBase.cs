@@ -3,12 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 
 
-using TELRIVIA.Common.XmlTool;
 
-using US = TELRIVIA.MLV5.Common.Design.UI.Shapes ;
 using UI = TELRIVIA.MLV5.Common.Design.UI;
 using DESIGN = TELRIVIA.MLV5.Common.Design.Data;
-using PRINTER = TELRIVIA.MLV5.Printer;
 using COMMON = TELRIVIA.MLV5.Common;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes

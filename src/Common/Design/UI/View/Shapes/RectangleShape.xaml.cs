@@ -10,13 +10,6 @@ using System.Windows.Shapes;
 
 using TELRIVIA.MLV5.Common.Data;
 using TELRIVIA.MLV5.Common.Design.Data;
-using TELRIVIA.MLV5.Common.Design.Settings;
-using TELRIVIA.MLV5.Common.Design.Data.ImageDocuments;
-using TELRIVIA.MLV5.Common.Design.UI.View.ImageDocuments;
-using TELRIVIA.MLV5.Common.Design.VectorImage;
-using TELRIVIA.MLV5.Common.Design.Data.MapperFile;
-using TELRIVIA.MLV5.Common.Design.PrintPreview;
-using TELRIVIA.MLV5.Common.Design.UI.ViewModel;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 {

@@ -15,7 +15,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// コンストラクタ
         /// </summary>
         /// <param name="oObjectData">オブジェクトの設定値</param>
-        public TableViewModelBase(Table oObjectData) : base(oObjectData)
+        public TableViewModelBase(Data.Table oObjectData) : base(oObjectData)
         {
         }
 
@@ -25,9 +25,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// <summary>
         /// Returns null if the object data is not a Table, since this is a cast with "as".
         /// </summary>
-        public Table MyData
+        public Data.Table MyData
         {
-            get { return ObjectData as Table; }
+            get { return ObjectData as Data.Table; }
         }
         /// <summary>
         /// Windowオブジェクト

@@ -9,7 +9,7 @@ using TELRIVIA.MLV5.Common.App.Data;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Controls;
-using TELRIVIA.MLV5.Win32APIs.GDI32;
+using static TELRIVIA.MLV5.Win32APIs.GDI32;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 
@@ -601,7 +601,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 				if(oFont.IsLineFeed) {
 					nCharCount = 0;
 				}
-				else if(oText.DataType == EnumTextDataType.Constant) {
+				else if(oText.DataType == EnumDataType.Fixed) {
 					nCharCount = 0;
 				}
 				else {

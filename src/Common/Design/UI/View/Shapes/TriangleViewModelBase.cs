@@ -1,4 +1,3 @@
-using TELRIVIA.MLV5.Common.Language;
 using TELRIVIA.MLV5.Common.Design.Data;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes

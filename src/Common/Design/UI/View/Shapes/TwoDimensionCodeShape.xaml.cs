@@ -14,8 +14,6 @@ using LanbeVo.Designer.Drawing;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Design.Data.Base;
 using TELRIVIA.MLV5.Common.Printer;
-using TELRIVIA.MLV5.Common.UILibrary;
-using TELRIVIA.MLV5.Design.Shared.Extensions;
 using ShapeColor = System.Drawing.Color;
 using SymbolColor = System.Windows.Media.Color;
 using Size = System.Drawing.Size;
