@@ -24,6 +24,7 @@ using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.Print.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using EnumComponentType = TELRIVIA.MLPreviewComponent.EnumComponentType;
+using InputData = TELRIVIA.MLV5.Common.Input.Data.InputData;
 
 namespace TELRIVIA.MLV5.Common.Component
 {
@@ -546,7 +547,7 @@ namespace TELRIVIA.MLV5.Common.Component
 					return null;
 				}
 				// A file that loads but is not a layout is treated the same as a missing file.
-				if (oLayoutFile.FileType != EnumRemoteFileType.Layout)
+				if (oLayoutFile.FileType != EnumFileType.Layout)
 				{
 					return null;
 				}

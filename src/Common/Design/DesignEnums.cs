@@ -206,4 +206,14 @@ namespace TELRIVIA.MLV5.Common.Design
         LeftSemicircle,
         UpperSemicircle
     }
+
+    /// <summary>
+    /// 文字ピッチの種類（Fixed は固定ピッチ、Uniform は均等ピッチ）
+    /// </summary>
+    public enum EnumCharPitchType
+    {
+        Proportional,
+        Fixed,
+        Uniform
+    }
 }

@@ -11,6 +11,9 @@ using TELRIVIA.MLV5.Common.App;
 using TELRIVIA.MLV5.Common.App.Data;
 using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
+using WindowsFontSettings = TELRIVIA.MLV5.Common.Design.Data.WindowsFontSettings;
+using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
 using TELRIVIA.MLV5.Common.Printer;
 
 using System.Collections.Generic;
@@ -1335,9 +1338,9 @@ namespace TELRIVIA.MLV5.Common.Design
 				int nLabelGapV;
 				int nLabelGapL;
 				int nLabelGapR;
-				if (oDesignSettings.SheetSettings.SheetType == EnumSheetType.Roll)
+				if (oDesignSettings.SheetSettings.SheetType == EnumSheetType.Label)
 				{
-					// Roll labels get default gaps of 3 mm vertical and 1.5 mm on each side. Other
+					// Labels get default gaps of 3 mm vertical and 1.5 mm on each side. Other
 					// sheet types get 0. Each gap that changes is logged in mm.
 					nLabelGapV = oNewPrinter.Device.MM2Dot(3M);
 					nLabelGapL = oNewPrinter.Device.MM2Dot(1.5M);
@@ -1964,7 +1967,7 @@ namespace TELRIVIA.MLV5.Common.Design
 			{
                 //枠線を黒色にする
 
-				if (oText.HasAreaDefinition && oText.BorderLineType != EnumTextBorderType.None)
+				if (oText.HasAreaDefinition && oText.BorderLineType != EnumBorderLineType.None)
 				{
 					// Text borders are forced to black on colour output, as are print colours
 					// further down.
@@ -2329,7 +2332,7 @@ namespace TELRIVIA.MLV5.Common.Design
 				oElement => oElement.ObjectType == EnumObjectType.Text))
 			{
 				//枠線を黒色にする
-				if (oText.HasAreaDefinition && oText.BorderLineType != EnumTextBorderType.None)
+				if (oText.HasAreaDefinition && oText.BorderLineType != EnumBorderLineType.None)
 				{
 					oText.LineColor.Color = System.Windows.Media.Colors.Black;
 				}
@@ -3329,7 +3332,7 @@ namespace TELRIVIA.MLV5.Common.Design
 				// failure, such as path or permission errors, gives false.
 				string sExecPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().EscapedCodeBase).LocalPath);
 				string sBCDPath = Path.Combine(sExecPath, "BCD32.dll");
-				return (File.Exists(sBCDPath));
+				return (System.IO.File.Exists(sBCDPath));
 			}
 			catch
 			{
@@ -3353,7 +3356,7 @@ namespace TELRIVIA.MLV5.Common.Design
 
 				string sExecPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().EscapedCodeBase).LocalPath);
 				string sBCDPath = Path.Combine(sExecPath, "BCD32.dll");
-				if (!File.Exists(sBCDPath))
+				if (!System.IO.File.Exists(sBCDPath))
 				{
 					return false;
 				}

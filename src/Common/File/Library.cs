@@ -2638,7 +2638,7 @@ namespace TELRIVIA.MLV5.Common.File
                 foreach (VariableItem oVariableItem in oMLFile.Variables)
                 {
                     if (oVariableItem != null && oVariableItem.Type == EnumVariableType.Fix
-                        && oVariableItem.FixSettings != null && oVariableItem.FixSettings.DataType == EnumDataType.String)
+                        && oVariableItem.FixSettings != null && oVariableItem.FixSettings.DataType == EnumFixedDataType.String)
                     {
                          // Fixed string data is cut or padded to Length with the file's code page.
                          // For example, Length 4 with data of 6 units keeps the first 4.

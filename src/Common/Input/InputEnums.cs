@@ -28,7 +28,11 @@ namespace TELRIVIA.MLV5.Common.Input
     {
         Numeric,
         Char,
-        EMPTY_0
+
+        /// <summary>
+        /// 数値比較(空の値を0とする)。Numeric と同じ値
+        /// </summary>
+        EMPTY_0 = Numeric
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Input.Data;
+using Library = TELRIVIA.MLV5.Common.Design.Library;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
@@ -241,9 +242,9 @@ namespace TELRIVIA.MLV5.Common.Print
                 bool bSpeed = DesignSettings.PrintDetailSettings.HasSpeed;
                 if (this.IsMLComponent)
                 {
-                    // For a component print, NoSetting forces speed off and Component forces it
+                    // For a component print, None forces speed off and Component forces it
                     // on. Any other speed type keeps the layout's HasSpeed.
-                    if (this.MLComponentPrintInfo.SpeedType == MLComponentSpeedTypes.NoSetting)
+                    if (this.MLComponentPrintInfo.SpeedType == MLComponentSpeedTypes.None)
                     {
                         bSpeed = false;
                     }
@@ -264,11 +265,11 @@ namespace TELRIVIA.MLV5.Common.Print
                 {
                     bDepth = DesignSettings.PrintDetailSettings.HasDepth;
                 }
-                // The darkness override follows the same rule as speed: NoSetting turns it off,
+                // The darkness override follows the same rule as speed: None turns it off,
                 // Component turns it on, and otherwise the layout value is kept.
                 if (this.IsMLComponent)
                 {
-                    if (this.MLComponentPrintInfo.DarknessType == MLComponentDarknessTypes.NoSetting)
+                    if (this.MLComponentPrintInfo.DarknessType == MLComponentDarknessTypes.None)
                     {
                         bDepth = false;
                     }
@@ -442,7 +443,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 bool bSpeed = DesignSettings.PrintDetailSettings.HasSpeed;
                 if (this.IsMLComponent)
                 {
-                    if (this.MLComponentPrintInfo.SpeedType == MLComponentSpeedTypes.NoSetting)
+                    if (this.MLComponentPrintInfo.SpeedType == MLComponentSpeedTypes.None)
                     {
                         bSpeed = false;
                     }
@@ -464,7 +465,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 }
                 if (this.IsMLComponent)
                 {
-                    if (this.MLComponentPrintInfo.DarknessType == MLComponentDarknessTypes.NoSetting)
+                    if (this.MLComponentPrintInfo.DarknessType == MLComponentDarknessTypes.None)
                     {
                         bDepth = false;
                     }

@@ -713,7 +713,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         // 改行指定テキストは文字位置調整機能を適用しない
                         nProportionalPitch = 0;
                     }
-                    else if (oText.DataType == MLDs.EnumDataType.Fixed)
+                    else if (oText.DataType == MLDs.EnumDataType.Paste)
                     {
                         // 文字設定が固定データの場合は全角入力可能バイト数が不定であるため計算しない
                         nProportionalPitch = 0;

@@ -10,6 +10,7 @@ using TELRIVIA.MLV5.Common.Printer;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+	using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
 	public partial class BodyCommandBuilder : CommandBuilder
 	{
 		private void BuildTwoDimensionCodeObjectCommand(TwoDimensionCode oTwoDimensionCode, string sDesignObjectData)
@@ -85,7 +86,7 @@ namespace TELRIVIA.MLV5.Common.Print
 				// two is ever true.
 				if (HasSecurityQRCipheredData(obj2, ref sDesignObjectData))
 				{
-					flag2 = (obj2.InputMode == EnumInputMode.Cell_DataModeAutomatic);
+					flag2 = (obj2.InputMode == EnumInputMode.Auto);
 					flag = !flag2;
 				}
 			}

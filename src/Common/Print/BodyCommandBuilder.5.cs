@@ -83,8 +83,8 @@ namespace TELRIVIA.MLV5.Common.Print {
                 byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
                 this.RegistCommand(oRectangle, command);
             } else {
-                TELRIVIA.MLV5.Common.Design.IntPoint position = new TELRIVIA.MLV5.Common.Design.IntPoint(oRectangle.X, oRectangle.Y);
-                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array;
+                TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oRectangle.X, oRectangle.Y);
+                TELRIVIA.MLV5.IntRect[] array;
                 // The returned shape type determines how many entries the array holds and what
                 // each one means. Rectangle and Circle use [0]. Ovals use [0]-[1] for arcs and
                 // [2]-[3] for straight sides. Rounded rectangles use [0]-[3] for corner quadrants,
@@ -197,7 +197,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                 });
                 // The native triangle command is positioned from GetCommandLocate rather than from
                 // X/Y.
-                TELRIVIA.MLV5.Common.Design.IntPoint commandLocate = oTriangle.GetCommandLocate();
+                TELRIVIA.MLV5.IntPoint commandLocate = oTriangle.GetCommandLocate();
                 this.ReplaceLocateCommand(oTriangle.Rotation, commandLocate.X, commandLocate.Y, ref _command2);
                 this.ReplaceBodyParam("[SideLength]", ref _command2, new object[]{
                     oTriangle.GetSideLength()
@@ -238,7 +238,7 @@ namespace TELRIVIA.MLV5.Common.Print {
             } else {
                 // The native arc command is positioned from GetCommandLocate and takes the radius.
                 // The Arc value selects which part of the circle is drawn.
-                TELRIVIA.MLV5.Common.Design.IntPoint commandLocate = oCircle.GetCommandLocate();
+                TELRIVIA.MLV5.IntPoint commandLocate = oCircle.GetCommandLocate();
                 byte[] command2 = this.CreateArcCommand(oCircle.Rotation, commandLocate.X, commandLocate.Y, oCircle.GetRadius(), oCircle.BorderThickness, oCircle.Arc, oCircle.PrintColor);
                 this.RegistCommand(oCircle, command2);
             }
@@ -262,10 +262,10 @@ namespace TELRIVIA.MLV5.Common.Print {
                 byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
                 this.RegistCommand(oTable, command);
             } else {
-                TELRIVIA.MLV5.Common.Design.IntPoint position = new TELRIVIA.MLV5.Common.Design.IntPoint(oTable.X, oTable.Y);
-                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array;
-                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array2;
-                TELRIVIA.MLV5.Common.Design.Data.IntRect[] array3;
+                TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oTable.X, oTable.Y);
+                TELRIVIA.MLV5.IntRect[] array;
+                TELRIVIA.MLV5.IntRect[] array2;
+                TELRIVIA.MLV5.IntRect[] array3;
                 // array has the same layout as in the rectangle case and describes the outer
                 // border. array2 holds the inner vertical rules and array3 the inner horizontal
                 // rules. Those are drawn after the border.
@@ -333,12 +333,12 @@ namespace TELRIVIA.MLV5.Common.Print {
                     this.RegistCommand(oTable, command9);
                 }
                 // Each inner vertical rule becomes its own command. An empty array adds nothing.
-                foreach (TELRIVIA.MLV5.Common.Design.Data.IntRect intRect in array2) {
+                foreach (TELRIVIA.MLV5.IntRect intRect in array2) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
                     byte[] command16 = this.CreateVerticalLineCommand(oTable.Rotation, position, intRect, oTable.PrintColor);
                     this.RegistCommand(oTable, command16);
                 }
-                foreach (TELRIVIA.MLV5.Common.Design.Data.IntRect intRect2 in array3) {
+                foreach (TELRIVIA.MLV5.IntRect intRect2 in array3) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
                     byte[] command17 = this.CreateHorizontalLineCommand(oTable.Rotation, position, intRect2, oTable.PrintColor);
                     this.RegistCommand(oTable, command17);

@@ -12,6 +12,8 @@ using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
 using Font = TELRIVIA.MLV5.Common.Printer.Font;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
@@ -187,7 +189,7 @@ namespace TELRIVIA.MLV5.Common.Print
             int nBasePoint = 0;
             PrinterInfo oPrinterInfo = m_oPrinter.PrinterInfo;
             if (oPrinterInfo == null) throw new InvalidOperationException();
-            PrinterBasicInfo oPrinterBasicInfo = m_oPrinter.BasicInfo;
+            BasicInfo oPrinterBasicInfo = m_oPrinter.BasicInfo;
 
             int nSheetWidth = oPrinterInfo.Device.MM2Dot(m_oSheetSettings.SheetWidth);
             int nSheetHeight = oPrinterInfo.Device.MM2Dot(m_oSheetSettings.SheetHeight);
@@ -253,11 +255,11 @@ namespace TELRIVIA.MLV5.Common.Print
             {
                 if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
                 {
-                    if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                    if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                     {
                         oLocate.Y += m_oPrintDetailSettings.LabelGapV;
                     }
-                    if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                    if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                     {
                         oLocate.X += m_oPrintDetailSettings.LabelGapL;
                     }
@@ -265,7 +267,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     switch (oPrinterInfo.Device.BasePoint)
                     {
                         case EnumBasePointTypes.Right:
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 // The Right base point is the distance from the label's left edge
                                 // to the start of the printable area. With a sheet of 800, gaps of
@@ -288,7 +290,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             break;
 
                         case EnumBasePointTypes.Center:
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 nBasePoint =
                                     (nSheetWidth +
@@ -316,7 +318,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 }
                 else
                 {
-                    if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                    if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                     {
                         oLocate.Y -= m_oPrintDetailSettings.LabelGapV;
                     }
@@ -324,7 +326,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     // For the non-left direction the sheet is rotated 180 degrees, so both axes
                     // are mirrored against the sheet size.
                     oLocate.Y = nSheetHeight - oLocate.Y;
-                    if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                    if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                     {
                         oLocate.X =
                             nSheetWidth +
@@ -341,7 +343,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     switch (oPrinterInfo.Device.BasePoint)
                     {
                         case EnumBasePointTypes.Right:
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 nBasePoint =
                                     nSheetWidth +
@@ -360,7 +362,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             break;
 
                         case EnumBasePointTypes.Center:
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 nBasePoint =
                                     (nSheetWidth +
@@ -402,12 +404,12 @@ namespace TELRIVIA.MLV5.Common.Print
                     case EnumBasePointTypes.Right:
                         if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y += m_oPrintDetailSettings.LabelGapV;
                             }
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 oLocate.X -= m_oPrintDetailSettings.LabelGapR;
                             }
@@ -423,14 +425,14 @@ namespace TELRIVIA.MLV5.Common.Print
                         }
                         else
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y -= m_oPrintDetailSettings.LabelGapV;
                             }
 
                             oLocate.Y = nSheetHeight - oLocate.Y;
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 oLocate.X += m_oPrintDetailSettings.LabelGapL;
                             }
@@ -441,12 +443,12 @@ namespace TELRIVIA.MLV5.Common.Print
                     case EnumBasePointTypes.Left:
                         if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y += m_oPrintDetailSettings.LabelGapV;
                             }
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 oLocate.X += m_oPrintDetailSettings.LabelGapL;
                             }
@@ -454,14 +456,14 @@ namespace TELRIVIA.MLV5.Common.Print
                         }
                         else
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y -= m_oPrintDetailSettings.LabelGapV;
                             }
 
                             oLocate.Y = nSheetHeight - oLocate.Y;
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 oLocate.X -= m_oPrintDetailSettings.LabelGapR;
                             }
@@ -472,12 +474,12 @@ namespace TELRIVIA.MLV5.Common.Print
                     case EnumBasePointTypes.Center:
                         if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y += m_oPrintDetailSettings.LabelGapV;
                             }
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 // A centred sheet sits half the difference between area and sheet
                                 // width inside the printable area. For example, (832 - 800) / 2 =
@@ -499,14 +501,14 @@ namespace TELRIVIA.MLV5.Common.Print
                         }
                         else
                         {
-                            if (m_oSheetSettings.SensorType == EnumSensorTypes.Gap && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
+                            if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
                                 oLocate.Y -= m_oPrintDetailSettings.LabelGapV;
                             }
 
                             oLocate.Y = nSheetHeight - oLocate.Y;
 
-                            if (m_oSheetSettings.SheetType == EnumSheetType.LabelPaper)
+                            if (m_oSheetSettings.SheetType == EnumSheetType.Label)
                             {
                                 oLocate.X =
                                     (nArea +

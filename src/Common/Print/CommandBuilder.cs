@@ -465,7 +465,7 @@ namespace TELRIVIA.MLV5.Common.Print
         /// <param name="nLength">データを置き換える長さ</param>
         /// <param name="oData">新しいデータ</param>
         /// <returns>新しいデータ</returns>
-        protected byte[] ReplaceByteData(byte[] oOld, int nIndex, int nLength, byte[] oData)
+        protected static byte[] ReplaceByteData(byte[] oOld, int nIndex, int nLength, byte[] oData)
         {
             //古いデータと新しいデータの長さの差から、新しいデータを格納する配列を作成
             byte[] oNew = new byte[oOld.Length - nLength + oData.Length];
@@ -560,7 +560,7 @@ namespace TELRIVIA.MLV5.Common.Print
         /// </summary>
         /// <param name="sCode">メッセージID</param>
         /// <param name="oArgs">パラメータ</param>
-        protected void ShowError(string sCode, object[] oArgs)
+        protected void ShowError(string sCode, params object[] oArgs)
         {
             if (m_oPrintErrorCorection != null)
             {

@@ -12,9 +12,12 @@ using TELRIVIA.MLV5.Common.Variable.Data;
 using Line = TELRIVIA.MLV5.Common.Design.Data.Line;
 using Rectangle = TELRIVIA.MLV5.Common.Design.Data.Rectangle;
 using Triangle = TELRIVIA.MLV5.Common.Design.Data.Triangle;
+using Circle = TELRIVIA.MLV5.Common.Design.Data.Circle;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+    using Table = TELRIVIA.MLV5.Common.Design.Data.Table;
     /// <summary>
     /// プリンタコマンド作成処理クラス
     /// </summary>
@@ -90,7 +93,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         {
                             bIsVariableData = true;
 
-                            if (oVariableItem1.Type == EnumVariableType.Symbol && oVariableItem1.SymbolSettings.SymbolType == EnumInputSymbolType.Numbering)
+                            if (oVariableItem1.Type == EnumVariableType.Symbol && oVariableItem1.SymbolSettings.SymbolType == EnumSymbolType.Standard)
                             {
                                 bool bIsExpandedType = false;
                                 bool bIsComponentType = false;
@@ -150,7 +153,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         {
                             bIsVariableData = true;
 
-                            if (oVariableItem2.Type == EnumVariableType.Symbol && oVariableItem2.Type == EnumVariableType.Symbol && oVariableItem2.SymbolSettings.SymbolType == EnumInputSymbolType.Numbering)
+                            if (oVariableItem2.Type == EnumVariableType.Symbol && oVariableItem2.Type == EnumVariableType.Symbol && oVariableItem2.SymbolSettings.SymbolType == EnumSymbolType.Standard)
                             {
                                 bool bIsExpandedType = false;
                                 bool bIsComponentType = false;
@@ -316,7 +319,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 }
 
                 oGraphic.InitPrintGraphicData();
-                if (oGraphic.GraphicType == Design.EnumGraphicType.Paste || (oGraphic.GraphicType == Design.EnumGraphicType.Call && oGraphic.CallType == EnumCallType.Local))
+                if (oGraphic.GraphicType == Design.EnumGraphicType.BitMap || (oGraphic.GraphicType == Design.EnumGraphicType.Call && oGraphic.CallType == EnumCallType.Local))
                 {
                     // The flag is set before loading. A missing or unreadable file under the
                     // lenient setting is still marked loaded and is not retried.
@@ -925,9 +928,9 @@ namespace TELRIVIA.MLV5.Common.Print
                 }
 
                 int nBytes;
-                // The byte limit depends on the inlet type: Thin allows 112 bytes and every other
+                // The byte limit depends on the inlet type: I_CODE_SLI allows 112 bytes and every other
                 // type allows 256.
-                if (oRfid.InletType == EnumInletType.Thin)
+                if (oRfid.InletType == EnumInletType.I_CODE_SLI)
                 {
                     nBytes = 112;
                 }

@@ -18,6 +18,8 @@ using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Printer.Data;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
@@ -42,7 +44,7 @@ namespace TELRIVIA.MLV5.Common.Print
             bJudgePrintOut = true;
 
             // 印刷オブジェクトの場合
-            if (oDesignObject.PrintMode == EnumPrintMode.Allways)
+            if (oDesignObject.PrintMode == EnumPrintMode.Print)
             {
                 // 制御に関わる部品は常に出力される
                 return true;
@@ -237,7 +239,7 @@ namespace TELRIVIA.MLV5.Common.Print
         {
             // Label printers skip this check. On other devices, a printer-type sequence variable
             // that can be edited is rejected.
-            if (m_oLayoutFile.DesignSettings.DeviceType == EnumDeviceType.LabelPrinter)
+            if (m_oLayoutFile.DesignSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
             {
                 return false;
             }
@@ -842,7 +844,7 @@ namespace TELRIVIA.MLV5.Common.Print
         private EnumResult CheckMultipleSheetSettings()
         {
             // ラベルプリンタなら関係ない
-            if (m_oLayoutFile.DesignSettings.DeviceType == EnumDeviceType.LabelPrinter)
+            if (m_oLayoutFile.DesignSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
             {
                 return EnumResult.OK;
             }
@@ -1004,13 +1006,13 @@ namespace TELRIVIA.MLV5.Common.Print
                     oOutputCommand.Start();
                 }
 
-                EnumBaseCommandType eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.PrintAreaExtend : EnumBaseCommandType.Normal;
+                EnumBaseCommandType eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.Expanded : EnumBaseCommandType.Standard;
 
                 if (IsMLComponent)
                 {
                     if (m_oMLComponentPrintInfo.FormoverlayType == MLComponentFormoverlayTypes.Load)
                     {
-                        eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.FormOverLayExtend : EnumBaseCommandType.FormOverLay;
+                        eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.ExpandedLoad : EnumBaseCommandType.FormoverlayLoad;
                     }
                 }
 
@@ -1054,7 +1056,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 this.WinFontLogHandler.SetSheetSide(EnumTraceSheetSide.FormOverLay);
                             }
 
-                            nReturn = this.CreateCommandFormat(listLayoutObjectData, bIsExpandPrintArea ? EnumBaseCommandType.FormOverLayExtendOne : EnumBaseCommandType.FormOverLayOne, IsLastPrintData(viewStream), ref oBaseCommandBuilder, ref oBodyCommandBuilder);
+                            nReturn = this.CreateCommandFormat(listLayoutObjectData, bIsExpandPrintArea ? EnumBaseCommandType.ExpandedSave : EnumBaseCommandType.FormoverlaySave, IsLastPrintData(viewStream), ref oBaseCommandBuilder, ref oBodyCommandBuilder);
                             if (nReturn != EnumResult.OK)
                             {
                                 bErrorFlag = true;
@@ -1081,7 +1083,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 this.MLComponentPrintInfo.CommandInfos.Add(oCommandInfo);
                             }
 
-                            eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.FormOverLayExtend : EnumBaseCommandType.FormOverLay;
+                            eBaseCommandType = bIsExpandPrintArea ? EnumBaseCommandType.ExpandedLoad : EnumBaseCommandType.FormoverlayLoad;
                             bFormOverLay = true;
 
                             // ML Component形式保存に該当する場合は、フォームオーバーレイ用のデータ出力を実施して終了する

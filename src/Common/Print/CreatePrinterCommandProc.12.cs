@@ -15,6 +15,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using LibDesign = TELRIVIA.MLV5.Common.Design.Library;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
 
 namespace TELRIVIA.MLV5.Common.Print {
 	/// <summary>

@@ -19,9 +19,16 @@ using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Printer.Data;
 using Library = TELRIVIA.MLV5.Common.Design.Library;
 using LibFile = TELRIVIA.MLV5.Common.File.Library;
+using Circle = TELRIVIA.MLV5.Common.Design.Data.Circle;
+using Line = TELRIVIA.MLV5.Common.Design.Data.Line;
+using Rectangle = TELRIVIA.MLV5.Common.Design.Data.Rectangle;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
+using Triangle = TELRIVIA.MLV5.Common.Design.Data.Triangle;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+    using Table = TELRIVIA.MLV5.Common.Design.Data.Table;
+    using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
     /// <summary>
     /// 印刷作業前データ作成プロセスクラス
     /// </summary>

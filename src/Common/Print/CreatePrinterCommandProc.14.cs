@@ -9,9 +9,16 @@ using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using Circle = TELRIVIA.MLV5.Common.Design.Data.Circle;
+using Line = TELRIVIA.MLV5.Common.Design.Data.Line;
+using Rectangle = TELRIVIA.MLV5.Common.Design.Data.Rectangle;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
+using Triangle = TELRIVIA.MLV5.Common.Design.Data.Triangle;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+  using Table = TELRIVIA.MLV5.Common.Design.Data.Table;
+  using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
   /// <summary>
   /// プリンタコマンド作成で利用するプロシージャクラス
   /// </summary>
@@ -678,7 +685,7 @@ namespace TELRIVIA.MLV5.Common.Print
 
           // GSIシンボル
           if (oVariable.Type == EnumVariableType.Symbol
-            && oVariable.SymbolSettings.SymbolType == EnumSymbolApproachType.None)
+            && oVariable.SymbolSettings.SymbolType == EnumSymbolType.Standard)
           {
             bool bDataBarTypeAI = false;
             bool bStackedTypeAI = false;
@@ -830,7 +837,7 @@ namespace TELRIVIA.MLV5.Common.Print
           bool bDataMatrixUseAI = false;
           // AIを使用して変換する場合
           if (oVariable.Type == EnumVariableType.Symbol
-            && oVariable.SymbolSettings.SymbolType == EnumSymbolApproachType.None)
+            && oVariable.SymbolSettings.SymbolType == EnumSymbolType.Standard)
           {
             bool bDataBarTypeAI = false;
             bool bStackedTypeAI = false;
@@ -921,7 +928,7 @@ namespace TELRIVIA.MLV5.Common.Print
           // AIを使用して変換する場合
           if (oVariable.Type == EnumVariableType.Symbol
             && oVariable.Type == EnumVariableType.Symbol
-            && oVariable.SymbolSettings.SymbolType == EnumSymbolApproachType.None)
+            && oVariable.SymbolSettings.SymbolType == EnumSymbolType.Standard)
           {
             bool bDataBarTypeAI = false;
             bool bStackedTypeAI = false;

@@ -72,7 +72,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 byte[] oGraphicData;
 
                 //固定図形または参照図形名指定のみの参照図形
-                if (oGraphic.GraphicType == TELRIVIA.MLV5.Common.Design.EnumGraphicType.Fixed || (oGraphic.GraphicType == TELRIVIA.MLV5.Common.Design.EnumGraphicType.Call && oGraphic.CallType == TELRIVIA.MLV5.Common.Design.EnumCallType.NameOnly))
+                if (oGraphic.GraphicType == TELRIVIA.MLV5.Common.Design.EnumGraphicType.BitMap || (oGraphic.GraphicType == TELRIVIA.MLV5.Common.Design.EnumGraphicType.Call && oGraphic.CallType == TELRIVIA.MLV5.Common.Design.EnumCallType.NameOnly))
                 {
                     //ファイル名指定の固定図形と参照図形
                     if (oGraphic.EntryMethod == TELRIVIA.MLV5.Common.Design.EnumEntryMethod.Path && oGraphic.GraphicType != TELRIVIA.MLV5.Common.Design.EnumGraphicType.Call)
@@ -532,7 +532,7 @@ namespace TELRIVIA.MLV5.Common.Print
         /// </summary>
         /// <param name="sCode">メッセージID</param>
         /// <param name="oArgs">パラメータ</param>
-        private void ShowError(string sCode, object[] oArgs)
+        private void ShowError(string sCode, params object[] oArgs)
         {
             if (m_oPrintErrorCorection != null)
             {

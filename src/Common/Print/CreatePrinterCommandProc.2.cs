@@ -793,7 +793,7 @@ namespace TELRIVIA.MLV5.Common.Print
 
                     // Any result other than Success stops the run. The plug-in's own error message
                     // is not shown.
-                    if (enumResult != EnumSpecialEditResult.Success)
+                    if (enumResult != EnumSpecialEditResult.OK)
                     {
                         ShowError("Err06011101", new object[] { oVariable.Name });
                         return false;

@@ -10,6 +10,7 @@ using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Input.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 
 
@@ -378,7 +379,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // 「編集」もしくは「編集＋制限」かつ「子でない」変数を抽出する。
             IEnumerable<VariableItem> oTargetVariableList;
             // Only edit and edit-plus-validate variables that are not children are edited here.
-            oTargetVariableList = oVariableList.Where( ( oItem ) => { return ( ( oItem.EditParameterType == EnumVariableEditParameterType.Edit ) || ( oItem.EditParameterType == EnumVariableEditParameterType.EditValidate ) )
+            oTargetVariableList = oVariableList.Where( ( oItem ) => { return ( ( oItem.EditParameterType == (int)EnumVariableEditParameterType.Edit ) || ( oItem.EditParameterType == (int)EnumVariableEditParameterType.EditValidate ) )
                                                                           && ( oItem.IsChild == false ); } );
 
             //-------------------------------------
@@ -757,7 +758,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     // 位置調整
                     //-------------------------------------
                     String sJustifyStringEditString;
-                    if ( ( bIsExecuteEditFunction == false ) || ( oTargetVariable.EditParameter.Alignment == EnumAlignment.None ) )
+                    if ( ( bIsExecuteEditFunction == false ) || ( oTargetVariable.EditParameter.Alignment == EnumAlignmentEdit.None ) )
                     {
                         // 新しい文字列を格納
                         sJustifyStringEditString = sAddedCharacters;
@@ -847,7 +848,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 if ( ( oTargetVariableStringArray.Length > 1 ) )
                 {
                     // 改行単依配列の場合
-                    this.SetDataToVariableRecord( Common.LibString.MakeSeparatorText( oTargetVariableStringArray, new String( '\x0006', 1 ) ), EnumVariableEditDataModify.Padding, false, eReference, oTargetVariable, oVariableList, ref oVariableData );
+                    this.SetDataToVariableRecord( LibString.MakeSeparatorText( oTargetVariableStringArray, new String( '\x0006', 1 ) ), EnumVariableEditDataModify.Padding, false, eReference, oTargetVariable, oVariableList, ref oVariableData );
                 }
                 else
                 {

@@ -15,6 +15,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using LibFile = TELRIVIA.MLV5.Common.File.Library;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 #pragma warning disable 1591
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Linq;
+using TELRIVIA.MLV5.Common.Printer;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
@@ -259,7 +260,7 @@ namespace TELRIVIA.MLV5.Common.Print
             this.m_oGlobalCheckTableFileInfos = new ArrayOfMLFileInfo();
 
             // Print field information exists only for form files; header and tail skip it.
-            if (oMLFile.FileType != TELRIVIA.MLV5.Common.File.Data.EnumFileType.Form)
+            if (oMLFile.FileType != TELRIVIA.MLV5.EnumFileType.Layout)
             {
                 return;
             }

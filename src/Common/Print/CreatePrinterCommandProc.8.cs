@@ -12,9 +12,12 @@ using System.Windows;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using Microsoft.Win32.SafeHandles;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
+using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+    using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
     /// <summary>
     /// プリンタコマンド作成処理クラス
     /// </summary>

@@ -8,9 +8,12 @@ using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.File.Data;
 using System.Linq;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+    using Table = TELRIVIA.MLV5.Common.Design.Data.Table;
+    using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
     /// <summary>印刷命令作成</summary>
     public partial class CreatePrinterCommandProc
     {
@@ -315,7 +318,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 if (!this.IsAvailableFontWidthDataTag(oText)) return false;
 
                 // Text本体
-                if (oText.DataType == EnumDataType.Define)
+                if (oText.DataType == EnumDataType.Paste)
                 {
                     //貼り付け文字
                     sData = oText.PasteText;
@@ -678,7 +681,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 VariableItem oVariableItem = null;
 
                 // Text本体
-                if (oBarcode.DataType == EnumDataType.Define)
+                if (oBarcode.DataType == EnumDataType.Paste)
                 {
                     //貼り付け文字
                     sData = oBarcode.PasteData;
@@ -899,7 +902,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 VariableItem oVariableItem = null;
 
                 // Text本体
-                if (oTwoDimensionCode.DataType == EnumDataType.Define)
+                if (oTwoDimensionCode.DataType == EnumDataType.Paste)
                 {
                     //貼り付け文字
                     sData = oTwoDimensionCode.PasteData;

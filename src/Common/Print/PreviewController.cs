@@ -15,6 +15,8 @@ using TELRIVIA.MLV5.Common.Printer;
 
 namespace TELRIVIA.MLV5.Common.Print
 {
+	using Table = TELRIVIA.MLV5.Common.Design.Data.Table;
+	using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
 	/// <summary>
 	/// プレビューコントローラ
 	/// </summary>
@@ -207,7 +209,7 @@ namespace TELRIVIA.MLV5.Common.Print
 				sBodyLayoutFullPath	= oInfo.BodyLayoutFilePath;
 				sBodyLayoutCodePage	= oInfo.BodyLayoutCodePage;
 				
-				if( oInfo.Layout.FileType == FileType.Layout )
+				if( oInfo.Layout.FileType == EnumFileType.Layout )
 				{
 					oSettings1 = oInfo.Layout.DesignSettings.Clone() as DesignSettings;
 					
@@ -268,7 +270,7 @@ namespace TELRIVIA.MLV5.Common.Print
 					{
 						int iNumberOfX = 0;
 						int iNumberOfY = 0;
-						if( oSettings1.MultipleSettings.Orientation == EnumMultipleOrientation.Vertical )
+						if( oSettings1.MultipleSettings.Orientation == EnumOrientation.Vertical )
 						{
 							iNumberOfX = iDataIndex % oSettings1.MultipleSettings.HorizontalNumber;
 							iNumberOfY = iDataIndex / oSettings1.MultipleSettings.HorizontalNumber;

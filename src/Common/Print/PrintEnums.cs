@@ -109,4 +109,19 @@ namespace TELRIVIA.MLV5.Common.Print
         /// </summary>
         Sorting = StaticConst.SortCutType.On,
     }
+
+    /// <summary>
+    /// 変数の編集パラメータの種類（VariableItem.EditParameterType の値）
+    /// </summary>
+    public enum EnumVariableEditParameterType
+    {
+        /// <summary>
+        /// 編集＋制限（文字入力）
+        /// </summary>
+        EditValidate = 0,
+        /// <summary>
+        /// 編集
+        /// </summary>
+        Edit = 1,
+    }
 }

@@ -3,7 +3,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 
 using TELRIVIA.MLV5.Common.App.Data;
-using mlvpc;
 
 
 namespace TELRIVIA.MLV5.Common.Print
@@ -342,7 +341,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         {
 
                             //Investigate範囲の数値、小数第一位以下の文字列を抽出
-                            sTmpTaxRate = TELRIVIA.MLV5.Common.LibString.SpanIncluding(sTmpTaxRate, "0123456789.");
+                            sTmpTaxRate = TELRIVIA.MLV5.LibString.SpanIncluding(sTmpTaxRate, "0123456789.");
                             
 
                             // SpanIncluding leaves only the leading run of digits and dots. Text

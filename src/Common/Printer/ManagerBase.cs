@@ -102,12 +102,6 @@ namespace TELRIVIA.MLV5.Common.Printer
 			get { return m_oFonts; }
 		}
 
-		/// <summary>シンボル一覧</summary>
-		public Symbols Symbols
-		{
-			get { return m_oSymbols; }
-		}
-
 		/// <summary>プリンタドライバを使うか(テルリビアプリンタ以外のデバイス)</summary>
 		public bool EnablePrinterDriver { get; set; }
 		#endregion

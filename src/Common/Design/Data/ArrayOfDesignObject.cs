@@ -1,9 +1,6 @@
-using TELRIVIA.MLV5.Common.CommandSupportFunction.BarcodeCommand.Data;
-using TELRIVIA.MLV5.Common.Design.BarcodeIndexer.Data;
-using TELRIVIA.MLV5.Common.Design.CharacterProduction.Data;
-using TELRIVIA.MLV5.Common.Design.Shape.Data;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 using System;
 using System.Linq;
 

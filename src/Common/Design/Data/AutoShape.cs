@@ -141,7 +141,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
         {
             get
             {
-                if (PrintMode != EnumPrintMode.All)
+                if (PrintMode != EnumPrintMode.Print)
                     return false;
 
                 return true;

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.IO;
+using TELRIVIA.MLV5.Common.App.Data;
 
 namespace TELRIVIA.MLV5.Common.Design.Data
 {

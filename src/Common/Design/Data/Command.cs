@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using TELRIVIA.MLV5.Common.Variable.Data;
 using TELRIVIA.MLV5.Common.File;
 using TELRIVIA.MLV5.Common.Variable;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.Print.Data;
 using TELRIVIA.MLV5.Common.Design;

@@ -287,4 +287,64 @@ namespace TELRIVIA.MLV5.Common.Design.Data
         Path,
         Capture
     }
+
+    /// <summary>
+    /// 自由方向の線の向き（始点→終点の方位）
+    /// </summary>
+    public enum EnumFreeDirection
+    {
+        NWSE,
+        SWNE,
+        NESW,
+        SENW
+    }
+
+    /// <summary>
+    /// 多面付けの配置の指定方法
+    /// </summary>
+    public enum EnumArrangement
+    {
+        /// <summary>1面ごとの大きさと個数を指定</summary>
+        Individual,
+        /// <summary>個数を指定（1面の大きさは用紙から求める）</summary>
+        Number,
+        /// <summary>1面の大きさを指定（縦の個数は用紙から求める）</summary>
+        Fit
+    }
+
+    /// <summary>
+    /// 多面付けで面を並べる向き
+    /// </summary>
+    public enum EnumOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+
+    /// <summary>
+    /// アウトパレットの表示状態
+    /// </summary>
+    public enum EnumOutsidePaletteVisibility
+    {
+        Visible,
+        Collapsed
+    }
+
+    /// <summary>
+    /// 排紙方向（Backward は 180 度回転して印字）
+    /// </summary>
+    public enum EnumSheetDirection
+    {
+        Forward,
+        Backward
+    }
+
+    /// <summary>
+    /// プリンタの漢字コード
+    /// </summary>
+    public enum EnumPrinterKanjiCode
+    {
+        ShiftJIS,
+        JIS
+    }
 }

@@ -9,7 +9,6 @@ using System.Drawing.Printing;
 using System.Printing;
 
 using TELRIVIA.MLV5.Common.File;
-using TELRIVIA.MLV5.Common.Window;
 
 namespace TELRIVIA.MLV5.Common.Design.Data
 {
@@ -61,7 +60,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 				}
 			}
 		}
-		private EnumDeviceType m_eDeviceType = EnumDeviceType.Printer;
+		private EnumDeviceType m_eDeviceType = EnumDeviceType.TelriviaPrinter;
 
 		/// <summary>
 		/// 出力機種名
@@ -246,7 +245,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 				}
 			}
 		}
-		private EnumCoordinateUnit m_eCoordinateUnit = EnumCoordinateUnit.mm;
+		private EnumCoordinateUnit m_eCoordinateUnit = EnumCoordinateUnit.Mm;
 
 		/// <summary>
 		/// 表面のディスプレイ設定情報
@@ -561,11 +560,11 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 				Library.MmToDot(nDotDensity, this.m_oSheetSettings.SheetWidth),
 				Library.MmToDot(nDotDensity, this.m_oSheetSettings.SheetHeight));
 			//++ ラベル上下左右余白も含める ++//
-			if ((this.DeviceType == EnumDeviceType.Printer) &&
-				(this.m_oSheetSettings.SheetType == EnumSheetType.Continuous) &&
+			if ((this.DeviceType == EnumDeviceType.TelriviaPrinter) &&
+				(this.m_oSheetSettings.SheetType == EnumSheetType.Label) &&
 				this.m_oPrintDetailSettings != null)
 			{
-				// For continuous stock on a label printer the gaps are added to the dot size as
+				// For label stock on a Telrivia printer the gaps are added to the dot size as
 				// they stand, with no mm-to-dot conversion, so they are taken as already in dots.
 				oReturn.Width += this.m_oPrintDetailSettings.LabelGapL + this.m_oPrintDetailSettings.LabelGapR;
 				oReturn.Height += this.m_oPrintDetailSettings.LabelGapV;
@@ -735,7 +734,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 		/// <param name="sDriverName">ドライバー名</param>
 		public void UpdatePrinterDriver(System.Drawing.Printing.PrinterSettings oPrinterSettings, string sDriverName, bool bIsPrint = false)
 		{
-			if (this.DeviceType == EnumDeviceType.Printer) return;
+			if (this.DeviceType == EnumDeviceType.TelriviaPrinter) return;
 			if (oPrinterSettings.IsValid == false) return;
 			/// 余白変更フラグ
 			bool bChangedMargin = false;

@@ -1,4 +1,3 @@
-using TELRIVIA.MLV5.Common.Library.Data;
 using System;
 using System.Xml.Serialization;
 

@@ -591,8 +591,8 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 		{
 			get
 			{
-				// Only lines in Normal print mode can be shown as an overlay.
-				if (this.PrintMode != EnumPrintMode.Normal)
+				// Only lines in Print mode can be shown as an overlay.
+				if (this.PrintMode != EnumPrintMode.Print)
 				{
 					return false;
 				}
@@ -869,9 +869,9 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 			this.LineLength = Library.ExchangeDpm(this.LineLength, nOldDpm, nNewDpm);
 			// The minimum length is 4 dots for a DPM of 24 and 2 dots otherwise.
 			int nMin = (nNewDpm == 24.0) ? Const.LineLength.Min_24dot : Const.LineLength.Min_8or12dot;
-			if (oDeviceType == EnumDeviceType.Designer)
+			if (oDeviceType == EnumDeviceType.TelriviaPrinter)
 			{
-				// The designer clamps the length to the printer's printable area height. Other
+				// A Telrivia printer clamps the length to the printer's printable area height. Other
 				// device types clamp it to 1456 mm converted to dots.
 				this.LineLength = Library.RoundRange(this.LineLength, nMin, oNewPrinterInfo.Area.Height);
 			}
@@ -881,9 +881,9 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 				this.LineLength = Library.RoundRange(this.LineLength, nMin, nMax);
 			}
 			this.StrokeThickness = Library.ExchangeDpm(this.StrokeThickness, nOldDpm, nNewDpm);
-			if (oDeviceType == EnumDeviceType.Designer)
+			if (oDeviceType == EnumDeviceType.TelriviaPrinter)
 			{
-				// The designer limits thickness to 1..99 dots. Other device types allow 1 dot up
+				// A Telrivia printer limits thickness to 1..99 dots. Other device types allow 1 dot up
 				// to 100 mm converted to dots.
 				this.StrokeThickness = Library.RoundRange(this.StrokeThickness, Const.StrokeThickness.Min, Const.StrokeThickness.Max);
 			}

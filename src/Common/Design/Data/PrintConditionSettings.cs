@@ -1,6 +1,4 @@
 using System;
-using TELRIVIA.MLV5.Common.Properties;
-using TELRIVIA.MLV5.Common.UI.Data;
 using Variable = TELRIVIA.MLV5.Common.Variable;
 using VData = TELRIVIA.MLV5.Common.Variable.Data;
 
@@ -15,7 +13,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
     {
         #region フィールド
         /// <summary>結果参照種別</summary>
-        private EnumCoditionDataType m_eConditionDataType;
+        private EnumConditionDataType m_eConditionDataType;
         /// <summary>印字条件が指定する参照先</summary>
         private Variable.EnumVariableReference m_eVariableReference;
         /// <summary>印字条件種別</summary>
@@ -35,7 +33,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
         /// ：DataQuantity(Wrtieタグ),DataSort(Sortタグ),DataDelete(Deleteタグ),DataUpload(Uploadタグ)
         ///   DataDownload(Donwloadタグ),Data(Dataタグ)
         /// </summary>
-        public EnumCoditionDataType ConditionDataType
+        public EnumConditionDataType ConditionDataType
         {
             get { return m_eConditionDataType; }
             set

@@ -2,12 +2,9 @@ using System;
 
 
 
-using TELRIVIA.Common.XmlTool;
 
-using COMMON = TELRIVIA.Common;
 using TELRIVIA.MLV5.Common.Design.Data.Base;
 
-using PRINTER = TELRIVIA.MLV5.Printer;
 
 namespace TELRIVIA.MLV5.Common.Design.Data
 {

@@ -1,5 +1,4 @@
 using TELRIVIA.MLV5.Common.Design.Data.Base;
-using TELRIVIA.MLV5.Common.Library.Data;
 using System;
 using System.Xml.Serialization;
 

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using TELRIVIA.MLV5.Common.Design.UI.View.Shapes;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable.Data;
-using TELRIVIA.MLV5.Common.Design.UI.App;
 
 using MW = System.Windows;
 using MWMed = System.Windows.Media;
@@ -513,11 +512,11 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 		[XmlIgnore()]
 		public override bool CanFormOverLay
 		{
-			// Only a Scalable print mode allows grouping. Every other mode returns false.
+			// Only the Print mode allows grouping. Every other mode returns false.
 			get
 			{
 				// スケーラブルにしかグループ化できない
-				if (PrintMode != EnumObjectPrintMode.Scalable)
+				if (PrintMode != EnumPrintMode.Print)
 				{
 					return false;
 				}

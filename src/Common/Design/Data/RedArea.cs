@@ -137,7 +137,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 			get
 			{
 				// 切取り線以外に重ねて配置できない
-				if (PrintMode != EnumPrintMode.Normal)
+				if (PrintMode != EnumPrintMode.Print)
 				{
 					return false;
 				}

@@ -6,6 +6,7 @@ using TELRIVIA.MLV5.Common.App.Data;
 using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 
 namespace TELRIVIA.MLV5.Common.Design.Data
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using TELRIVIA.MLV5.Common.File;
-using TELRIVIA.MLV5.Common.Window;
 
 namespace TELRIVIA.MLV5.Common.Design.Data
 {

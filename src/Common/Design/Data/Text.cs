@@ -14,6 +14,7 @@ using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 using TELRIVIA.MLV5.Controls;
 using TELRIVIA.MLV5.Win32APIs;
 
@@ -1309,7 +1310,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
                     return false;
                 }
                 // Fix印字の場合は、使用不可、Var印字可
-                else if (this.PrintMode != EnumPrintModeType.None)
+                else if (this.PrintMode != EnumPrintMode.Print)
                 {
                     return false;
                 }

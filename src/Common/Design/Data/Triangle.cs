@@ -235,7 +235,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
             get
             {
                 // Only objects printed in every mode can be placed in a form overlay.
-                if (PrintMode != EnumPrintMode.All)
+                if (PrintMode != EnumPrintMode.Print)
                     return false;
 
                 return true;

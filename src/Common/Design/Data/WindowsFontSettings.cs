@@ -1,6 +1,4 @@
 using TELRIVIA.MLV5.Common.App.Data;
-using TELRIVIA.MLV5.Common.Library.Data;
-using TELRIVIA.MLV5.Common.Library.Font;
 using TELRIVIA.MLV5.Controls;
 using System;
 using System.Windows;

@@ -2,7 +2,6 @@ using System;
 
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using TELRIVIA.MLV5.Common.Output.Data;
 
 namespace TELRIVIA.MLV5.Common.ExChar.Data
 {

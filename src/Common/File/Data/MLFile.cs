@@ -13,6 +13,8 @@ using TELRIVIA.MLV5.Common.Sort.Data;
 using TELRIVIA.MLV5.Common.Table;
 using TELRIVIA.MLV5.Common.Table.Data;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using InputSettings = TELRIVIA.MLV5.Common.Input.Data.InputSettings;
+using EnumEntryMethod = TELRIVIA.MLV5.Common.Design.EnumEntryMethod;
 using System.IO;
 using System.Diagnostics;
 using System.Reflection;

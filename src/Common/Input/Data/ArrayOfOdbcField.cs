@@ -1,3 +1,6 @@
+// A second copy of ArrayOfOdbcField: ArrayOfOdbcField.2.cs holds the fuller one (with GetFieldName),
+// so this copy stays out of the build.
+#if false
 using System;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
@@ -30,3 +33,4 @@ namespace TELRIVIA.MLV5.Common.Input.Data
     }
     #endregion
 }
+#endif

@@ -8,6 +8,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 {
 	/// <summary>
 	/// 入力項目の入力オブジェクトです。印刷データの1フィールドに対応し、変数に値を渡します。
+	/// フォント設定と編集表示設定はレイアウトファイルから読まれたときだけ持ちます。
 	/// </summary>
 	[Serializable]
 	public class Input : InputObject
@@ -27,8 +28,8 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 		private bool m_bIsDirectTable = false;
 		private TableDisplaySettings m_oTableDisplaySettings = new TableDisplaySettings();
 		private InputCheckSettings m_oInputCheckSettings = new InputCheckSettings();
-		private EditDisplaySettings m_oEditDisplaySettings = new EditDisplaySettings();
-		private InputFontSettings m_oInputFontSettings = new InputFontSettings();
+		private EditDisplaySettings m_oEditDisplaySettings = null;
+		private InputFontSettings m_oInputFontSettings = null;
 		private int m_nInputWidth = 0;
 		private int m_nEditDisplayWidth = 0;
 		private bool m_bIsHistorySave = false;

@@ -177,8 +177,8 @@ namespace TELRIVIA.MLV5.Common.Sort.Data
                         continue;
                     }
 
-                    // 判定対象をカウントアップ
-                    if (oJudgeValue.Values[nIndex].Condition == EnumCondition.Equal)
+                    // 条件なしの判定値をカウントアップ(すべて条件なしの候補は選ばない)
+                    if (oJudgeValue.Values[nIndex].Condition == EnumCondition.Non)
                     {
                         nJudgeValid++;
                     }

@@ -36,7 +36,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
     /// </summary>
     public enum EnumFixedDataType
     {
-        Char,
+        String,
         Hex
     }
 
@@ -159,8 +159,13 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
     public enum EnumSymbolType
     {
         Normal,
-        Standard,
         AI,
+
+        /// <summary>
+        /// AI と同じ値(GS1 標準の AI シンボル)
+        /// </summary>
+        Standard = AI,
+
         HighCapacityADCMedia
     }
 

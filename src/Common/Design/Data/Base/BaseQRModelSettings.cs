@@ -1,9 +1,6 @@
 using System;
 
-using TELRIVIA.Common.XmlTool;
-using COMMON = TELRIVIA.Common;
 
-using PRINTER = TELRIVIA.MLV5.Printer;
 
 namespace TELRIVIA.MLV5.Common.Design.Data.Base
 {

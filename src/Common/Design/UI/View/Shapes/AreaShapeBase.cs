@@ -51,7 +51,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 		private IntPoint m_oPointRotation0;
 		protected EnumEffectType m_oEffectType;
 		protected ReverseShapeContent m_oReverseShape;
-		protected string ERROR_COLOR_OVERLAY;
+		protected const string ERROR_COLOR_OVERLAY = "カラープリンタでは、バーコード、2次元コード、コンポジットシンボルとグラフィックを重ねて配置できません。";
 		private List<AreaShapeBase> m_oPreviouseIntersectBackObjects;
 		private List<AreaShapeBase> m_oPreviouseIntersectFrontObjects;
 		protected Exception m_oRenderException;

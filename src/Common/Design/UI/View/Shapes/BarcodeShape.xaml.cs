@@ -15,6 +15,7 @@ using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Controls;
 using TELRIVIA.MLV5.Effects;
 using LanbeVo.Designer.Drawing;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 {
@@ -1807,15 +1808,15 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 						oLogFont.lfWidth = oLogfont.Width;
 						oLogFont.lfEscapement = oLogfont.Escapement;
 						oLogFont.lfOrientation = oLogfont.Orientation;
-						oLogFont.lfWeight = oLogfont.Weight;
-						oLogFont.lfItalic = oLogfont.Italic;
-						oLogFont.lfUnderline = oLogfont.Underline;
-						oLogFont.lfStrikeOut = oLogfont.StrikeOut;
-						oLogFont.lfCharSet = oLogfont.CharSet;
-						oLogFont.lfOutPrecision = oLogfont.OutPrecision;
-						oLogFont.lfClipPrecision = oLogfont.ClipPrecision;
-						oLogFont.lfQuality = oLogfont.Quality;
-						oLogFont.lfPitchAndFamily = oLogfont.PitchAndFamily;
+						oLogFont.lfWeight = (Int32)oLogfont.Weight;
+						oLogFont.lfItalic = Convert.ToByte(oLogfont.Italic);
+						oLogFont.lfUnderline = Convert.ToByte(oLogfont.Underline);
+						oLogFont.lfStrikeOut = Convert.ToByte(oLogfont.StrikeOut);
+						oLogFont.lfCharSet = (byte)oLogfont.CharSet;
+						oLogFont.lfOutPrecision = (byte)oLogfont.OutPrecision;
+						oLogFont.lfClipPrecision = (byte)oLogfont.ClipPrecision;
+						oLogFont.lfQuality = (byte)oLogfont.Quality;
+						oLogFont.lfPitchAndFamily = (byte)oLogfont.PitchAndFamily;
 						oLogFont.lfFaceName = oLogfont.FaceName;
 
 						oSystemFont = System.Drawing.Font.FromLogFont(oLogFont);

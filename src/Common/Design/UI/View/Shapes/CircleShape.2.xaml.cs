@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-using TELRIVIA.MLV5.Common.Data;
 using TELRIVIA.MLV5.Common.Design.Data;
 
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes

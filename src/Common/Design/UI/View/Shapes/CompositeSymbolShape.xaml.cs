@@ -14,7 +14,6 @@ using System.Runtime.InteropServices;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Design.Data;
 using LanbeVo.Designer.Drawing;
-using LanbeVo.Drawing;
 using Size = System.Drawing.Size;
 using Point = System.Windows.Point;
 using Color = System.Windows.Media.Color;

@@ -391,15 +391,15 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     this.GetObjectAttribute(bMultiplePrintTarget, ViewModel.MyData.HasGlobalInfoReference);
                     oOnColor = Colors.Black;
                     oReverseOnColor = Colors.Black;
-                    // With threshold conversion the monochrome off colour is transparent, and
+                    // With simple (threshold) conversion the monochrome off colour is transparent, and
                     // otherwise it is white. This feeds the change check below.
-                    oOffColor = (ViewModel.MyData.ActualConvertMethod == ConvertMethod.Threshold)
+                    oOffColor = (ViewModel.MyData.ActualConvertMethod == EnumConvertMethod.Simple)
                         ? Colors.Transparent : Colors.White;
                     oReverseOffColor = Colors.Transparent;
                 }
 
-                // Threshold images are shown as they are, without recolouring.
-                if (ViewModel.MyData.ActualConvertMethod == ConvertMethod.Threshold)
+                // Simple (threshold) images are shown as they are, without recolouring.
+                if (ViewModel.MyData.ActualConvertMethod == EnumConvertMethod.Simple)
                 {
                     this.imgBaseContent.Source = this.m_oBitmap;
                 }
@@ -623,11 +623,11 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             if (m_oErrorList.Count > 0)
             {
                 // エラーリスト内の該当アイテム削除
-                if (m_oErrorList.Contains(ShapeBase.ERROR_COLOR_OVERLAY))
+                if (m_oErrorList.Contains(AreaShapeBase.ERROR_COLOR_OVERLAY))
                 {
                     if (bTempIsValidColorMulti)
                     {
-                        m_oErrorList.Remove(ShapeBase.ERROR_COLOR_OVERLAY);
+                        m_oErrorList.Remove(AreaShapeBase.ERROR_COLOR_OVERLAY);
                         bNotifyDataChange = true;
                     }
                 }

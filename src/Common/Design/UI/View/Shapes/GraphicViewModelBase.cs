@@ -41,9 +41,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             {
                 if (this.MyData.PrintGraphicData != null && this.MyData.PrintGraphicData.Length > 0)
                 {
-                    // Only the DitherlResolutionAuto method yields 32 bpp print data; every other
+                    // Only the None method (no conversion) yields 32 bpp print data; every other
                     // method is read as 1 bpp.
-                    if (this.MyData.ActualConvertMethod == EnumBitmapConvertMethod.DitherlResolutionAuto)
+                    if (this.MyData.ActualConvertMethod == EnumConvertMethod.None)
                     {
                         oBitmap = LibImage.GetBitmapSourceFrom32bppPixels(this.MyData.PrintPixelWidth, this.MyData.PrintPixelHeight, this.MyData.PrintGraphicData, true);
                     }

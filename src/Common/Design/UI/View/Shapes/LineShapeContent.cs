@@ -204,7 +204,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 }
                 finally
                 {
-                    if (oContext != null) oContext.Dispose();
+                    if (oContext != null) ((IDisposable)oContext).Dispose();
                 }
                 return new DrawingBrush(oGroup);
             }

@@ -6,6 +6,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
+    using TELRIVIA.MLV5.Common.Design.Data;
 
     /// <summary>
     /// Canvas that draws what a reverse-printed shape shows over the shapes it overlaps; the whole

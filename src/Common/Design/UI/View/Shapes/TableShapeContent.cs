@@ -248,7 +248,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
 			// 枠罫線ペン
 			Pen oPen = new Pen(oOnBrush, nBorderThickness);
-			oPen.DashStyle = Tools.Library.GetDashStyle(EnumLineType.Solid);
+			oPen.DashStyle = Library.GetDashStyle(EnumLineType.Solid);
 
 			// 枠超えグループ
 			GeometryGroup oClipGeoGroup = new GeometryGroup();
@@ -559,7 +559,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 					// 横線移動時
 
 					// ドット位置を割り出す //
-					int nDot = Tools.Library.PixelToDot(nDotDensity, oPoint.Y, TELRIVIA.MLV5.Common.Design.UI.View.LibImage.DpiY);
+					int nDot = Library.PixelToDot(nDotDensity, oPoint.Y, LibImage.DpiY);
 
 					for (int i = 0; i < oShape.ViewModel.MyData.VerticalLocation.Count; i++)
 					{
@@ -580,7 +580,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 					// 縦線移動時
 
 					// ドット位置を割り出す
-					int nDot = Tools.Library.PixelToDot(nDotDensity, oPoint.X, TELRIVIA.MLV5.Common.Design.UI.View.LibImage.DpiX);
+					int nDot = Library.PixelToDot(nDotDensity, oPoint.X, LibImage.DpiX);
 
 					for (int i = 0; i < oShape.ViewModel.MyData.HorizontalLocation.Count; i++)
 					{
@@ -693,7 +693,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 						// The pixel position is converted back into dots at the current density,
 						// so the model stores dots rather than pixels. The update runs inside
 						// UpdateBegin/UpdateEnd.
-						oShape.ViewModel.MyData.VerticalLocation[m_nMovingLocationNumber - 1] = Tools.Library.PixelToDot(nDotDensity, oStart.Y, TELRIVIA.MLV5.Common.Design.UI.View.LibImage.DpiY);					
+						oShape.ViewModel.MyData.VerticalLocation[m_nMovingLocationNumber - 1] = Library.PixelToDot(nDotDensity, oStart.Y, LibImage.DpiY);					
 						oShape.ViewModel.MyData.VerticalLocationUpdateEnd();						
 					}
 				}
@@ -709,7 +709,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 						}
 
 						oShape.ViewModel.MyData.HorizontalLocationUpdateBegin();
-						oShape.ViewModel.MyData.HorizontalLocation[m_nMovingLocationNumber - 1] = Tools.Library.PixelToDot(nDotDensity, oStart.X, TELRIVIA.MLV5.Common.Design.UI.View.LibImage.DpiX);						
+						oShape.ViewModel.MyData.HorizontalLocation[m_nMovingLocationNumber - 1] = Library.PixelToDot(nDotDensity, oStart.X, LibImage.DpiX);						
 						oShape.ViewModel.MyData.HorizontalLocationUpdateEnd();						
 					}
 				}
@@ -1225,7 +1225,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 			{
 				// ペンを作る
 				Pen oLinePen = new Pen(oOnBrush, nLineThickness);
-				oLinePen.DashStyle = Tools.Library.GetDashStyle(EnumLineType.Solid);
+				oLinePen.DashStyle = Library.GetDashStyle(EnumLineType.Solid);
 
 				// 印刷と画面表示で、異なる罫線表現方法
 				if (bOnTransparent)
@@ -1287,7 +1287,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 			{
 				// ペンを作る
 				Pen oLinePen = new Pen(oOnBrush, nLineThickness);
-				oLinePen.DashStyle = Tools.Library.GetDashStyle(EnumLineType.Solid);
+				oLinePen.DashStyle = Library.GetDashStyle(EnumLineType.Solid);
 
 				// 印刷と画面表示で、異なる罫線表現方法
 				if (bOnTransparent)

@@ -11,7 +11,6 @@ using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Controls;
-using static TELRIVIA.MLV5.Win32APIs.User32;
 using System.Windows.Markup;
 using System.Windows.Documents;
 using System.IO;
@@ -816,7 +815,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
             this.border1.DashStyle = TextShapeDrawing.ConvertLineStyle(oText.BorderLineType);
             this.border1.BorderBrush = Brushes.Black;
             this.border1.CornerRadius = new CornerRadius(0, 0, 0, 0);
-            if (oText.BorderLineType == EnumLineType.None) {
+            if (oText.BorderLineType == EnumBorderLineType.None) {
               this.border1.Thickness = new Thickness(0.0);
             }
             else {

@@ -19,6 +19,7 @@ using SymbolColor = System.Windows.Media.Color;
 using Size = System.Drawing.Size;
 using Image = System.Windows.Controls.Image;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
+using Rectangle = System.Drawing.Rectangle;
 
 #nullable disable
 namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
@@ -181,7 +182,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       {
         // Validation runs before rendering, so invalid print data surfaces as an exception from
         // this call.
-        LibUI.ValidateSymbolData(ObjectData.GetPreviewDataByte(false), ObjectData.Name, (object)ObjectData,
+        LibUI.ValidateSymbolData(ObjectData.GetPreviewDataByte(false), ObjectData.Name, ObjectData,
           ObjectData.PreviewDataEncoding);
         twoDimensionCodeShape.Place(new System.Windows.Point(), ObjectData.AreaShapeRect, ObjectData.Rotation);
         twoDimensionCodeShape.OnRefresh();
@@ -1453,7 +1454,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               if (flag && version != ((QRSymbol) symbol).Version)
                 throw new InvalidOperationException("Invalid Version Data");
               DATANAME = "Variable Data";
-              LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME, (object) this.ViewModel.MyData, encoding);
+              LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME, this.ViewModel.MyData, encoding);
               if (symbolSize.IsEmpty)
                 throw new InvalidOperationException("Invalid Variable Data");
             }
@@ -1464,7 +1465,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             return symbol;
         }
         string DATANAME1 = "Paste Data";
-        LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME1, (object) this.ViewModel.MyData, encoding);
+        LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME1, this.ViewModel.MyData, encoding);
         if (flag && version != ((QRSymbol) symbol).Version)
           throw new InvalidOperationException("Invalid Version Data");
         if (symbolSize.IsEmpty)

@@ -260,7 +260,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
             // Only the Telrivia device type uses the colour path. Every other device uses the print
             // colours of the line and background settings directly.
-            if (m_oViewModel.Settings.DeviceType == Common.Data.EnumDeviceType.TelriviaPrinter)
+            if (m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
             {
                 // ColorMode
                 this.GetColor(bHasCursorOnThisObject, this.ViewModel.MyData.HasGlobalDataReference ,out oLineColor, out oOffColor, out oColor, out oBackGroundColor, out bShowReverseProcessOverlay);
@@ -382,7 +382,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             }
 
             // The outer clip is only set when previewing, not editing, on a colour printer.
-            if (!this.ObjectViewModel.IsEditMode && this.m_oViewModel.Settings.DeviceType == Common.Data.EnumDeviceType.ColorPrinter)
+            if (!this.ObjectViewModel.IsEditMode && this.m_oViewModel.Settings.DeviceType == EnumDeviceType.ColorPrinter)
             {
                 this.Clip = oClip;
             }
