@@ -13,7 +13,6 @@ using TELRIVIA.MLV5.Common.Design.Data;
 using TELRIVIA.MLV5.Common.Input.Data;
 using Text = TELRIVIA.MLV5.Common.Design.Data.Text;
 using WindowsFontSettings = TELRIVIA.MLV5.Common.Design.Data.WindowsFontSettings;
-using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
 using TELRIVIA.MLV5.Common.Printer;
 
 using System.Collections.Generic;
@@ -26,6 +25,8 @@ using System.Linq;
 
 namespace TELRIVIA.MLV5.Common.Design
 {
+	using Graphic = TELRIVIA.MLV5.Common.Design.Data.Graphic;
+
 	/// <summary>デザインライブラリ
 	/// </summary>
 	public class Library

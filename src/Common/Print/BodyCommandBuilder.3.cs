@@ -948,7 +948,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // バーコードのサブコードを取得するためにフォントKeyと、バリエーションタグを取得
             string sSumbleDataTag = GetSumbolSubKey( oBarcode.BarcodeType.ToString()
                                                     ,oBarcode.AddCharDescription
-                                                    ,oBarcode.BarRatio);
+                                                    ,oBarcode.BarRatio, null, null, null);
 
             // 逐次列
             SequencePrinterInfo oSequencePrinterInfo = null;

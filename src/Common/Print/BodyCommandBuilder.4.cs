@@ -466,7 +466,7 @@ namespace TELRIVIA.MLV5.Common.Print
 				string text2 = GetCommand(text, null, oReplaceAnyCommandParam);
 				// Parallel fineness-ratio graphics are placed at an offset from the object
 				// position given by the graphic data base position.
-				if (oGraphic.PrintMethod == EnumPrintMethod.Parallel && oGraphic.IsFinenessRatio)
+				if (oGraphic.PrintMethod == EnumPrintMethod.Printer && oGraphic.IsFinenessRatio)
 				{
 					int oX = oGraphic.X + oGraphic.GetGraphicDataBasePosX(true);
 					int oY = oGraphic.Y + oGraphic.GetGraphicDataBasePosY(true);

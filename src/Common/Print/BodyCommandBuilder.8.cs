@@ -253,7 +253,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // is flipped.
             if (m_bIsA1Enabled)
             {
-                if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
+                if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                 {
                     if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                     {
@@ -323,7 +323,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         oLocate.Y -= m_oPrintDetailSettings.LabelGapV;
                     }
 
-                    // For the non-left direction the sheet is rotated 180 degrees, so both axes
+                    // For the backward direction the sheet is rotated 180 degrees, so both axes
                     // are mirrored against the sheet size.
                     oLocate.Y = nSheetHeight - oLocate.Y;
                     if (m_oSheetSettings.SheetType == EnumSheetType.Label)
@@ -402,7 +402,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 switch (oPrinterInfo.Device.BasePoint)
                 {
                     case EnumBasePointTypes.Right:
-                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
+                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                         {
                             if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
@@ -441,7 +441,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         break;
 
                     case EnumBasePointTypes.Left:
-                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
+                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                         {
                             if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {
@@ -472,7 +472,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         break;
 
                     case EnumBasePointTypes.Center:
-                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Left)
+                        if (m_oPrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                         {
                             if (m_oSheetSettings.SensorType == EnumSensorTypes.GapLabel && oPrinterInfo.Device.IMarkSensorPos == EnumIMarkSensorPosTypes.Bottom)
                             {

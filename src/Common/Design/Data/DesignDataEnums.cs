@@ -347,4 +347,19 @@ namespace TELRIVIA.MLV5.Common.Design.Data
         ShiftJIS,
         JIS
     }
+
+    /// <summary>
+    /// グラフィックの印字の大きさの指定方法
+    /// </summary>
+    public enum EnumPrintMethod
+    {
+        /// <summary>画像の大きさのまま</summary>
+        Printer,
+        /// <summary>大きさを指定</summary>
+        Size,
+        /// <summary>倍率を指定</summary>
+        Rate,
+        /// <summary>領域を指定</summary>
+        Area
+    }
 }

@@ -11,6 +11,7 @@ using TELRIVIA.MLV5.Common.Print;
 using TELRIVIA.MLV5.Common.Printer;
 using TELRIVIA.MLV5.Common.Variable;
 using TELRIVIA.MLV5.Common.Variable.Data;
+using EnumVariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference;
 using TELRIVIA.MLV5.Common.File;
 using TELRIVIA.MLV5.Common.Graphic;
 

@@ -106,6 +106,15 @@ namespace TELRIVIA.MLPreviewComponent.Preview
                 if (CommonSettings == null)
                 {
                     CommonSettings = LoadCommonSettings(Const.CommonSettingsResource, Const.CommonSettingsLanguageResource);
+                    if (CommonSettings != null)
+                    {
+                        // 計算式の関数を読み込む。読み込めない関数は計算式で使えないだけなので、例外は破棄する
+                        try
+                        {
+                            MLFunctions.Initialize(CommonSettings.FunctionInfos);
+                        }
+                        catch { }
+                    }
                 }
             }
             if (m_oPreviewView != null)

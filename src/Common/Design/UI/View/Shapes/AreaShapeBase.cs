@@ -1813,21 +1813,21 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 											 this.GetPixelY(oIntersect.Height)
 											 ), oColor));
 									break;
-								case Data.EnumRotation.Rotation90:
+								case EnumRotation.Rotation90:
 									oRedIntersects.Add(new IntersectInfo(new Rect(this.GetPixelX(oIntersectTestRect.Bottom - oIntersect.Bottom),
 											 this.GetPixelY(oIntersect.Left - oIntersectTestRect.Left),
 											 this.GetPixelX(oIntersect.Height),
 											 this.GetPixelY(oIntersect.Width)
 											 ), oColor));
 									break;
-								case Data.EnumRotation.Rotation180:
+								case EnumRotation.Rotation180:
 									oRedIntersects.Add(new IntersectInfo(new Rect(this.GetPixelX(oIntersectTestRect.Right - oIntersect.Right),
 											 this.GetPixelY(oIntersectTestRect.Bottom - oIntersect.Bottom),
 											 this.GetPixelX(oIntersect.Width),
 											 this.GetPixelY(oIntersect.Height)
 											 ), oColor));
 									break;
-								case Data.EnumRotation.Rotation270:
+								case EnumRotation.Rotation270:
 									oRedIntersects.Add(new IntersectInfo(new Rect(this.GetPixelX(oIntersect.Top - oIntersectTestRect.Top),
 											 this.GetPixelY(oIntersectTestRect.Right - oIntersect.Right),
 											 this.GetPixelX(oIntersect.Height),
@@ -1877,7 +1877,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 											 this.GetPixelY(oIntersect.Height)
 											 ), oColor));
 									break;
-                                case Data.EnumRotation.Rotation90:
+                                case EnumRotation.Rotation90:
                                     oReverseIntersects.Add(new IntersectInfo(new Rect(
 											 this.GetPixelX(oIntersectTestRect.Bottom - oIntersect.Bottom),
 											 this.GetPixelY(oIntersect.Left - oIntersectTestRect.Left),
@@ -1885,14 +1885,14 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 											 this.GetPixelY(oIntersect.Width)
 											 ), oColor));
 									break;
-								case Data.EnumRotation.Rotation180:
+								case EnumRotation.Rotation180:
 									oReverseIntersects.Add(new IntersectInfo(new Rect(this.GetPixelX(oIntersectTestRect.Right - oIntersect.Right),
 											 this.GetPixelY(oIntersectTestRect.Bottom - oIntersect.Bottom),
 											 this.GetPixelX(oIntersect.Width),
 											 this.GetPixelY(oIntersect.Height)
 											 ), oColor));
 									break;
-								case Data.EnumRotation.Rotation270:
+								case EnumRotation.Rotation270:
 									oReverseIntersects.Add(new IntersectInfo(new Rect(this.GetPixelX(oIntersect.Top - oIntersectTestRect.Top),
 											 this.GetPixelY(oIntersectTestRect.Right - oIntersect.Right),
 											 this.GetPixelX(oIntersect.Height),

@@ -156,7 +156,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                         oPathFigure.Segments.Add(new ArcSegment(new Point(oCenter.X, 0 + (fThickness / 2)), oSize, 0, false, SweepDirection.Clockwise, true));
                         oPathFigure.Segments.Add(new ArcSegment(new Point(oRect.Width - (fThickness / 2), oCenter.Y), oSize, 0, false, SweepDirection.Clockwise, true));
                         break;
-                    case EnumArc.Circle: //1:円,2:2/4(右), 3:3/4(下)
+                    case EnumArc.FullCircle: //1:円,2:2/4(右), 3:3/4(下)
                     default:
                         // A null figure means the full ellipse is drawn.
                         oPathFigure = null;
