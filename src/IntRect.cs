@@ -163,6 +163,21 @@ namespace TELRIVIA.MLV5
 		}
 
 		//===============================================================
+		/// <summary>指定の点を含むかどうかを取得します。右端・下端は含みません。</summary>
+		/// <param name="nX">X座標。</param>
+		/// <param name="nY">Y座標。</param>
+		/// <returns>含む場合はtrue。</returns>
+		//===============================================================
+		public bool Contains(int nX, int nY)
+		{
+			if (m_bIsEmpty)
+			{
+				return false;
+			}
+			return (Left <= nX && nX < Right && Top <= nY && nY < Bottom);
+		}
+
+		//===============================================================
 		/// <summary>指定の矩形を含むように拡張します。空の矩形はそのまま相手の矩形になります。</summary>
 		/// <param name="oRect">矩形。</param>
 		//===============================================================

@@ -1191,13 +1191,13 @@ namespace TELRIVIA.MLV5
             switch (oText.DataType)
             {
                 // data type : paste
-                case EnumObjectDataType.Paste:
+                case EnumDataType.Paste:
                     {
                         nTextObjectLength = nTextObjectLength + oEncoding.GetByteCount(oText.PasteText);
                         break;
                     }
                 // data type : variable
-                case EnumObjectDataType.Variable:
+                case EnumDataType.Variable:
                 default:
                     {
                         nTextObjectLength = nTextObjectLength + nVariableLength;
@@ -1229,13 +1229,13 @@ namespace TELRIVIA.MLV5
             switch (oBarcode.DataType)
             {
                 // data type : paste
-                case EnumObjectDataType.Paste:
+                case EnumDataType.Paste:
                     {
                         nBarcodeObjectLength = nBarcodeObjectLength + oEncoding.GetByteCount(oBarcode.PasteData);
                         break;
                     }
                 // data type : variable
-                case EnumObjectDataType.Variable:
+                case EnumDataType.Variable:
                 default:
                     {
                         nBarcodeObjectLength = nBarcodeObjectLength + nVariableLength;
@@ -1266,13 +1266,13 @@ namespace TELRIVIA.MLV5
             switch (oTwoDimensionCode.DataType)
             {
                 // data type : paste
-                case EnumObjectDataType.Paste:
+                case EnumDataType.Paste:
                     {
                         nTwoDimensionCodeObjectLength = nTwoDimensionCodeObjectLength + oEncoding.GetByteCount(oTwoDimensionCode.PasteData);
                         break;
                     }
                 // data type : variable
-                case EnumObjectDataType.Variable:
+                case EnumDataType.Variable:
                 default:
                     {
                         nTwoDimensionCodeObjectLength = nTwoDimensionCodeObjectLength + nVariableLength;
@@ -1301,14 +1301,14 @@ namespace TELRIVIA.MLV5
             switch (oCompositeSymbol.DataType)
             {
                 // data type : paste
-                case EnumObjectDataType.Paste:
+                case EnumDataType.Paste:
                     {
                         nCompositeSymbolObjectLength = nCompositeSymbolObjectLength + oEncoding.GetByteCount(oCompositeSymbol.PasteData1);
                         nCompositeSymbolObjectLength = nCompositeSymbolObjectLength + oEncoding.GetByteCount(oCompositeSymbol.PasteData2);
                         break;
                     }
                 // data type : variable
-                case EnumObjectDataType.Variable:
+                case EnumDataType.Variable:
                 default:
                     {
                         nCompositeSymbolObjectLength = nCompositeSymbolObjectLength + nVariableLength1;
@@ -1372,13 +1372,13 @@ namespace TELRIVIA.MLV5
             switch (oRfid.DataType)
             {
                 // data type : paste
-                case EnumObjectDataType.Paste:
+                case EnumDataType.Paste:
                     {
                         nRfidObjectLength = nRfidObjectLength + oEncoding.GetByteCount(oRfid.PasteData);
                         break;
                     }
                 // data type : variable
-                case EnumObjectDataType.Variable:
+                case EnumDataType.Variable:
                 default:
                     {
                         nRfidObjectLength = nRfidObjectLength + nVariableLength;

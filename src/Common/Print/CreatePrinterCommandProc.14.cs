@@ -242,11 +242,11 @@ namespace TELRIVIA.MLV5.Common.Print
           sPasteText = oText.PasteText;
 
           // 自動改行有効時は最終行の最後の改行文字を削除する(エミュレーション用)
-          if (oText.FontType == EnumFontType.Device)
+          if (oText.FontType == EnumFontType.Printer)
           {
             if (oText.HasAreaDefinition)
             {
-              // Device fonts with an area definition drop trailing whitespace from pasted text.
+              // Printer fonts with an area definition drop trailing whitespace from pasted text.
               // TrimEnd(null) removes all trailing white-space characters, including line breaks.
               sPasteText = sPasteText.TrimEnd(null);
             }
@@ -321,7 +321,7 @@ namespace TELRIVIA.MLV5.Common.Print
           }
 
           // 設定文字列長修正
-          if (oText.FontType == EnumFontType.Device)
+          if (oText.FontType == EnumFontType.Printer)
           {
             if (oText.HasAreaDefinition)
             {

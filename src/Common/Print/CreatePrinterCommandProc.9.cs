@@ -324,7 +324,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     sData = oText.PasteText;
 
                     //アウトラインフォントかつエリア定義を行っている場合、行末のスペースは削除対象
-                    if (oText.FontType == EnumFontType.M && oText.HasAreaDefinition)
+                    if (oText.FontType == EnumFontType.Printer && oText.HasAreaDefinition)
                     {
                         // TrimEnd removes all trailing white space, including tabs and line
                         // breaks, and not only spaces.
@@ -405,7 +405,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     }
 
                     //アウトラインフォントかつエリア定義を行っている場合、行末のスペースは削除対象
-                    if (oText.FontType == EnumFontType.M && oText.HasAreaDefinition)
+                    if (oText.FontType == EnumFontType.Printer && oText.HasAreaDefinition)
                     {
                         // Trimming is done before the prefix and suffix are added, so any trailing
                         // spaces in the suffix are kept.
@@ -482,7 +482,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 }
                             }
                             //ＭＬタイプ（５系カートリッジ）(絶対値指定,プロポーショナル指定)の場合
-                            else if ((int)oFont.FontBasic.Type == (int)EnumFontType.M &&
+                            else if (oFont.FontBasic.Type == EnumFontTypes.Ump &&
                                 oFontTypeSettings.IsProportional)
                             {
                                 // 指定した文字数で改行するように置換して良いかどうか

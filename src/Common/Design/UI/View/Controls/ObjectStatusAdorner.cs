@@ -104,7 +104,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Controls
                 // inline editor; text bound to other data types still shows it.
                 Text oText = m_oShape.ObjectData as Text;
                 if (oText != null
-                    && oText.DataType == EnumDataType.Fixed
+                    && oText.DataType == EnumDataType.Paste
                     && m_bIsEditing)
                 {
                     return;

@@ -894,7 +894,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 								{
 									int MaxZoom = oSymbol.BarcodeZoomMax;
 
-									if(m_oViewModel.Settings.DeviceType == EnumDeviceType.Printer)
+									if(m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
 									{
 										switch(ViewModel.MyData.BarcodeType)
 										{
@@ -1086,7 +1086,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 			System.Windows.Media.Color oSpaceColor;
 			System.Windows.Media.Color oSpaceColorClip;
 
-			if(this.m_oViewModel.Settings.DeviceType == EnumDeviceType.Printer)
+			if(this.m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
 			{
 				// Only the Printer device type takes colours from the error and global-reference
 				// state. Other devices draw black on white and only update the object attributes.

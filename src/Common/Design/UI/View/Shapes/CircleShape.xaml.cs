@@ -287,7 +287,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 System.Windows.Media.Color FinalBaseColor;
                 System.Windows.Media.Color FinalBackColor;
                 Boolean IsReverse;
-                if (m_oViewModel.Settings.DeviceType == EnumDeviceType.BarPrinter)
+                if (m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
                 {
                     // Only the bar printer uses the reverse flag; every other device draws with
                     // the print colours straight from the data.

@@ -102,7 +102,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 double nWidth = 0;
                 double nHeight = 0;
 
-                if (m_oViewModel.Settings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                if (m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
                 {
                     nWidth = Library.MmToPixel(m_oViewModel.Settings.SheetSettings.SheetWidth, LibImage.DpiX);
                     nHeight = Library.MmToPixel(m_oViewModel.Settings.SheetSettings.SheetHeight, LibImage.DpiY);
@@ -209,7 +209,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
                     // On thermal label printers the whole sheet counts as the design area, and
                     // margins apply only to other device types.
-                    if (oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                    if (oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                     {
                         // DOC-06855対応 RFID機構配置領域は有効を使用し機種規定の描画有効領域に統一
                         // ドット単位座標で
@@ -254,7 +254,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
                 IntRect oReturn = IntRect.Empty;
 
-                if (oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                if (oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                 {
                     oReturn = new IntRect(0, 0, nWidth, nHeight);
                 }
@@ -684,8 +684,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             if (this.m_oViewModel != null && this.m_oViewModel.Settings != null)
             {
                 // 標準シートは台紙背景、その他(連続紙・ラベル紙)は白背景
-                if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.ThermalLabelPrinter &&
-                    this.m_oViewModel.Settings.SheetSettings.SheetType == EnumSheetType.Standard)
+                if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter &&
+                    this.m_oViewModel.Settings.SheetSettings.SheetType == EnumSheetType.Label)
                 {
                     if (!BindingOperations.IsDataBound(this.brdOutline, Border.BackgroundProperty))
                     {
@@ -718,7 +718,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     // assigned. The background is cleared only for thermal printers, so colour
                     // printers keep the fallback grey set in ShowSheetType.
                     this.brdOutline.BorderBrush = Brushes.Black;
-                    if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                    if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
                     {
                         this.brdOutline.Background = Brushes.Transparent;
                     }
@@ -952,7 +952,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 {
                     return;
                 }
-                if (this.m_oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                if (this.m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                 {
                     // 標準シートの場合は、ピッチ送り領域ではシート全面に対して印刷する
                     this.Width = Library.MmToPixel(this.m_oSettings.SheetSettings.SheetWidth, LibImage.DpiX);
@@ -981,7 +981,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 {
                     return;
                 }
-                if (this.m_oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                if (this.m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                 {
                     // 標準シートの場合は、ピッチ送り領域ではシート全面に対して印刷する
                     this.Height = Library.MmToPixel(this.m_oSettings.SheetSettings.SheetHeight, LibImage.DpiY);
@@ -1017,7 +1017,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 EnumSheetType enSheetType = this.m_oSettings.SheetSettings.SheetType;
                 // A colour printer always takes the margin-drawing path, whatever its sheet type.
                 // Thermal label and continuous sheets take the else branch and get no outline.
-                if (enSheetType == EnumSheetType.Standard || this.m_oSettings.DeviceType == EnumDeviceType.ColorPrinter)
+                if (enSheetType == EnumSheetType.Label || this.m_oSettings.DeviceType == EnumDeviceType.ColorPrinter)
                 {
                     // 標準シート
                     // 枠の太さをズーム比で決める
@@ -1031,13 +1031,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
                     this.brdOutline.BorderThickness = new Thickness(nThickness);
 
-                    if (this.m_oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                    if (this.m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                     {
                         // ラベル間隔縦
                         this.m_nLabelGapVPixel = Library.DotToPixel(nDpm, this.m_oSettings.PrintDetailSettings.LabelGapV, LibImage.DpiY);
 
                         // 排紙方向に応じて左右の余白間隔を入れ替える
-                        if (this.m_oSettings.PrintDetailSettings.SheetDirection == EnumSheetDirection.Bottom)
+                        if (this.m_oSettings.PrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                         {
                             // 余白左
                             this.m_nLabelGapLPixel = Library.DotToPixel(nDpm, this.m_oSettings.PrintDetailSettings.LabelGapL, LibImage.DpiX);
@@ -1067,7 +1067,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     }
                     else
                     {
-                        if (this.m_oSettings.PrintDetailSettings.SheetDirection == EnumSheetDirection.Bottom)
+                        if (this.m_oSettings.PrintDetailSettings.SheetDirection == EnumSheetDirection.Forward)
                         {
                             //for 排紙方向指定
                             this.m_nMarginTopPixel = Library.MmToPixel(this.m_oSettings.PrintDetailSettings.MarginTop, LibImage.DpiY);
@@ -1308,7 +1308,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             {
                 // 標準シートの場合のみ枠の太さをズーム比で決める
                 if (this.m_oSettings != null &&
-                    this.m_oSettings.SheetSettings.SheetType == EnumSheetType.Standard &&
+                    this.m_oSettings.SheetSettings.SheetType == EnumSheetType.Label &&
                     this.m_oDisplaySettings != null)
                 {
                     double nThickness = Const.BorderThickness;
@@ -1491,7 +1491,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
                 EnumSheetDirection enSheetDirection = this.m_oSettings.PrintDetailSettings.SheetDirection;
 
-                if (enSheetDirection == EnumSheetDirection.Bottom)
+                if (enSheetDirection == EnumSheetDirection.Forward)
                 {
                     this.ctlRotate.Angle = 0;
                 }

@@ -902,7 +902,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
               this.ctlCustomText.UserText = sLeftText;
             }
           }
-          else if (m_oViewModel.Settings.DeviceType != EnumDeviceType.Printer) {
+          else if (m_oViewModel.Settings.DeviceType != EnumDeviceType.TelriviaPrinter) {
             this.ctlCustomText.UserText = string.Empty;
           }
 
@@ -1050,7 +1050,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 
         // Colour devices take their colours from the data's colour settings and paint the
         // background canvas. Other printers derive them through GetColor.
-        if (this.m_oViewModel.Settings.DeviceType != EnumDeviceType.Printer) {
+        if (this.m_oViewModel.Settings.DeviceType != EnumDeviceType.TelriviaPrinter) {
           //カラー印刷機の場合GetAttributeにより色情報を取得する
           GetObjectAttribute(bInvert, ViewModel.MyData.HasGlobalInfoReference);
           cForeColor = ViewModel.MyData.LineColor.PrintColor;
@@ -1332,7 +1332,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
       Color oForeColor = m_oColor;
       Color oBackColor;
       //カラー印刷機以外の場合、背景色は透過でブラシを生成
-      if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.Printer) {
+      if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter) {
         oBackColor = Colors.Transparent;
       }
       else {

@@ -601,7 +601,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 				if(oFont.IsLineFeed) {
 					nCharCount = 0;
 				}
-				else if(oText.DataType == EnumDataType.Fixed) {
+				else if(oText.DataType == EnumDataType.Paste) {
 					nCharCount = 0;
 				}
 				else {

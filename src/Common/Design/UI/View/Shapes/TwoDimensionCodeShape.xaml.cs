@@ -1072,7 +1072,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       SymbolColor backColor;
       // Only plain printers get attribute-based colours and reverse printing. Other device types
       // always render black on white and record the object attributes instead.
-      if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.Printer)
+      if (this.m_oViewModel.Settings.DeviceType == EnumDeviceType.TelriviaPrinter)
       {
         this.GetColor(error, this.ViewModel.MyData.HasGlobalDataReference, out foreColor, out backColor, out SymbolColor _, out SymbolColor _, out bReverse);
       }

@@ -68,8 +68,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes.Primitives
             double nZoomScale = m_oSettings.GetDisplaySettings(m_bIsBackSheet).ZoomScale;
             // Border線の太さ
             double nMe = 0;
-            // Only the thermal label printer gets a border; other device types use thickness 0.
-            if (m_oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter) nMe = 1;
+            // Only the label printer (TelriviaPrinter) gets a border; the colour printer uses thickness 0.
+            if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter) nMe = 1;
             // Dividing by the zoom keeps the on-screen border at 1 px; at zoom 2 the thickness is
             // 0.5. A zero or negative zoom leaves it undivided.
             if (nZoomScale > 0) nMe /= nZoomScale;
@@ -78,7 +78,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes.Primitives
             switch (m_oSettings.SheetSettings.SheetType)
             {
                 case EnumSheetType.Label:
-                    if (m_oSettings.DeviceType == EnumDeviceType.ThermalLabelPrinter)
+                    if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                     {
                         this.brdLabel.CornerRadius = new CornerRadius(LabelCornerRadiusPx);
                         // Only the top corners of the fill area are rounded, because it is
