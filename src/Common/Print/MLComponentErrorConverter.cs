@@ -124,7 +124,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 case @"Err06040102": return 405;
                 case @"Wrn06040102": return 405;
                 case @"Err06040201": return 406;
-                case @"Wrn06040201": return 406;
+                case @"Wrn06040202": return 406;
                 case @"Err06040301": return 306;
                 case @"Err06040302": return 407;
                 case @"Wrn06040302": return 407;

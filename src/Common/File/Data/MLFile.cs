@@ -1209,7 +1209,7 @@ namespace TELRIVIA.MLV5.Common.File.Data
             {
                 // Directly entered graphics and preset calls take their size from the pasted pixel
                 // size; other calls take it from the named local or global graphic.
-                if ((itm.GraphicType == EnumGraphicType.Graphic && itm.EntryMethod == EnumEntryMethod.Direct) || (itm.GraphicType == EnumGraphicType.Call && itm.CallType == EnumCallType.Preset))
+                if ((itm.GraphicType == EnumGraphicType.BitMap && itm.EntryMethod == EnumEntryMethod.Sheet) || (itm.GraphicType == EnumGraphicType.Call && itm.CallType == EnumCallType.Preset))
                 {
                     if (itm.DefaultSize.Width == itm.PastePixelWidth && itm.DefaultSize.Height == itm.PastePixelHeight)
                     {

@@ -1,6 +1,3 @@
-// A second copy of ArrayOfOdbcField: ArrayOfOdbcField.2.cs holds the fuller one (with GetFieldName),
-// so this copy stays out of the build.
-#if false
 using System;
 
 namespace TELRIVIA.MLV5.Common.Input.Data
@@ -33,4 +30,3 @@ namespace TELRIVIA.MLV5.Common.Input.Data
     }
     #endregion
 }
-#endif

@@ -623,11 +623,15 @@ namespace TELRIVIA.MLPreviewComponent.Preview
                 }
 
                 PreviewDataParser oParser = new PreviewDataParser(oPreviewDataFileInfo, m_oPrinterManager);
-                if (!oParser.Parse() || oParser.MaxCount == 0)
+                if (!oParser.Parse())
                 {
                     return MLComponentErrorConverter.ConvertPrintError(ErrorItemFactory.Code.Print.Preview.E_CreatePreviewDataFile);
                 }
-                m_oPreviewDataParser = oParser;
+                // 出力したレコードが無い場合(ヘッダの無いレイアウトのヘッダなど)は何も表示しない
+                if (oParser.MaxCount > 0)
+                {
+                    m_oPreviewDataParser = oParser;
+                }
                 return 0;
             }
             finally
