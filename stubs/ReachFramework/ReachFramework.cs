@@ -5,5 +5,11 @@
 
 namespace System.Printing
 {
-    public sealed class PrintTicket { }
+    public sealed class PrintTicket
+    {
+        public PrintTicket Clone()
+        {
+            return new PrintTicket();
+        }
+    }
 }
