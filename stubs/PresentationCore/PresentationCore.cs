@@ -6,7 +6,33 @@
 
 namespace System.Windows.Media
 {
-    public class Typeface { }
+    public class Typeface
+    {
+        public FontFamily FontFamily { get; }
+        public FontStyle Style { get; }
+    }
+
+    // Fonts and font families: a Mono machine has no WPF fonts, so the system list is empty.
+    public static class Fonts
+    {
+        public static Collections.Generic.ICollection<Typeface> SystemTypefaces { get; } = new Typeface[0];
+    }
+
+    public class FontFamily
+    {
+        public FontFamily(string familyName)
+        {
+            Source = familyName;
+        }
+
+        public string Source { get; }
+        public LanguageSpecificStringDictionary FamilyNames { get; } = new LanguageSpecificStringDictionary();
+    }
+
+    public sealed class LanguageSpecificStringDictionary
+    {
+        public Collections.Generic.ICollection<string> Values { get; } = new string[0];
+    }
 
     public struct Color
     {
@@ -71,4 +97,22 @@ namespace System.Windows.Media.Imaging
 namespace System.Windows
 {
     public struct FontStyle { }
+}
+
+namespace System.Windows.Markup
+{
+    public class XmlLanguage
+    {
+        private XmlLanguage(string ietfLanguageTag)
+        {
+            IetfLanguageTag = ietfLanguageTag;
+        }
+
+        public string IetfLanguageTag { get; }
+
+        public static XmlLanguage GetLanguage(string ietfLanguageTag)
+        {
+            return new XmlLanguage(ietfLanguageTag);
+        }
+    }
 }

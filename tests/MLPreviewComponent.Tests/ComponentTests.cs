@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using TELRIVIA.MLPreviewComponent;
 using TELRIVIA.MLPreviewComponent.Preview;
 using TELRIVIA.MLV5;
@@ -174,6 +175,22 @@ namespace MLPreviewComponent.Tests
 
             oPresenter.LayoutFile = this.SaveLayout("label.mllayx", EnumDeviceType.TelriviaPrinter);
             Assert.False(oPresenter.IsColorPrinter());
+        }
+
+        [Fact]
+        public void ScriptHostsAreToldTheControlIsSafeForUntrustedCallersAndData()
+        {
+            // The WPF control inside cannot be built here; the COM interface needs none of it.
+            IObjectSafety oSafety = (MLPreviewComponentWIN)FormatterServices.GetUninitializedObject(typeof(MLPreviewComponentWIN));
+            Assert.Equal(new Guid("CB5BDC81-93C1-11CF-8F20-00805F2CD064"), typeof(IObjectSafety).GUID);
+
+            Guid riid = typeof(IMLPreviewWIN).GUID;
+            int nSupported = 0;
+            int nEnabled = 0;
+            Assert.Equal(0u, oSafety.GetInterfaceSafetyOptions(ref riid, ref nSupported, ref nEnabled));
+            Assert.Equal(3, nSupported);
+            Assert.Equal(3, nEnabled);
+            Assert.Equal(0u, oSafety.SetInterfaceSafetyOptions(ref riid, 3, 3));
         }
     }
 }
