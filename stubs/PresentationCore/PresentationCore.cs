@@ -103,16 +103,9 @@ namespace System.Windows.Markup
 {
     public class XmlLanguage
     {
-        private XmlLanguage(string ietfLanguageTag)
-        {
-            IetfLanguageTag = ietfLanguageTag;
-        }
-
-        public string IetfLanguageTag { get; }
-
         public static XmlLanguage GetLanguage(string ietfLanguageTag)
         {
-            return new XmlLanguage(ietfLanguageTag);
+            return new XmlLanguage();
         }
     }
 }
