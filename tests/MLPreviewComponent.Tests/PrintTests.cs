@@ -1,8 +1,21 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Linq;
+using System.Text;
 using TELRIVIA.MLV5;
+using TELRIVIA.MLV5.Common.Component;
+using TELRIVIA.MLV5.Common.Design;
+using TELRIVIA.MLV5.Common.Design.Data;
+using TELRIVIA.MLV5.Common.File.Data;
+using TELRIVIA.MLV5.Common.Input;
 using TELRIVIA.MLV5.Common.Print;
+using TELRIVIA.MLV5.Common.Printer;
+using TELRIVIA.MLV5.Common.Variable.Data;
 using Xunit;
+using Input = TELRIVIA.MLV5.Common.Input.Data.Input;
+using Library = TELRIVIA.MLV5.Common.File.Library;
 
 namespace MLPreviewComponent.Tests
 {
@@ -26,6 +39,164 @@ namespace MLPreviewComponent.Tests
             string sFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(sFolder);
             return sFolder;
+        }
+
+        /// <summary>The print file as the component writes it (ComponentControllerBase.CreatePrintFile).</summary>
+        private class PrintFileWriter : ComponentControllerBase
+        {
+            public PrintFileWriter() : base(TELRIVIA.MLPreviewComponent.EnumComponentType.MLPreviewComponent) { }
+
+            public PrinterManager Printers()
+            {
+                return this.LoadPrinterManager();
+            }
+
+            public MemoryMappedFile Write(MLFile oLayout, string[] sPrnData, bool bHeader)
+            {
+                MemoryMappedFile oFile = MemoryMappedFile.CreateNew(Path.GetRandomFileName(), MemoryMappedStreamController.BlockSize);
+                int nTotalQty;
+                Assert.Equal(0, this.CreatePrintFile(ref oFile, oLayout, sPrnData, PrnDataTypesBase.Prn, false, bHeader ? OutputTypes.Header : OutputTypes.Layout, out nTotalQty));
+                return oFile;
+            }
+        }
+
+        /// <summary>A text of printer font XM (fixed pitch 2, 2 x 3) at (40, y).</summary>
+        private static Text PrinterFontText(int nY, string sPasteText, int nVariableNumber)
+        {
+            Text oText = new Text("Text" + nY)
+            {
+                DataType = (sPasteText != null) ? EnumDataType.Paste : EnumDataType.Variable,
+                PasteText = sPasteText ?? string.Empty,
+                FontType = EnumFontType.Printer,
+                FontTypeSettings = new PrinterFontSettings { FontName = "XM", FontWidth = 2, FontHeight = 3, CharPitchType = EnumCharPitchType.Fixed, FixedPitch = 2 },
+                X = 40,
+                Y = nY,
+            };
+            oText.VariableNumber.Number = nVariableNumber;
+            return oText;
+        }
+
+        private static MLFile NewLabel(EnumFileType eFileType)
+        {
+            MLFile oFile = new MLFile(eFileType);
+            oFile.DesignSettings.PrinterModel = "CL4NX";
+            oFile.DesignSettings.DeviceType = EnumDeviceType.TelriviaPrinter;
+            return oFile;
+        }
+
+        /// <summary>
+        /// Printer commands of a label printer layout (a printer-font text and a Code39 barcode, with a
+        /// header and a tail file) from two PRN records: the print file, then CreatePrinterCommandProc
+        /// without preview into a command file, which needs no barcode encoder. The header and tail
+        /// of the job, and the component's header-only output (print type 1, MultiCut 0, as
+        /// OutputHeader asks) go through the sort-cut types Printer and EjectDefault.
+        /// </summary>
+        [Fact]
+        public void PrinterCommandsAreBuiltFromLayoutAndPrnData()
+        {
+            string sFolder = NewFolder();
+            try
+            {
+                string sError;
+                foreach (string sName in new[] { "HEAD", "TAIL" })
+                {
+                    MLFile oHeadTail = NewLabel(EnumFileType.HeadTail);
+                    oHeadTail.DesignSettings.FrontSettings.DesignObjects.Add(PrinterFontText(8, sName, 0));
+                    Assert.True(Library.SaveMLFile(Path.Combine(sFolder, sName + ".mlhtlx"), oHeadTail, out sError), sError);
+                }
+                MLFile oLayout = NewLabel(EnumFileType.Layout);
+                oLayout.DesignSettings.SheetSettings.SheetWidth = 100;
+                oLayout.DesignSettings.SheetSettings.SheetHeight = 50;
+                // The bad-bitmap check renders with WPF.
+                oLayout.InputSettings.PrintOperationSettings.OtherSettings.IsDetectBadBitmap = false;
+                oLayout.InputSettings.PrintOperationSettings.PrintSettings.SortingMarkCutType = EnumSortingMarkCutType.Printer;
+                var oHeaderTail = oLayout.InputSettings.PrintOperationSettings.HeaderTailSettings;
+                oHeaderTail.HasHeaderOutput = true;
+                oHeaderTail.HeaderFileName = "HEAD.mlhtlx";
+                oHeaderTail.HasTailOutput = true;
+                oHeaderTail.TailFileName = "TAIL.mlhtlx";
+                string[] sNames = { "Qty", "Item", "Code" };
+                for (int i = 0; i < sNames.Length; i++)
+                {
+                    VariableItem oVariable = new VariableItem(EnumVariableType.Input) { Name = sNames[i], Length = (i == 1) ? 8 : 6 };
+                    oVariable.Number.Number = i + 1;
+                    oLayout.Variables.Add(oVariable);
+                    Input oInput = new Input { ObjectID = "Input" + (i + 1), Name = sNames[i], IsPrintNumber = (i == 0), InputOrder = i + 1 };
+                    oInput.VariableNumber.Number = i + 1;
+                    oLayout.InputSettings.InputObjects.Add(oInput);
+                }
+                oLayout.DesignSettings.FrontSettings.DesignObjects.Add(PrinterFontText(16, null, 2));
+                Barcode oBarcode = new Barcode { Name = "Code", BarcodeType = EnumSymbolTypes.Code39, BarRatio = EnumBarRatio.Narrow1_Wide3, DataType = EnumDataType.Variable, Magnification = 2, BarHeight = 80, X = 40, Y = 100 };
+                oBarcode.VariableNumber.Number = 3;
+                oLayout.DesignSettings.FrontSettings.DesignObjects.Add(oBarcode);
+                string sLayout = Path.Combine(sFolder, "label.mllayx");
+                Assert.True(Library.SaveMLFile(sLayout, oLayout, out sError), sError);
+                oLayout = Library.LoadMLFile(sLayout, out sError);
+
+                // Print file: page, line, quantity, "False", then the PRN fields in input order.
+                var oWriter = new PrintFileWriter();
+                string[] sPrnData = { "2 APPLE 123456", "1 PEAR 654321" };
+                var oLines = new List<string[]>();
+                using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, sPrnData, false))
+                using (MemoryMappedViewStream oStream = oPrintFile.CreateViewStream())
+                {
+                    while (!MemoryMappedStreamController.EndOfData(oStream))
+                    {
+                        oLines.Add(MemoryMappedStreamController.ReadFields(oStream));
+                    }
+                }
+                Assert.Equal(new[] { "1", "0", "2", "False", "2", "APPLE", "123456" }, oLines[0]);
+                Assert.Equal(new[] { "1", "0", "1", "False", "1", "PEAR", "654321" }, oLines[1]);
+                Assert.Equal(2, oLines.Count);
+
+                // The stand-in printer data has no base commands: one header and one footer block.
+                PrinterManager oManager = oWriter.Printers();
+                Printer oPrinter = oManager.Printers["CL4NX"];
+                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
+                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+
+                DateTime dtNow = DateTime.Now;
+                CreatePrinterCommandProc oProc;
+                using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, sPrnData, false))
+                {
+                    oProc = new CreatePrinterCommandProc(null, sLayout, oLayout, string.Empty, null, oPrintFile, dtNow, dtNow, "CL4NX", oManager, oPrinter,
+                        false, string.Empty, false, null, true, true, null, false, false, false, false, 0, 0, null, null, true);
+                    // The component's layout output with the header and tail on.
+                    oProc.MLComponentPrintInfo = new MLComponentPrintInfo(0, 0, string.Empty, string.Empty, string.Empty, 0, 0, 0, false, false, true, 0,
+                        string.Empty, 0, string.Empty, 0, null, string.Empty, false, false, false, null, null, null);
+                    Assert.Equal(EnumResult.OK, oProc.Run());
+                }
+                Assert.Empty(oProc.PrintErrorCorection);
+
+                // One label a record; header (Job timing) before the first, tail after the last, once
+                // each. Text "XM": &Locate& ^%[Rotate]^V[Vertical]^H[Horizontal], &PitchEtx& ^P[Pitch]
+                // ^L[ExpandX][ExpandY], ^XM[Data] with the data padded to the variable's length.
+                // Barcode "Code39" 1:3: &Locate& ^B1 &Barcode& [BarExpand][BarHeight] [Data].
+                Func<int, string, string> Text = (nY, sData) => "\u001b%0\u001bV" + nY + "\u001bH40\u001bP02\u001bL0203\u001bXM" + sData;
+                Func<string, int, string> Label = (sBody, nQty) => "\u0002\u001bA" + sBody + "\u001bQ" + nQty + "\u001bZ\u0003";
+                string sCode39 = "\u001b%0\u001bV100\u001bH40\u001bB102080";
+                Assert.Equal(
+                    new[] { Label(Text(8, "HEAD"), 1), Label(Text(16, "APPLE   ") + sCode39 + "123456", 2), Label(Text(16, "PEAR    ") + sCode39 + "654321", 1), Label(Text(8, "TAIL"), 1) },
+                    oProc.MLComponentPrintInfo.CommandInfos.Select(oInfo => Encoding.ASCII.GetString(oInfo.GetBytes())));
+
+                // The component's header-only output: the header label alone, commands kept in the
+                // print info.
+                using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, sPrnData, true))
+                {
+                    oProc = new CreatePrinterCommandProc(null, sLayout, oLayout, string.Empty, null, oPrintFile, dtNow, dtNow, "CL4NX", oManager, oPrinter,
+                        false, string.Empty, false, null, true, true, null, false, false, false, false, 0, 0, null, null, true);
+                    oProc.MLComponentPrintInfo = new MLComponentPrintInfo(1, 0, string.Empty, string.Empty, string.Empty, 0, 0, 0, false, false, false, 0,
+                        string.Empty, 0, string.Empty, 0, null, string.Empty, false, false, false, null, null, null);
+                    Assert.Equal(EnumResult.OK, oProc.Run());
+                }
+                MLComponentCommandInfo oCommand = Assert.Single(oProc.MLComponentPrintInfo.CommandInfos);
+                Assert.Equal(Text(8, "HEAD"), Encoding.ASCII.GetString(oCommand.BodyCommand.SelectMany(oBytes => oBytes).ToArray()));
+                Assert.Equal("\u001bQ1\u001bZ\u0003", Encoding.ASCII.GetString(oCommand.FooterCommand.Single()));
+            }
+            finally
+            {
+                Directory.Delete(sFolder, true);
+            }
         }
 
         [Fact]

@@ -393,8 +393,8 @@ namespace TELRIVIA.MLV5.Common.Print
 
             #endregion
 
-            // フォントタイプがプリンタの場合
-            if (oText.FontType == MLDs.EnumFontType.Printer)
+            // フォントタイプがWindowsの場合
+            if (oText.FontType == MLDs.EnumFontType.Windows)
             {
                 // コマンド作成可能判定
                 if (!CanTextCommand(oText, sDesignObjectData))
@@ -449,7 +449,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     oText.IsOutputWinFontLog = this.HasWinFontLogHandler;
                     oText.WinFontLogDrawingNumOfTimes = this.WinFontLogDrawingNumOfTimes;
 
-                    // プリンタフォントをBITMAPに変換する為にGraphicオブジェクトのバイトデータを取得
+                    // WindowsフォントをBITMAPに変換する為にGraphicオブジェクトのバイトデータを取得
                     oGraphicData = oText.GetGraphicData(false, m_oPrinter, out nGraphicWidth, out nGraphicHight, out nDesignObjectWidth, out nDesignObjectHight);
 
                     // WinFontログ出力
@@ -614,7 +614,7 @@ namespace TELRIVIA.MLV5.Common.Print
 
                 #endregion
             }
-            // フォントタイプがプリンタでもWindowsGDIでもない場合（E_AsciiText or ベクタ文字）
+            // フォントタイプがWindowsでもWindowsGDIでもない場合（プリンタフォント：E_AsciiText or ベクタ文字）
             else
             {
 

@@ -416,7 +416,7 @@ namespace TELRIVIA.MLV5.Common.Print {
 						if (oItem.ObjectType == EnumObjectType.Text) {
 							var oText = oItem as Text;
 							if (!BodyCommandBuilder.CanTextCommand(oText, soursData)) continue;
-							if (oText.FontType == EnumFontType.Printer) {
+							if (oText.FontType == EnumFontType.Windows) {
 								if (BodyCommand.IsBuildCommadWithPregeneratedCommand(m_oPrintOperationSettings, oText)) {
 									continue;
 								}

@@ -458,7 +458,9 @@ namespace TELRIVIA.MLV5.Common.Print
                                         #endregion
                                         break;
 
-                                    // ソートカットを使用しない
+                                    // ソートカットを使用しない(プリンター動作・排紙カット既定も同じ)
+                                    case EnumSortingMarkCutType.Printer:
+                                    case EnumSortingMarkCutType.EjectDefault:
                                     case EnumSortingMarkCutType.Disable:
                                         oRH2.SortType = 0;
                                         oRH2.CutType = 0;

@@ -254,9 +254,8 @@ namespace TELRIVIA.MLV5.Common.Print
             if (PrintType != MLComponentOutputTypes.Layout)
             {
 
-                // Head and tail files change only the local parameter, so FormoverlayType keeps
-                // its default value 0 (Save) and not None.
-                nFormoverlay = 0;
+                // Head and tail files use no form overlay.
+                FormoverlayType = MLComponentFormoverlayTypes.None;
 
             }
             else if (nFormoverlay == 1)
