@@ -45,7 +45,6 @@ namespace TELRIVIA.MLV5
 		public int X
 		{
 			get { return m_nX; }
-			set { m_nX = value; }
 		}
 
 		//===============================================================
@@ -54,7 +53,6 @@ namespace TELRIVIA.MLV5
 		public int Y
 		{
 			get { return m_nY; }
-			set { m_nY = value; }
 		}
 	}
 }

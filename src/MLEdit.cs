@@ -342,47 +342,27 @@ namespace TELRIVIA.MLV5
                 string sAfter = oItem.AfterChar ?? string.Empty;
                 bool bIsBackward = oItem.Direction == EnumReplaceDirection.Backward;
 
-                // 一致位置を重ならないように集める
+                // 一致位置を重ならないように、方向の端から集める
                 var oPositions = new List<int>();
-                if (bIsBackward)
+                int nStep = bIsBackward ? -1 : 1;
+                int nIndex = bIsBackward ? sValue.Length - sBefore.Length : 0;
+                while (0 <= nIndex && nIndex <= sValue.Length - sBefore.Length)
                 {
-                    int nIndex = sValue.Length - sBefore.Length;
-                    while (0 <= nIndex)
+                    if (string.CompareOrdinal(sValue, nIndex, sBefore, 0, sBefore.Length) == 0
+                        && !(oSettings.DoubleSubstitutionInvalidity && oReplaced.GetRange(nIndex, sBefore.Length).Contains(true)))
                     {
-                        if (string.CompareOrdinal(sValue, nIndex, sBefore, 0, sBefore.Length) == 0
-                            && !(oSettings.DoubleSubstitutionInvalidity && oReplaced.GetRange(nIndex, sBefore.Length).Contains(true)))
-                        {
-                            oPositions.Insert(0, nIndex);
-                            nIndex -= sBefore.Length;
-                        }
-                        else
-                        {
-                            nIndex--;
-                        }
+                        oPositions.Add(nIndex);
+                        nIndex += nStep * sBefore.Length;
                     }
-                }
-                else
-                {
-                    int nIndex = 0;
-                    while (nIndex <= sValue.Length - sBefore.Length)
+                    else
                     {
-                        if (string.CompareOrdinal(sValue, nIndex, sBefore, 0, sBefore.Length) == 0
-                            && !(oSettings.DoubleSubstitutionInvalidity && oReplaced.GetRange(nIndex, sBefore.Length).Contains(true)))
-                        {
-                            oPositions.Add(nIndex);
-                            nIndex += sBefore.Length;
-                        }
-                        else
-                        {
-                            nIndex++;
-                        }
+                        nIndex += nStep;
                     }
                 }
 
                 // 後ろから置き換えて位置をずらさない
-                for (int i = oPositions.Count - 1; 0 <= i; i--)
+                foreach (int nPos in oPositions.OrderByDescending(n => n))
                 {
-                    int nPos = oPositions[i];
                     sValue = sValue.Substring(0, nPos) + sAfter + sValue.Substring(nPos + sBefore.Length);
                     oReplaced.RemoveRange(nPos, sBefore.Length);
                     oReplaced.InsertRange(nPos, Enumerable.Repeat(true, sAfter.Length));
@@ -928,7 +908,7 @@ namespace TELRIVIA.MLV5
             {
                 dtDateTime = oSettings.PassTimeSettings.AddPassTimeToDateTime(dtDateTime, sPassYear, sPassMonth, sPassDay, sPassHour, sPassMinute);
             }
-            sOutputData = GetDateTimeValue(oSettings.DateTimeFormatSettings.Format, dtDateTime, (int)oSettings.CharType != 0);
+            sOutputData = GetDateTimeValue(oSettings.DateTimeFormatSettings.Format, dtDateTime, oSettings.CharType != EnumCharType.Numeric);
         }
 
         private string GetDateTimeValue(string sFormat, DateTime dtDateTime, bool bIsConvertWide)

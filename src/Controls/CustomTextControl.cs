@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -191,6 +192,7 @@ namespace TELRIVIA.MLV5.Controls
         {
             public TextDrawingParam Param;
             public string Text;
+            public FormattedText FormattedText;
             public double Width;
             public double Height;
         }
@@ -340,6 +342,7 @@ namespace TELRIVIA.MLV5.Controls
                 {
                     Param = oParam,
                     Text = sText,
+                    FormattedText = oText,
                     Width = string.IsNullOrEmpty(sText) ? 0 : oText.WidthIncludingTrailingWhitespace * m_nScaleX,
                     Height = oText.Height,
                 };
@@ -390,10 +393,16 @@ namespace TELRIVIA.MLV5.Controls
                 return 0;
             }
 
-            /// <summary>WPF で描画する</summary>
-            public void Draw(DrawingContext oContext, Size oArea, List<TextDrawingTraceData> oTraceLogs)
+            /// <summary>行を並べる領域(領域に合わせて拡縮する場合は文字列の大きさ)</summary>
+            private Size GetLayoutArea(Size oArea)
             {
-                Size oLayoutArea = m_oParam.ScaleToFit || m_oParam.IsShrinkToFit() ? this.Size : oArea;
+                // 縮小するのは領域に収まらない場合だけ。収まる文字列は領域の中で揃える
+                return m_oParam.ScaleToFit || (m_oParam.IsShrinkToFit() && oArea.Width < this.Size.Width) ? this.Size : oArea;
+            }
+
+            /// <summary>各文字列を、行の配置で求めた左上の位置とともに渡す</summary>
+            private void ForEachPiece(Size oLayoutArea, Action<Piece, double, double> oAction)
+            {
                 double nY = this.GetTop(oLayoutArea);
                 for (int i = 0; i < m_oLines.Count; i++)
                 {
@@ -401,25 +410,33 @@ namespace TELRIVIA.MLV5.Controls
                     this.GetLineStart(i, oLayoutArea, out nX, out nGap);
                     foreach (Piece oPiece in m_oLines[i])
                     {
-                        FormattedText oText = oPiece.Param.CreateFormattedText(oPiece.Param.ReplaceWhiteSpace(oPiece.Text));
-                        oContext.PushTransform(new MatrixTransform(m_nScaleX, 0, 0, 1, nX, nY));
-                        oContext.DrawText(oText, new Point(0, 0));
-                        oContext.Pop();
-                        if (m_oParam.IsTraceRendering)
-                        {
-                            oTraceLogs.Add(new TextDrawingTraceData(new Point(nX, nY), oPiece.Text, oPiece.Param));
-                        }
+                        oAction(oPiece, nX, nY);
                         nX += oPiece.Width + nGap;
                     }
                     nY += m_oLineHeights[i] + m_oParam.LinePitch;
                 }
             }
 
+            /// <summary>WPF で描画する</summary>
+            public void Draw(DrawingContext oContext, Size oArea, List<TextDrawingTraceData> oTraceLogs)
+            {
+                this.ForEachPiece(this.GetLayoutArea(oArea), (oPiece, nX, nY) =>
+                {
+                    oContext.PushTransform(new MatrixTransform(m_nScaleX, 0, 0, 1, nX, nY));
+                    oContext.DrawText(oPiece.FormattedText, new Point(0, 0));
+                    oContext.Pop();
+                    if (m_oParam.IsTraceRendering)
+                    {
+                        oTraceLogs.Add(new TextDrawingTraceData(new Point(nX, nY), oPiece.Text, oPiece.Param));
+                    }
+                });
+            }
+
             /// <summary>GDI で描いた画像を置く(Windows のみ)</summary>
             public void DrawGDI(DrawingContext oContext, Size oArea, List<BitmapSource> oTraceBitmaps, bool bIsEnableWinFontLog, int nTimes, out bool bIsCompareError)
             {
                 bIsCompareError = false;
-                Size oLayoutArea = m_oParam.ScaleToFit || m_oParam.IsShrinkToFit() ? this.Size : oArea;
+                Size oLayoutArea = this.GetLayoutArea(oArea);
                 int nWidth = (int)Math.Ceiling(Math.Max(oLayoutArea.Width, this.Size.Width));
                 int nHeight = (int)Math.Ceiling(Math.Max(oLayoutArea.Height, this.Size.Height));
                 if (nWidth <= 0 || nHeight <= 0)
@@ -435,21 +452,13 @@ namespace TELRIVIA.MLV5.Controls
                     {
                         return;
                     }
-                    double nY = this.GetTop(oLayoutArea);
-                    for (int i = 0; i < m_oLines.Count; i++)
+                    this.ForEachPiece(oLayoutArea, (oPiece, nX, nY) =>
                     {
-                        double nX, nGap;
-                        this.GetLineStart(i, oLayoutArea, out nX, out nGap);
-                        foreach (Piece oPiece in m_oLines[i])
+                        if (!string.IsNullOrEmpty(oPiece.Text))
                         {
-                            if (!string.IsNullOrEmpty(oPiece.Text))
-                            {
-                                oGdi.DrawTextBitmap(oPiece.Text, (int)Math.Round(nX), (int)Math.Round(nY));
-                            }
-                            nX += oPiece.Width + nGap;
+                            oGdi.DrawTextBitmap(oPiece.Text, (int)Math.Round(nX), (int)Math.Round(nY));
                         }
-                        nY += m_oLineHeights[i] + m_oParam.LinePitch;
-                    }
+                    });
 
                     BitmapSource oBitmap;
                     if (!oGdi.EndDraw(m_oParam, out oBitmap) || oBitmap == null)
@@ -474,20 +483,8 @@ namespace TELRIVIA.MLV5.Controls
 
             private static bool IsSamePixels(BitmapSource oBitmap1, BitmapSource oBitmap2)
             {
-                if (oBitmap1.PixelWidth != oBitmap2.PixelWidth || oBitmap1.PixelHeight != oBitmap2.PixelHeight)
-                {
-                    return false;
-                }
-                int nStride = oBitmap1.PixelWidth * 4;
-                byte[] aPixels1 = new byte[nStride * oBitmap1.PixelHeight];
-                byte[] aPixels2 = new byte[nStride * oBitmap2.PixelHeight];
-                oBitmap1.CopyPixels(aPixels1, nStride, 0);
-                oBitmap2.CopyPixels(aPixels2, nStride, 0);
-                for (int i = 0; i < aPixels1.Length; i++)
-                {
-                    if (aPixels1[i] != aPixels2[i]) return false;
-                }
-                return true;
+                return oBitmap1.PixelWidth == oBitmap2.PixelWidth && oBitmap1.PixelHeight == oBitmap2.PixelHeight
+                    && LibImage.GetBitmapBgra32Pixels(oBitmap1).SequenceEqual(LibImage.GetBitmapBgra32Pixels(oBitmap2));
             }
         }
 

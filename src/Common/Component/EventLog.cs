@@ -14,17 +14,14 @@ namespace TELRIVIA.MLV5.Common.Component
 		/// </summary>
 		/// <param name="oException">例外</param>
 		/// <param name="eEntryType">イベントの種類</param>
-		/// <returns>書き込めた場合はtrue</returns>
-		public static bool TryWriteEntry(Exception oException, EventLogEntryType eEntryType)
+		public static void TryWriteEntry(Exception oException, EventLogEntryType eEntryType)
 		{
 			try
 			{
 				LibEventLog.WriteEntry(Assembly.GetExecutingAssembly().GetName().Name, oException.ToString(), eEntryType);
-				return true;
 			}
 			catch
 			{
-				return false;
 			}
 		}
 	}

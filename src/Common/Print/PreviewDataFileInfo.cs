@@ -53,7 +53,7 @@ namespace TELRIVIA.MLV5.Common.Print
         }
 
         /// <summary>
-        /// 一時保存ファイルを登録
+        /// 一時保存ファイルを登録(ファイル種別と並替ファイルは記録しません)
         /// </summary>
         /// <param name="eFileType">ファイル種別</param>
         /// <param name="sFilePath">元のファイルパス</param>
@@ -63,7 +63,7 @@ namespace TELRIVIA.MLV5.Common.Print
         /// <param name="sSortFilePath">並替ファイルのパス</param>
         public void AddTempMLFileInfo(EnumFileType eFileType, string sFilePath, string sTempFilePath, string sBodyLayoutFilePath, string sBodyLayoutCodePage, string sSortFilePath)
         {
-            m_oTempMLFileInfo.Add(new PreviewFileRelation(eFileType, sFilePath, sTempFilePath, sBodyLayoutFilePath, sBodyLayoutCodePage, sSortFilePath));
+            m_oTempMLFileInfo.Add(new PreviewFileRelation(sFilePath, sTempFilePath, sBodyLayoutFilePath, sBodyLayoutCodePage));
         }
     }
 }

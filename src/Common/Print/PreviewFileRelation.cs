@@ -8,26 +8,17 @@ namespace TELRIVIA.MLV5.Common.Print
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        /// <param name="eFileType">ファイル種別</param>
         /// <param name="sFilePath">元のファイルパス（プレビュー用データに記録されるパス）</param>
         /// <param name="sTempFilePath">一時保存ファイルのパス</param>
         /// <param name="sBodyLayoutFilePath">本体レイアウトのファイルパス</param>
         /// <param name="sBodyLayoutCodePage">本体レイアウトのコードページ</param>
-        /// <param name="sSortFilePath">並替ファイルのパス</param>
-        public PreviewFileRelation(EnumFileType eFileType, string sFilePath, string sTempFilePath, string sBodyLayoutFilePath, string sBodyLayoutCodePage, string sSortFilePath)
+        public PreviewFileRelation(string sFilePath, string sTempFilePath, string sBodyLayoutFilePath, string sBodyLayoutCodePage)
         {
-            this.FileType = eFileType;
             this.FilePath = sFilePath;
             this.TempFilePath = sTempFilePath;
             this.BodyLayoutFilePath = sBodyLayoutFilePath;
             this.BodyLayoutCodePage = sBodyLayoutCodePage;
-            this.SortFilePath = sSortFilePath;
         }
-
-        /// <summary>
-        /// ファイル種別
-        /// </summary>
-        public EnumFileType FileType { get; private set; }
 
         /// <summary>
         /// 元のファイルパス
@@ -48,10 +39,5 @@ namespace TELRIVIA.MLV5.Common.Print
         /// 本体レイアウトのコードページ
         /// </summary>
         public string BodyLayoutCodePage { get; private set; }
-
-        /// <summary>
-        /// 並替ファイルのパス
-        /// </summary>
-        public string SortFilePath { get; private set; }
     }
 }

@@ -520,7 +520,6 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 			oClone.m_bHasBackgroundImage = this.HasBackgroundImage;
 			oClone.m_eImageEntryMethod = this.ImageEntryMethod;
 			oClone.m_sImageFileName = this.ImageFileName;
-			oClone.m_oImageData = this.ImageData;
 			oClone.m_nImagePixelWidth = this.ImagePixelWidth;
 			oClone.m_nImagePixelHeight = this.ImagePixelHeight;
 			oClone.m_oImageData = this.ImageData != null ? this.ImageData.Clone() as byte[] : null;

@@ -558,54 +558,9 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 			oVerticalLineRect = oVertical.ToArray();
 			oHorizontalLineRect = oHorizontal.ToArray();
 
-			IntRect oArea = new IntRect(X, Y, Width, Height);
-			int nRadius = CornerRadius;
-			int nDiameter = nRadius * 2;
-			int nThickness = BorderThickness;
-			if (nRadius == 0)
-			{
-				oFrameRect = new[] { oArea };
-				return RoundRectType.Rectangle;
-			}
-			if (nDiameter == Width && nDiameter == Height)
-			{
-				oFrameRect = new[] { oArea };
-				return RoundRectType.Circle;
-			}
-			if (nDiameter >= Height)
-			{
-				oFrameRect = new[]
-				{
-					new IntRect(oArea.Left, oArea.Top, nRadius, nDiameter),
-					new IntRect(oArea.Right - nRadius, oArea.Top, nRadius, nDiameter),
-					new IntRect(oArea.Left + nRadius, oArea.Top, Width - nDiameter, nThickness),
-					new IntRect(oArea.Left + nRadius, oArea.Bottom - nThickness + 1, Width - nDiameter, nThickness),
-				};
-				return RoundRectType.HorizontalOval;
-			}
-			if (nDiameter == Width)
-			{
-				oFrameRect = new[]
-				{
-					new IntRect(oArea.Left, oArea.Top, nDiameter, nRadius),
-					new IntRect(oArea.Left, oArea.Bottom - nRadius, nDiameter, nRadius),
-					new IntRect(oArea.Left, oArea.Top + nRadius, nThickness, Height - nDiameter),
-					new IntRect(oArea.Right - nThickness + 1, oArea.Top + nRadius, nThickness, Height - nDiameter),
-				};
-				return RoundRectType.VerticalOval;
-			}
-			oFrameRect = new[]
-			{
-				new IntRect(oArea.Left, oArea.Top, nRadius, nRadius),
-				new IntRect(oArea.Right - nRadius, oArea.Top, nRadius, nRadius),
-				new IntRect(oArea.Left, oArea.Bottom - nRadius, nRadius, nRadius),
-				new IntRect(oArea.Right - nRadius, oArea.Bottom - nRadius, nRadius, nRadius),
-				new IntRect(oArea.Left + nRadius, oArea.Top, Width - nDiameter, nThickness),
-				new IntRect(oArea.Left + nRadius, oArea.Bottom - nThickness + 1, Width - nDiameter, nThickness),
-				new IntRect(oArea.Left, oArea.Top + nRadius, nThickness, Height - nDiameter),
-				new IntRect(oArea.Right - nThickness + 1, oArea.Top + nRadius, nThickness, Height - nDiameter),
-			};
-			return RoundRectType.RoundRct;
+			// The frame is split as a rectangle's frame with the same size, radius and thickness.
+			Rectangle oFrame = new Rectangle { X = X, Y = Y, Width = Width, Height = Height, CornerRadius = CornerRadius, BorderThicknessH = BorderThickness };
+			return oFrame.GetRectangleRects(out oFrameRect);
 		}
 
 		/// <summary>

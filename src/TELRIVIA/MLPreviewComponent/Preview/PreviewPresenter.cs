@@ -395,7 +395,8 @@ namespace TELRIVIA.MLPreviewComponent.Preview
         /// <returns>Data URI Scheme。出力が無い場合は空文字</returns>
         public string ToDataURL(int Format)
         {
-            if (m_oPreviewView == null || !m_bShown)
+            // 表示中(m_bShown)は View がある
+            if (!m_bShown)
             {
                 return string.Empty;
             }
