@@ -770,7 +770,7 @@ namespace TELRIVIA.MLPreviewComponent.Preview
 
                     if (this.PreviewModel.FrontViewModel.Settings.PrinterBothSide)
                     {
-                        rectBack.X = dLeftBack;
+                        rectBack.X = Math.Abs(dLeftBack);
                         rectBack.Y = Math.Abs(dTopBack);
                         rectBack.Width = this.ActualHeight;
                         rectBack.Height = this.PreviewModel.BackViewModel.Sheet.SheetPixelSize.Height * this.PreviewModel.Scale;

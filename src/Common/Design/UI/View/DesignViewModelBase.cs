@@ -375,13 +375,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View
 		}
 
 		/// <summary>
-		/// 用紙の領域（ピクセル）を取得する。
+		/// 用紙の領域（ピクセル）を取得する。設定が無い間は Rect.Empty。
 		/// </summary>
 		public Rect GetPixelRect(SheetShape oSheet)
 		{
 			double nX = Canvas.GetLeft(oSheet);
 			double nY = Canvas.GetTop(oSheet);
-			return new Rect(new Point(double.IsNaN(nX) ? 0 : nX, double.IsNaN(nY) ? 0 : nY), oSheet.SheetPixelSize);
+			return (m_oSettings == null) ? Rect.Empty : new Rect(new Point(double.IsNaN(nX) ? 0 : nX, double.IsNaN(nY) ? 0 : nY), oSheet.SheetPixelSize);
 		}
 
 		/// <summary>
