@@ -23,6 +23,14 @@ namespace TELRIVIA.MLV5.Common
 		public string Value { get; set; }
 
 		/// <summary>
+		/// 複製を返します。
+		/// </summary>
+		public LocalizeString Clone()
+		{
+			return new LocalizeString { ID = this.ID, Value = this.Value };
+		}
+
+		/// <summary>
 		/// 文字列を返します。
 		/// </summary>
 		public override string ToString()

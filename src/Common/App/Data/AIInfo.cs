@@ -193,11 +193,12 @@ namespace TELRIVIA.MLV5.Common.App.Data {
                 AIDataName = this.AIDataName,
                 VariableName = this.VariableName,
                 DisplayFormat = this.DisplayFormat,
-                CheckFormat = this.CheckFormat
+                CheckFormat = this.CheckFormat,
+                LocalizeAIDataName = this.LocalizeAIDataName == null ? null : this.LocalizeAIDataName.Clone()
             };
 
-            // LocalizeAIDataName is not copied, so the clone starts with the constructor's value
-            // for it. VariableName is copied even though it is marked NonSerialized and XmlIgnore.
+            // LocalizeAIDataName is copied into its own instance. VariableName is copied even though
+            // it is marked NonSerialized and XmlIgnore.
             return clone;
         }
     #endregion
