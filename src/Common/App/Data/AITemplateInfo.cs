@@ -186,9 +186,12 @@ namespace TELRIVIA.MLV5.Common.App.Data
             // プロパティをコピー
             oItem.ConfigurationName = this.ConfigurationName;
             oItem.DisplayName = this.DisplayName;
+            oItem.LocalizeDisplayName = this.LocalizeDisplayName == null ? null : this.LocalizeDisplayName.Clone();
             oItem.Description = this.Description;
+            oItem.LocalizeDescription = this.LocalizeDescription == null ? null : this.LocalizeDescription.Clone();
             oItem.CanChangeSelect = this.CanChangeSelect;
             oItem.CanChangeOrder = this.CanChangeOrder;
+            oItem.CanCustomize = this.CanCustomize;
 
             // AIInfo
             if (AIInfos != null)
