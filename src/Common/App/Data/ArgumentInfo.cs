@@ -133,6 +133,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
             {
                 m_sContent = this.m_sContent,
                 m_bOptional = this.m_bOptional,
+                m_oLocalizeContent = this.m_oLocalizeContent == null ? null : this.m_oLocalizeContent.Clone(),
             };
             return oClone;
         }
