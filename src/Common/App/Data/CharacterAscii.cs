@@ -131,6 +131,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
             oItem.Char = this.Char;
             oItem.HexCode = this.HexCode;
             oItem.Note = this.Note;
+            oItem.LocalizeNote = this.LocalizeNote == null ? null : this.LocalizeNote.Clone();
 
             return oItem;
         }
