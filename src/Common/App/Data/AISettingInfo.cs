@@ -273,7 +273,9 @@ namespace TELRIVIA.MLV5.Common.App.Data
 				AILength = this.AILength,
 				DisplayFormat = this.DisplayFormat,
 				Class = this.Class,
+				LocalizeClass = this.LocalizeClass == null ? null : this.LocalizeClass.Clone(),
 				Description = this.Description,
+				LocalizeDescription = this.LocalizeDescription == null ? null : this.LocalizeDescription.Clone(),
 				SpacialTypeAI = this.SpacialTypeAI,
 				CheckFormat = this.CheckFormat,
 			};

@@ -208,14 +208,17 @@ namespace TELRIVIA.MLV5.Common.App.Data
     /// <returns>クローン。</returns>
     public override object Clone()
     {
-      // Copies Class, Char, Data, Note, IsInput and HexCode through their setters. LocalizeClass,
-      // LocalizeChar and LocalizeNote are not assigned on the clone.
+      // Copies Class, Char, Data, Note, IsInput and HexCode through their setters, and
+      // LocalizeClass, LocalizeChar and LocalizeNote into their own instances.
       CharacterSymbol retObj = new CharacterSymbol();
 
       retObj.Class = this.Class;
+      retObj.LocalizeClass = this.LocalizeClass == null ? null : this.LocalizeClass.Clone();
       retObj.Char = this.Char;
+      retObj.LocalizeChar = this.LocalizeChar == null ? null : this.LocalizeChar.Clone();
       retObj.Data = this.Data;
       retObj.Note = this.Note;
+      retObj.LocalizeNote = this.LocalizeNote == null ? null : this.LocalizeNote.Clone();
       retObj.IsInput = this.IsInput;
       retObj.HexCode = this.HexCode;
 

@@ -487,7 +487,8 @@ namespace TELRIVIA.MLV5.Common.App.Data {
             CommonSettings clone = new CommonSettings() {
                 FileVersion = this.FileVersion,
                 InstallFolder = this.InstallFolder,
-                Edition = this.Edition
+                Edition = this.Edition,
+                LanguageFile = this.LanguageFile
             };
             // Each collection is cloned only when it is not null, and a null section stays null in
             // the copy. m_bLocalized is not copied, so a clone of localized settings can be

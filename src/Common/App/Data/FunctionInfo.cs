@@ -185,9 +185,13 @@ namespace TELRIVIA.MLV5.Common.App.Data
 				LibraryName = this.LibraryName,
 				ClassName = this.ClassName,
 				DisplayName = this.DisplayName,
+				LocalizeDisplayName = this.LocalizeDisplayName == null ? null : this.LocalizeDisplayName.Clone(),
 				Format = this.Format,
+				LocalizeFormat = this.LocalizeFormat == null ? null : this.LocalizeFormat.Clone(),
 				Description = this.Description,
+				LocalizeDescription = this.LocalizeDescription == null ? null : this.LocalizeDescription.Clone(),
 				GuideText = this.GuideText,
+				LocalizeGuideText = this.LocalizeGuideText == null ? null : this.LocalizeGuideText.Clone(),
 				IsArgumentVariable = this.IsArgumentVariable,
 				ArgumentInfos = this.ArgumentInfos == null ? null : this.ArgumentInfos.Clone() as ArrayOfArgumentInfo,
 			};

@@ -135,10 +135,10 @@ namespace TELRIVIA.MLV5.Common.App.Data
         ///	</returns>
         public override object Clone()
         {
-            // The localized name is not copied, so a clone has a null LocalizeItemName.
             JanEanItemInfo oClone = new JanEanItemInfo
                                    {
                                        ItemName = ItemName,
+                                       LocalizeItemName = LocalizeItemName == null ? null : LocalizeItemName.Clone(),
                                        ItemType = ItemType,
                                        Length = Length,
                                        VariableName = VariableName

@@ -143,6 +143,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 
             oNewObject.ConfigurationName = this.ConfigurationName;
             oNewObject.DisplayName = this.DisplayName;
+            oNewObject.LocalizeDisplayName = this.LocalizeDisplayName == null ? null : this.LocalizeDisplayName.Clone();
 
             oNewObject.SymbolTypes = this.SymbolTypes;
 
