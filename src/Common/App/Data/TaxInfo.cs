@@ -187,6 +187,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 			{
 				IsEnabled = this.IsEnabled,
 				Caption = this.Caption,
+				LocalizeCaption = this.LocalizeCaption == null ? null : this.LocalizeCaption.Clone(),
 				TaxRate = this.TaxRate
 			};
 			return oClone;
