@@ -31,6 +31,11 @@ namespace TELRIVIA.MLV5.Common.App.Data
         private static Dictionary<string, FontData> m_oGDIFontData = new Dictionary<string, FontData>();
 
         /// <summary>
+        /// Every enumerated entry per face name (one per charset), filled together with m_oGDIFontData.
+        /// </summary>
+        private static Dictionary<string, List<FontData>> m_oGDIFontDataAllCharSets = new Dictionary<string, List<FontData>>();
+
+        /// <summary>
         /// Built from the culture chosen on first GetInstance; a later settings change does not
         /// rebuild it because the singleton is never recreated.
         /// </summary>
@@ -137,12 +142,18 @@ namespace TELRIVIA.MLV5.Common.App.Data
 
                         string sWin32FamilyName = oFontDataTmp.LogFont.elfLogFont.lfFaceName;
                         // Several entries can share a face name (one per charset); only the first
-                        // one enumerated is kept, so FindFontData can match just that entry's
-                        // charset.
+                        // one enumerated is kept here, and every entry is kept per charset below.
                         if (!m_oGDIFontData.ContainsKey(sWin32FamilyName))
                         {
                             m_oGDIFontData.Add(sWin32FamilyName, oFontDataTmp);
                         }
+                        List<FontData> oCharSetList;
+                        if (!m_oGDIFontDataAllCharSets.TryGetValue(sWin32FamilyName, out oCharSetList))
+                        {
+                            oCharSetList = new List<FontData>();
+                            m_oGDIFontDataAllCharSets.Add(sWin32FamilyName, oCharSetList);
+                        }
+                        oCharSetList.Add(oFontDataTmp);
                     }
                 }
             }
@@ -175,14 +186,25 @@ namespace TELRIVIA.MLV5.Common.App.Data
             {
                 FontData oFontDataTmp;
                 this.FontData.TryGetValue(sWin32FamilyName, out oFontDataTmp);
-                // DEFAULT_CHARSET matches any stored entry; otherwise the one stored entry must
-                // carry exactly the requested charset, or the lookup fails even though the face
-                // exists.
+                // DEFAULT_CHARSET matches any stored entry; otherwise an enumerated entry of the
+                // face must carry exactly the requested charset.
                 if (eCharSet == LogFontCharSet.DEFAULT_CHARSET ||
                     oFontDataTmp.LogFont.elfLogFont.lfCharSet == eCharSet)
                 {
                     oLogFont = oFontDataTmp.LogFont;
                     return true;
+                }
+                List<FontData> oCharSetList;
+                if (m_oGDIFontDataAllCharSets.TryGetValue(sWin32FamilyName, out oCharSetList))
+                {
+                    foreach (FontData oCharSetFontData in oCharSetList)
+                    {
+                        if (oCharSetFontData.LogFont.elfLogFont.lfCharSet == eCharSet)
+                        {
+                            oLogFont = oCharSetFontData.LogFont;
+                            return true;
+                        }
+                    }
                 }
             }
 
