@@ -43,11 +43,12 @@ namespace TELRIVIA.MLV5.Common.Design.Data
             get { return m_nHeight; }
             set 
             {
-                // Unlike Triangle, the setter does not write back to the base area shape;
-                // UpdateAreaShapeRect is not called.
+                // As in Triangle, the setter writes back to the base area shape
+                // through UpdateAreaShapeRect.
                 if (value != m_nHeight)
                 {
                     m_nHeight = value;
+                    UpdateAreaShapeRect();
                     NotifyPropertyChanged("Height");
                 }
             }
@@ -64,6 +65,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
                 if (value != m_nWidth)
                 {
                     m_nWidth = value;
+                    UpdateAreaShapeRect();
                     NotifyPropertyChanged("Width");
                 }
             }
