@@ -233,9 +233,9 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 			}
 			set
 			{
-				// The six values are copied only when the type actually changes, so setting the
-				// same type again does not reset values that were edited by hand.
-				if (value != m_eCheckDigitType)
+				// The six values are copied when the stored or reported type differs, so setting
+				// the same type again after editing values by hand restores that type's values.
+				if (value != m_eCheckDigitType || value != this.CheckDigitType)
 				{
 					m_eCheckDigitType = value;
 					this.NotifyPropertyChanged("CheckDigitType");
