@@ -709,6 +709,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 		public string GetFileDataBase64String()
 		{
 			// FileData is null until a file is set.
+			if (this.FileData == null) return string.Empty;
 			return (Convert.ToBase64String(this.FileData));
 		}
 		#endregion
