@@ -1772,7 +1772,7 @@ namespace TELRIVIA.MLV5.Common.Design.Data
             Height = Library.ExchangeDpm(Height, nOldDpm, nNewDpm);
             Height = Library.RoundRange(Height, Const.Height.Min, oNewPrinterInfo.Area.Height);
             Width = Library.ExchangeDpm(Width, nOldDpm, nNewDpm);
-            Width = Library.RoundRange(Width, Const.Width.Min, oNewPrinterInfo.Area.Height);
+            Width = Library.RoundRange(Width, Const.Width.Min, oNewPrinterInfo.Area.Width);
         }
 
         #endregion
