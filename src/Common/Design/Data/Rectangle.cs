@@ -739,8 +739,8 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 
             if (oDeviceType == EnumDeviceType.TelriviaPrinter)
             {
-                // The width is also capped by Area.Height, the same limit used for the height.
-                Width = Library.RoundRange(Width, nWidthMin, oNewPrinterInfo.Area.Height);
+                // The width is capped by Area.Width, the width of the printable area.
+                Width = Library.RoundRange(Width, nWidthMin, oNewPrinterInfo.Area.Width);
             }
             else
             {
