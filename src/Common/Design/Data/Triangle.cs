@@ -314,8 +314,8 @@ namespace TELRIVIA.MLV5.Common.Design.Data
             this.Width = Library.ExchangeDpm(this.Width, nOldDpm, nNewDpm);
             if (oDeviceType == EnumDeviceType.TelriviaPrinter)
             {
-                // Width is also capped at the area height, not the area width.
-                this.Width = Library.RoundRange(this.Width, Const.Width.Min, oNewPrinterInfo.Area.Height);
+                // Width is capped at the printable area width of the new printer.
+                this.Width = Library.RoundRange(this.Width, Const.Width.Min, oNewPrinterInfo.Area.Width);
             }
             else
             {
