@@ -1588,7 +1588,7 @@ namespace TELRIVIA.MLV5.Common.Design
 			oDesignSettings.PrintDetailSettings.ExchangeDpm(nOldDpm, dDpm, bConvertPrintOffset);
 			
 			//	多面付け設定の解像度を編集する
-			if ((nOldDpm > 0) && (nOldDpm != oNewPrinter.Device.Dpm))
+			if ((nOldDpm > 0) && (nOldDpm != dDpm))
 			{
 				oDesignSettings.MultipleSettings.ExchangeDpm(nOldDpm, dDpm);
 			}
