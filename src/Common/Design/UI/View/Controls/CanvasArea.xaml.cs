@@ -458,11 +458,17 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Controls
 					}
 					break;
 				case NotifyCollectionChangedAction.Reset:
+					foreach( AreaShapeBase oldShape in this.Children.OfType<AreaShapeBase>().ToList() )
+					{
+						oldShape.AreaChanged -= this.m_oAreaChangedHandler;
+						oldShape.Resizing -= this.m_oAreaShapeResizingHandler;
+						if( !m_oViewModel.AreaShapes.Contains( oldShape ) ) oldShape.OnRemoved();
+					}
 					// Clearing drops the sheet too, so it is added back first to stay at index 0.
 					this.Children.Clear();
 					this.Children.Add( ViewModel.Sheet );
-					// Handlers are attached here without detaching them from shapes that were
-					// already present, and OnAdded is not called.
+					// Handlers were detached from the previous children above; OnAdded is not
+					// called here.
 					foreach( AreaShapeBase shape in m_oViewModel.AreaShapes )
 					{
 						shape.Place( ViewModel.PixelOriginPoint, shape.ObjectData.AreaShapeRect, shape.Rotation );
