@@ -306,7 +306,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     case EnumRotation.Rotation90:
                         // Example at 90°: the rect (100,150,20,50) stores location (100,200) and
                         // size (50,20).
-                        DotLocation = new IntPoint(value.X, value.Y + value.Width);
+                        DotLocation = new IntPoint(value.X, value.Y + value.Height);
                         DotSize = new IntSize(value.Height, value.Width);
                         break;
                     case EnumRotation.Rotation180:
@@ -314,7 +314,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                         DotSize = value.Size;
                         break;
                     case EnumRotation.Rotation270:
-                        DotLocation = new IntPoint(value.X + value.Height, value.Y);
+                        DotLocation = new IntPoint(value.X + value.Width, value.Y);
                         DotSize = new IntSize(value.Height, value.Width);
                         break;
                 }
@@ -705,10 +705,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 switch (this.Rotation)
                 {
                     case EnumRotation.Rotation90:
-                        // At 90° the Y term uses the full (W+H), while GetRotationLocation divides
-                        // by 2. The two differ, so the code should not be assumed to share this
-                        // value.
-                        return new IntPoint(DotX - (DotWidth - DotHeight) / 2, DotY - ((DotWidth + DotHeight)));
+                        // At 90° the Y term uses half of (W+H), the same value as
+                        // GetRotationLocation gives for Rotation0.
+                        return new IntPoint(DotX - (DotWidth - DotHeight) / 2, DotY - (DotWidth + DotHeight) / 2);
                     case EnumRotation.Rotation180:
                         return new IntPoint(DotX - DotWidth, DotY - DotHeight);
                     case EnumRotation.Rotation270:
