@@ -1402,6 +1402,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 				// Dpm and the screen DPI, so the preview matches the printed size.
 				xSymbolWidth = Library.DotToPixel(this.m_oViewModel.Dpm, oSource.Width, LibImage.DpiX);
 				xSymbolHeight = Library.DotToPixel(this.m_oViewModel.Dpm, oSource.Height, LibImage.DpiY);
+
+				oSource.Dispose();
 			}
 
 			this.baseSymbolImage.Source = oResult;
