@@ -83,9 +83,10 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// <param name="oDrawingContext"></param>
         protected override void OnRender(DrawingContext oDrawingContext)
         {
-            // DesiredSize is the size from the last measure pass, so the outline follows that and
-            // not the arranged size.
-            Size oSize = this.DesiredSize;
+            base.OnRender(oDrawingContext);
+
+            // RenderSize is the arranged size, so the outline follows the rendered panel.
+            Size oSize = this.RenderSize;
 
             // The pen width comes from Thickness.Top only; the other sides only change the inset
             // and size below.
