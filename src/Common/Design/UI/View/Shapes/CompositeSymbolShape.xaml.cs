@@ -568,6 +568,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
                     Rectangle destRect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
                     g2.DrawImage(bitmap, destRect, 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, attributes);
                 }
+                bitmap.Dispose();
 
                 IntPtr hBitmap = IntPtr.Zero;
                 try {
