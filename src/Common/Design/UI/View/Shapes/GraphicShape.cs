@@ -111,6 +111,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
                 // 画像回転
                 var oBitmapSource = default(BitmapSource);
+                if (shape.Bitmap != null)
                 using (var ms = new System.IO.MemoryStream())
                 {
                     // ビットマップ作成
@@ -401,6 +402,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 // Simple (threshold) images are shown as they are, without recolouring.
                 if (ViewModel.MyData.ActualConvertMethod == EnumConvertMethod.Simple)
                 {
+                    this.m_oOnColor = oOnColor;
+                    this.m_oOffColor = oOffColor;
                     this.imgBaseContent.Source = this.m_oBitmap;
                 }
                 else
