@@ -227,6 +227,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             {
                 case EnumRotation.Rotation0:
                 case EnumRotation.Rotation180:
+                default:
                     nWidth = Math.Abs(oLine.EndX - oLine.X);
                     nHeight = Math.Abs(oLine.EndY - oLine.Y);
                     break;
