@@ -296,13 +296,21 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes.Primitives
             {
                 // 一時的に描画を抑制
                 this.BeginInit();
-                // 再描画
-                this.RefreshDisplay();
-                // 描画状態復帰
-                this.EndInit();
+                try
+                {
+                    // 再描画
+                    this.RefreshDisplay();
+                }
+                finally
+                {
+                    // 描画状態復帰
+                    this.EndInit();
+                }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
         }
 
         /// <summary>シートの表示状態が変更した時に呼び出されます。</summary>
