@@ -302,6 +302,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     }
 
                     oForePen = new Pen(oForeBrush, nLinePixelV);
+                    oForePen.DashStyle = Library.GetDashStyle(oRectangle.LineType);
                     nLinePos = nLinePixelV / 2;
                     LineGeometry oClipLineV1 = new LineGeometry(new Point(nLinePos, 0), new Point(nLinePos, oRect.Height));
                     if (bTransparent)
