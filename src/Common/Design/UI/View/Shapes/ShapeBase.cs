@@ -107,7 +107,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             }
             if (m_oViewModel != null)
             {
-                // The view model's event holds a reference to this shape until Dispose removes it.
+                // The view model's event holds a reference to this shape until OnRemoved or Dispose removes it.
                 m_oViewModel.PrinterChanged += this.Design_PrinterChanged;
             }
             this.Loaded += new WPF.RoutedEventHandler(ShapeBase_Loaded);
@@ -136,11 +136,14 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// </summary>
         public virtual void OnRemoved()
         {
-            // Only the data handler is removed here. The printer subscription stays until Dispose
-            // is called.
+            // Both the data handler and the printer subscription are removed here.
             if (ObjectData != null)
             {
                 ObjectData.PropertyChanged -= this.Data_PropertyChanged;
+            }
+            if (m_oViewModel != null)
+            {
+                m_oViewModel.PrinterChanged -= this.Design_PrinterChanged;
             }
         }
 
