@@ -866,9 +866,11 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 case "MarginBottom":
                 case "MarginLeft":
                 case "MarginRight":
-                    // Margin changes rebuild only the outline and print-area offsets, not the
-                    // control size.
+                    // Margin changes rebuild the outline and print-area offsets and the control
+                    // size.
                     this.ShowSheetType();
+                    this.RefreshHeightDisplay();
+                    this.RefreshWidthDisplay();
                     break;
                 default:
                     break;
