@@ -39,6 +39,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 		/// <summary>表示状態の透明度</summary>
 		private static double m_nOpacity = 0x00;
 
+		/// <summary>このテーブルの表示状態の透明度</summary>
+		private double m_nShowOpacity = 0x00;
+
 		/// <summary>選択色<summary>
 		private Brush m_oSelectedBrush = new SolidColorBrush(Color.FromArgb(128, TableShape.Const.SelectedColor.R, TableShape.Const.SelectedColor.G, TableShape.Const.SelectedColor.B));
 
@@ -191,6 +194,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 		public void Show(Size oPixelSize, Design.Data.Table oTable, Color oOnColor, Color oOffColor, Func<int, double> fGetPixel, Func<int, double> fGetPixelX, Func<int, double> fGetPixelY, out System.Windows.Media.Geometry oClipGeometry, EnumDeviceType oDeviceType, System.Windows.Media.DrawingGroup oGroup = null)
 		{
 			oClipGeometry = new RectangleGeometry();
+
+			// ONカラーの濃さで透過用の値を計算しておく
+			m_nShowOpacity = (double)oOnColor.A / 255.0;
 
 			// The instance methods are passed as delegates so that the static GetBrush can add the
 			// editing overlays after the table is drawn.
@@ -1349,8 +1355,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 					// 最上行
 					double nMiddle = m_oShape.GetPixelY(m_oShape.ViewModel.MyData.BorderThickness) / 2;
 					nTop = nMiddle;
-					// This reads VerticalLocation[0], which assumes at least one stored location.
-					nBottom = m_oShape.GetPixelY(m_oShape.ViewModel.MyData.VerticalLocation[i]);
+					// With no stored location the single row reaches the bottom edge.
+					nBottom = (m_oShape.ViewModel.MyData.VerticalLocation.Count == 0) ? m_oShape.PixelSize.Height : m_oShape.GetPixelY(m_oShape.ViewModel.MyData.VerticalLocation[i]);
 				}
 				else if (i < m_oShape.ViewModel.MyData.VerticalLocation.Count)
 				{
@@ -1384,7 +1390,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 					// 最左列
 					double nMiddle = m_oShape.GetPixelX(m_oShape.ViewModel.MyData.BorderThickness) / 2;
 					nLeft = nMiddle;
-					nRight = m_oShape.GetPixelX(m_oShape.ViewModel.MyData.HorizontalLocation[i]);
+					nRight = (m_oShape.ViewModel.MyData.HorizontalLocation.Count == 0) ? m_oShape.PixelSize.Width : m_oShape.GetPixelX(m_oShape.ViewModel.MyData.HorizontalLocation[i]);
 				}
 				else if (i < m_oShape.ViewModel.MyData.HorizontalLocation.Count)
 				{
@@ -1577,7 +1583,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 				}
 
 				// ここから透過する
-				drawingContext.PushOpacity(m_nOpacity);
+				drawingContext.PushOpacity(m_nShowOpacity);
 
 				// 罫線描画
 				foreach (Drawing oChildDrawing in DrawGroup.Children)
