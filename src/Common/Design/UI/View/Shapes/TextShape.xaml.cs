@@ -304,6 +304,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
             BitmapEncoder encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(rtb));
             encoder.Save(ms);
+            ms.Seek(0, SeekOrigin.Begin);
 
             using (var drawBmp = new global::System.Drawing.Bitmap(ms)) {
               var oCanvas = new Grid() { Height = container.Height, Width = container.Width };
