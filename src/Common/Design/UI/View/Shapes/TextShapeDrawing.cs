@@ -612,7 +612,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 					// Trailing spaces are trimmed before the byte count. If the data already fills
 					// the field length, no proportional pitch is computed. Otherwise the text is
 					// padded to that length in bytes before the pitch is measured.
-					if(oEncoding.Encoding.GetByteCount(sTextData.TrimEnd()) >= nTextDataLength) {
+					if(oPrinterFont == null || oEncoding.Encoding.GetByteCount(sTextData.TrimEnd()) >= nTextDataLength) {
 						nCharCount = 0;
 					}
 					else {
