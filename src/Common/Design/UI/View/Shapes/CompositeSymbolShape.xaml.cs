@@ -213,6 +213,10 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
         }
 
         public override void Dispose() {
+            if (this.SymbolBitmap != null) {
+                this.SymbolBitmap.Dispose();
+            }
+            this.SymbolBitmap = null;
             base.Dispose();
         }
 

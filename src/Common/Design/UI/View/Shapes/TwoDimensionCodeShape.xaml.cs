@@ -423,7 +423,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       base.OnPrinterChanged();
     }
 
-    public override void Dispose() => base.Dispose();
+    public override void Dispose()
+    {
+      if (this.SymbolBitmap != null)
+        this.SymbolBitmap.Dispose();
+      this.SymbolBitmap = (Bitmap) null;
+      base.Dispose();
+    }
 
     /// <summary>
     /// The encoding chosen here matches GetDefaultValue, including the ASCII fallback, so the
@@ -1271,6 +1277,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           Rectangle destRect = new Rectangle(0, 0, bitmap1.Width, bitmap1.Height);
           graphics.DrawImage((System.Drawing.Image) bitmap1, destRect, 0, 0, bitmap1.Width, bitmap1.Height, GraphicsUnit.Pixel, imageAttributes);
         }
+        bitmap1.Dispose();
 
         // The handle starts as zero so that the finally block always has a value to pass to
         // DeleteObject. GetHbitmap returns a GDI handle that the garbage collector does not free,
