@@ -430,6 +430,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         /// </summary>
         public override void Dispose()
         {
+            this.ViewModel.MyData.LineColor.PropertyChanged -= this.Data_PropertyChanged;
+            this.ViewModel.MyData.BackGroundColor.PropertyChanged -= this.Data_PropertyChanged;
             base.Dispose();
         }
 
