@@ -952,8 +952,8 @@ namespace TELRIVIA.MLV5.Common.File.Data
                 if (this.DesignSettings.FrontSettings != null)
                 {
                     designObjectHasFontError = DesignFontRecoveryProcessor(verifyForFontErrorsOnly, this.DesignSettings.FrontSettings, out tmpDesignItemsWithFontErrors);
-                    // The out list from DesignFontRecoveryProcessor is lazy; it is enumerated here
-                    // after recovery has already run, so it holds only items still in error.
+                    // The out list from DesignFontRecoveryProcessor is a snapshot taken before
+                    // recovery ran, so it holds the items found in error.
                     lstDesignItemsWithFontErrors.AddRange(tmpDesignItemsWithFontErrors);
                 }
 
@@ -1124,13 +1124,13 @@ namespace TELRIVIA.MLV5.Common.File.Data
 
             if (oLayoutFile.DesignSettings.FrontSettings != null && oLayoutFile.DesignSettings.FrontSettings.DesignObjects != null)
             {
-                // The back-side call below overwrites bRt, so the result reports only the last
-                // processed side even if the front side changed.
+                // The back-side result is OR-combined below, so a change on either side is
+                // reported.
                 bRt = SetGraphicDefaultSize(oLayoutFile.DesignSettings.FrontSettings.DesignObjects, oLayoutFile.Graphics, oGlobalFile == null ? null : oGlobalFile.Graphics);
             }
             if (oLayoutFile.DesignSettings.BackSettings != null && oLayoutFile.DesignSettings.BackSettings.DesignObjects != null)
             {
-                bRt = SetGraphicDefaultSize(oLayoutFile.DesignSettings.BackSettings.DesignObjects, oLayoutFile.Graphics, oGlobalFile == null ? null : oGlobalFile.Graphics);
+                bRt |= SetGraphicDefaultSize(oLayoutFile.DesignSettings.BackSettings.DesignObjects, oLayoutFile.Graphics, oGlobalFile == null ? null : oGlobalFile.Graphics);
             }
             return bRt;
         }
@@ -1278,10 +1278,9 @@ namespace TELRIVIA.MLV5.Common.File.Data
 
             //親フォントプロパティから利用しているオブジェクト見つかった場合は、対象フォントプロパティのフォントを更新
             //---------------------------------------------------
-            itemsWithFontErrors = designObjectSettings.DesignObjects.Where(oItem => oItem.IsWindowsFontError);
-            // itemsWithFontErrors is a lazy LINQ query, not a snapshot; once WindowsFontRecovery
-            // runs on an item, re-enumerating it by the caller may no longer yield that item, so
-            // the returned collection reflects the state after repair, not the errors found.
+            itemsWithFontErrors = designObjectSettings.DesignObjects.Where(oItem => oItem.IsWindowsFontError).ToList();
+            // itemsWithFontErrors is a snapshot taken before repair, so the returned collection
+            // holds the objects whose errors were found here.
             foreach (DesignObject oItem in itemsWithFontErrors)
             {
                 bRt = true;
@@ -1328,10 +1327,9 @@ namespace TELRIVIA.MLV5.Common.File.Data
 
             //入力データ
             //---------------------------------------------------
-            inputWindowsFontErrorItems = inputSettings.InputObjects.Where(oItem => oItem.IsWindowsFontError);
-            // inputWindowsFontErrorItems is a lazy query over InputObjects; after repair the
-            // caller enumerating it sees only objects that still report IsWindowsFontError, not
-            // the ones found here.
+            inputWindowsFontErrorItems = inputSettings.InputObjects.Where(oItem => oItem.IsWindowsFontError).ToList();
+            // inputWindowsFontErrorItems is a snapshot taken before repair, so the returned
+            // collection holds the objects whose errors were found here.
             foreach (InputObject oItem in inputWindowsFontErrorItems)
             {
                 bRt = true;
