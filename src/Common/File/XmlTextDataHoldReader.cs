@@ -114,6 +114,7 @@ namespace TELRIVIA.MLV5.Common.File
                         }
                         break;
 
+                    case XmlNodeType.CDATA:
                     case XmlNodeType.Text:
                         {
                             // テキスト
