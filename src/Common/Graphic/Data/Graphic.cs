@@ -182,13 +182,13 @@ namespace TELRIVIA.MLV5.Common.Graphic.Data
 		// ■実装: IMLData
 		public override object Clone() 
 		{
-			// GraphicDisplayForm is not copied, so the clone keeps its None default.
 			Graphic oRet = new Graphic 
 			{
 				Number = this.Number,
 				Name = this.Name,
 				PixelWidth = this.PixelWidth,
-				PixelHeight = this.PixelHeight
+				PixelHeight = this.PixelHeight,
+				GraphicDisplayForm = this.GraphicDisplayForm
 			};
 
 			if ( this.GraphicData != null ) 
