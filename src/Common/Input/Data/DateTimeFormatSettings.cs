@@ -387,9 +387,23 @@ namespace TELRIVIA.MLV5.Common.Input.Data
         {
             DateTimeFormatSettings clone = new DateTimeFormatSettings();
 
-            // Setting Format through the property runs SetField again, so every derived field is
-            // rebuilt in the copy.
+            // Setting Format through the property runs SetField again; the derived fields are then
+            // copied so that values analysed with a specific code page are kept in the copy.
             clone.Format = this.Format;
+            clone.m_bIsValid = this.m_bIsValid;
+            clone.m_nFormCount = this.m_nFormCount;
+            clone.m_bIsYear = this.m_bIsYear;
+            clone.m_bIsMonth = this.m_bIsMonth;
+            clone.m_bIsDay = this.m_bIsDay;
+            clone.m_bIsHour = this.m_bIsHour;
+            clone.m_bIsMinute = this.m_bIsMinute;
+            clone.m_bIsWeek = this.m_bIsWeek;
+            clone.m_bIsOther = this.m_bIsOther;
+            clone.m_nMaxLength = this.m_nMaxLength;
+            clone.m_nMaxMultiByteLength = this.m_nMaxMultiByteLength;
+            clone.m_nMinLevel = this.m_nMinLevel;
+            clone.m_nMaxLevel = this.m_nMaxLevel;
+            clone.m_bCanInput = this.m_bCanInput;
 
             return clone;
         }
