@@ -50,10 +50,9 @@ namespace TELRIVIA.MLV5.Common.Input.Data.InputData
         /// <returns>clone object</returns>
         public override object Clone()
         {
-            RowValueItem oNew = new RowValueItem()
-            {
-                IsPrintExecuted = this.IsPrintExecuted,
-            };
+            // A row item derives from this class, so the copy keeps the runtime type.
+            HeaderValues oNew = (this is RowValueItem) ? new RowValueItem() : new HeaderValues();
+            oNew.IsPrintExecuted = this.IsPrintExecuted;
 
             // Values
             if (this.Values != null)
