@@ -103,14 +103,14 @@ namespace TELRIVIA.MLV5.Common.Input.Data.InputData
 
             if (nRowItemCount < 1)
             {
-                // A row count below 1 leaves RowValues null. Otherwise it holds one null
-                // placeholder item.
+                // A row count below 1 leaves RowValues null. Otherwise it holds one row
+                // item of the requested size.
                 pageInfo.RowValues = null;
             }
             else
             {
                 pageInfo.RowValues = new ObservableCollection<RowValueItem>();
-                pageInfo.RowValues.Add(null);
+                pageInfo.RowValues.Add(RowValueItem.CreateRowValueItem(nRowItemCount));
             }
 
             return pageInfo;
