@@ -488,23 +488,23 @@ namespace TELRIVIA.MLV5.Common.Input.Data
         {
             if (m_nStartPointX < m_nEndPointX)
             {
-                this.m_nX = m_nStartPointX;
+                this.X = m_nStartPointX;
             }
             else
             {
-                this.m_nX = m_nEndPointX;
+                this.X = m_nEndPointX;
             }
             if (m_nStartPointY < m_nEndPointY)
             {
-                this.m_nY = m_nStartPointY;
+                this.Y = m_nStartPointY;
             }
             else
             {
-                this.m_nY = m_nEndPointY;
+                this.Y = m_nEndPointY;
             }
 
-            this.m_nWidth = Math.Abs(m_nStartPointX - m_nEndPointX);
-            this.m_nHeight = Math.Abs(m_nStartPointY - m_nEndPointY);
+            this.Width = Math.Abs(m_nStartPointX - m_nEndPointX);
+            this.Height = Math.Abs(m_nStartPointY - m_nEndPointY);
         }
 
 
