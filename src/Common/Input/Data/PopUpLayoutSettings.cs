@@ -101,7 +101,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
                 // recorded it stays recorded until ClearDidFieldValuesChange.
                 if (value != null && 0 < value.Count && DidFieldValuesChange == false)
                 {
-                    foreach (var existingColumnItem in _columns)
+                    foreach (var existingColumnItem in _columns ?? new System.Collections.Generic.List<ColumnProperty>())
                     {
                         // Columns are matched by Name, so a reordered list with equal widths is
                         // not a change, but a renamed or missing column is.
@@ -122,7 +122,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
                     }
                     // A pure addition is caught here, since the loop only walks the existing
                     // columns.
-                    if (value.Count != _columns.Count) { _didAnyColumnChange = true; }
+                    if (value.Count != (_columns == null ? 0 : _columns.Count)) { _didAnyColumnChange = true; }
                 }
 
                 // Unlike the other setters this raises no change event, and a null or empty list
