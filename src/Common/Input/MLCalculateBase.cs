@@ -726,7 +726,7 @@ namespace TELRIVIA.MLV5.Common.Input
                     }
 
                     // Bad Postion : Operator 가 없이 문자열 위치
-                    if (bOperand == true)
+                    if (bOperand == true || (oItems.Count > 0 && oItems.Last().TokenClass == EnumTokenClass.OPERATOR && oItems.Last().Token == ")"))
                     {
                         sError = "NonOperator";
                         bResult = false;
@@ -803,7 +803,7 @@ namespace TELRIVIA.MLV5.Common.Input
                         }
 
                         // Bad Postion : Operator 가 없이 숫자 위치
-                        if (bOperand == true)
+                        if (bOperand == true || (oItems.Count > 0 && oItems.Last().TokenClass == EnumTokenClass.OPERATOR && oItems.Last().Token == ")"))
                         {
                             sError = "NonOperator";
                             bResult = false;
