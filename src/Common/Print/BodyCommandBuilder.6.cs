@@ -195,8 +195,8 @@ namespace TELRIVIA.MLV5.Common.Print
 
         private void ReplaceRectangeCommand(int nLineWidthY, int nLineWidthX, int nLineLengthY, int nLineLengthX, ref string sCommand)
         {
-            ReplaceBodyParam("[LineWidthY]", ref sCommand, new object[] { nLineWidthX });
-            ReplaceBodyParam("[LineWidthX]", ref sCommand, new object[] { nLineWidthY });
+            ReplaceBodyParam("[LineWidthY]", ref sCommand, new object[] { nLineWidthY });
+            ReplaceBodyParam("[LineWidthX]", ref sCommand, new object[] { nLineWidthX });
             ReplaceBodyParam("[LineLengthY]", ref sCommand, new object[] { nLineLengthY });
             ReplaceBodyParam("[LineLengthX]", ref sCommand, new object[] { nLineLengthX });
         }
