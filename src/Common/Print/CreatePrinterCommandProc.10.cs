@@ -133,7 +133,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 // whether the symbol is an expanded or a component type. If
                                 // building fails, the warning is shown and the component becomes
                                 // empty, but processing continues.
-                                if (oAIEdit.MakeBarcodeString(this.m_oMLEncoding, sPastedData1, bIsExpandedType, bIsComponentType, false, false, false, out sBarData, out sHRIData) == false)
+                                if (oAIEdit == null || oAIEdit.MakeBarcodeString(this.m_oMLEncoding, sPastedData1, bIsExpandedType, bIsComponentType, false, false, false, out sBarData, out sHRIData) == false)
                                 {
                                     sBarData = string.Empty;
                                     this.ShowError("Wrn07010102", oVariableItem1.Name);
@@ -181,7 +181,7 @@ namespace TELRIVIA.MLV5.Common.Print
 
                                 string sBarData;
                                 string sHRIData;
-                                if (oAIEdit.MakeBarcodeString(this.m_oMLEncoding, sPastedData2, bIsExpandedType, bIsComponentType, false, false, false, out sBarData, out sHRIData) == false)
+                                if (oAIEdit == null || oAIEdit.MakeBarcodeString(this.m_oMLEncoding, sPastedData2, bIsExpandedType, bIsComponentType, false, false, false, out sBarData, out sHRIData) == false)
                                 {
                                     sBarData = string.Empty;
                                     this.ShowError("Wrn07010102", oVariableItem2.Name);

@@ -877,7 +877,7 @@ namespace TELRIVIA.MLV5.Common.Print
 
             string sMakeBarcodeString; // 作成されたバーコードデータ
             string sBarCodeDscript;    // バーコードデータから読み取った文字列
-            if (false == oAIEdit.MakeBarcodeString(m_oMLEncoding, sPasteData1,
+            if (null == oAIEdit || false == oAIEdit.MakeBarcodeString(m_oMLEncoding, sPasteData1,
                           bDataBarTypeAI, bStackedTypeAI,
                           false, false, false,
                           out sMakeBarcodeString, out sBarCodeDscript))
@@ -956,7 +956,7 @@ namespace TELRIVIA.MLV5.Common.Print
             AIEdit oAIEdit = oVariable.GetAIEdit();
             string sMakeBarcodeString; // 作成されたバーコードデータ
             string sBarCodeDscript;    // バーコードデータから読み取った文字列
-            if (false == oAIEdit.MakeBarcodeString(m_oMLEncoding, sPasteData2,
+            if (null == oAIEdit || false == oAIEdit.MakeBarcodeString(m_oMLEncoding, sPasteData2,
                           bDataBarTypeAI, bStackedTypeAI,
                           false, false, false,
                           out sMakeBarcodeString, out sBarCodeDscript))
