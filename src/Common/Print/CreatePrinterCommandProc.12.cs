@@ -761,9 +761,9 @@ namespace TELRIVIA.MLV5.Common.Print {
 				int nVertical = 1;
 				int nSheetsToPrint = 1;
 				if (m_oLayoutFile.DesignSettings.MultipleSettings.IsMultiple) {
-					// The rendered page excludes the top and bottom margins, so fewer labels may
-					// fit here than in the command path, which uses the full sheet height.
-					int nSheetLength = LibDesign.MmToDot(m_oLayoutFile.DesignSettings.PrinterDpm, (double)(m_oLayoutFile.DesignSettings.SheetSettings.SheetHeight - m_oLayoutFile.DesignSettings.PrintDetailSettings.MarginTop - m_oLayoutFile.DesignSettings.PrintDetailSettings.MarginBottom));
+					// The label count uses the full sheet height, as the shared reader does, so a
+					// full group of records always fits the page count here.
+					int nSheetLength = LibDesign.MmToDot(m_oPrinter.PrinterInfo.Device.Dpm, (double)m_oLayoutFile.DesignSettings.SheetSettings.SheetHeight);
 					nSheetsToPrint = m_oLayoutFile.DesignSettings.MultipleSettings.GetSheetAll(nSheetLength);
 					if (m_oLayoutFile.DesignSettings.MultipleSettings.Orientation == EnumOrientation.Vertical) {
 						nVertical = m_oLayoutFile.DesignSettings.MultipleSettings.VerticalNumber;
