@@ -342,8 +342,9 @@ namespace TELRIVIA.MLV5.Common.Print
                         // Every variable in the chain must appear exactly once in the edit list. A
                         // chain that leads to a variable that failed validation, or that was never
                         // added, stops the run. This also ends a chain that loops back on itself,
-                        // because a repeated variable is already marked as edited.
-                        if (oEditVariableInfoList == null || oEditVariableInfoList.Count() != 1)
+                        // because a repeated variable is already in the chain list.
+                        if (oEditVariableInfoList == null || oEditVariableInfoList.Count() != 1
+                            || oEditVariableList.Count(oItem => oItem.Number.Equals(oTempVariable.Number)) > 1)
                         {
                             ShowError("Err06020303");
                             return false;
