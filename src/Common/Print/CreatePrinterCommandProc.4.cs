@@ -458,8 +458,8 @@ namespace TELRIVIA.MLV5.Common.Print
                                 string sValidData;
                                 if (IsValidAiData(sTmpAiNumber, m_oStringBuilder.ToString(), out sValidAi, out sValidData))
                                 {
-                                    oTmpAI.Add(sTmpAiNumber);
-                                    oTmpId.Add(m_oStringBuilder.ToString());
+                                    oTmpAI.Add(sValidAi);
+                                    oTmpId.Add(sValidData);
                                 }
                                 m_oStringBuilder.Clear();
                             }
@@ -510,8 +510,8 @@ namespace TELRIVIA.MLV5.Common.Print
                     string sValidData;
                     if (IsValidAiData(sTmpAiNumber, m_oStringBuilder.ToString(), out sValidAi, out sValidData))
                     {
-                        oTmpAI.Add(sTmpAiNumber);
-                        oTmpId.Add(m_oStringBuilder.ToString());
+                        oTmpAI.Add(sValidAi);
+                        oTmpId.Add(sValidData);
                     }
                 }
 
