@@ -208,10 +208,10 @@ namespace TELRIVIA.MLV5.Common.Print
                                     // CutQty, and each chunk is written as its own output line.
                                     // For example, PrintQty 25 with CutQty 10 gives three lines
                                     // with quantities 10, 10 and 5, and iResultPageKari grows by
-                                    // 25 in total. If CutQty is 0 or less, this branch never
-                                    // reduces iTargetQty, so the loop only ends through the other
+                                    // 25 in total. If CutQty is 0 or less, the whole remaining
+                                    // quantity is written as one line through the other
                                     // branch.
-                                    if (iTargetQty >= iCutQty)
+                                    if (iCutQty > 0 && iTargetQty >= iCutQty)
                                     {
                                         oRH.PrintQty = iCutQty;
                                         // iResultPageKari adds up the quantity of the current tail
