@@ -837,12 +837,12 @@ namespace TELRIVIA.MLV5.Common.Print
                 string sChildData = GetDataFromVariableRecord(eReference, oSourceVariable, oVariableList, oVariableData);
                 string sSourceData; // 元データ
                 // A parent source first copies its value into the child column with padding. The
-                // parent value is then read again, because the later rebuild writes back to the
-                // parent from this string.
+                // padded child value is then read again, because the later rebuild writes back to
+                // the parent from this string.
                 if (!oSourceVariable.IsChild)
                 {
                     SetDataToVariableRecord(sChildData, EnumVariableEditDataModify.Padding, false, eReference, oTargetItem, oVariableList, ref oVariableData);
-                    sSourceData = GetDataFromVariableRecord(eReference, oSourceVariable, oVariableList, oVariableData); // 編集後のデータを再取得
+                    sSourceData = GetDataFromVariableRecord(eReference, oTargetItem, oVariableList, oVariableData); // 編集後のデータを再取得
                 }
                 else
                 {
