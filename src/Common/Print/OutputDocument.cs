@@ -21,8 +21,12 @@ namespace TELRIVIA.MLV5.Common.Print
             PrintTicket = oPrintTicket;
             if (nCopyCount.HasValue)
             {
-                // This writes into the ticket passed in by the caller, so the caller's PrintTicket
+                // When the caller passes a ticket, this writes into it, so the caller's PrintTicket
                 // object gets the new copy count.
+                if (PrintTicket == null)
+                {
+                    PrintTicket = new PrintTicket();
+                }
                 PrintTicket.CopyCount = nCopyCount;
             }
             OutputLayoutFilePath = LayoutFilePath;
