@@ -120,7 +120,7 @@ namespace TELRIVIA.MLV5.Common.Print
 			else
 			{
 				iFieldIndex		= 13 + oInfo.Layout.DesignSettings.FrontSettings.DesignObjects.Count;
-				oDesignObjects	= oInfo.Layout.DesignSettings.BackSettings.DesignObjects;
+				oDesignObjects	= this.BackViewModel.DesignObjects;
 			}
 			#endregion
 			
