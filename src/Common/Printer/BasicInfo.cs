@@ -50,7 +50,10 @@ namespace TELRIVIA.MLV5.Common.Printer
 		protected void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
 		{
 			// Runs after all fields are restored, so the encoding matches the stored codepage.
-			SetEncoding();
+			if (!string.IsNullOrEmpty(m_sCodepage))
+			{
+				SetEncoding();
+			}
 		}
 
 		/// <summary>
