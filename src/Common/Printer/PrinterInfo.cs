@@ -702,10 +702,10 @@ namespace TELRIVIA.MLV5.Common.Printer
           return this.m_arraySymbols;
 
         // Keeps the enabled symbols whose Type is listed in SupportSymbols and caches the result
-        // after the first call. This reads m_arraySupportSymbols directly, not through the
-        // property that substitutes an empty array.
+        // after the first call. This reads through the SupportSymbols property, which
+        // substitutes an empty array.
         var query = from symbol in ManagerBase.m_oSymbols.Symbol
-                    join supportSymbol in this.m_arraySupportSymbols on symbol.SymbolBasic.Type equals supportSymbol.Type
+                    join supportSymbol in this.SupportSymbols on symbol.SymbolBasic.Type equals supportSymbol.Type
                     select new SymbolPair<Symbol, SupportSymbols>(symbol, supportSymbol) into a
                     where a.symbol.SymbolBasic.Enable == true
                     select a.symbol;
