@@ -274,12 +274,17 @@ namespace TELRIVIA.MLV5.Common.Printer
 		public Printer[] ValidatePrinters()
 		{
 			// Each PrinterInfo access may load that printer's info file, and a printer whose info
-			// fails to load is treated as a null Device, so this filter can touch the disk once
+			// fails to load, or has no Device, is left out, so this filter can touch the disk once
 			// per printer.
 			IEnumerable<Printer> enPrinter = m_arrayPrinter.Where(printer => printer.BasicInfo.Enable == true
 																			 && !printer.BasicInfo.Model.Equals("PrinterDriver")
-																			 && !LibString.IsEmpty(printer.PrinterInfo.Device.Model));
+																			 && HasDeviceModel(printer.PrinterInfo));
 			return enPrinter.ToArray();
+		}
+
+		private static bool HasDeviceModel(PrinterInfo printerInfo)
+		{
+			return printerInfo != null && printerInfo.Device != null && !LibString.IsEmpty(printerInfo.Device.Model);
 		}
 
 		/// <summary>
