@@ -205,8 +205,8 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
                 case EnumCharacterType.Symbol:
                     this.CharacterAscii = null;
                     this.CharacterCode128 = null;
-                    // Assumes CharacterSymbol is set when the type is Symbol; a null here throws.
-                    if (!this.CharacterSymbol.IsInput)
+                    // When CharacterSymbol is not set, the input bytes are not used and are cleared.
+                    if ((this.CharacterSymbol == null) || !this.CharacterSymbol.IsInput)
                     {
                         // Input bytes are kept only when the symbol is in input mode, matching
                         // which source GetLength reads.
