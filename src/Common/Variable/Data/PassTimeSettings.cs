@@ -505,9 +505,9 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 			int nDayOfWeek;
 			if (this.Type == EnumPassTimeType.Normal)
 			{
-				// Only the day count is used; PastOrFuture and the other units do not change the
-				// weekday.
-				nDayOfWeek = this.Day;
+				// Only the day count is used, with its sign reversed for Past; the other units do not
+				// change the weekday.
+				nDayOfWeek = this.Day * ((this.PastOrFuture == EnumPastOrFuture.Future) ? 1 : -1);
 			}
 			else
 			{
