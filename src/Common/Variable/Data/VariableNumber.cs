@@ -73,8 +73,8 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 		}
 
 		/// <summary>
-		/// Equal when Number and Child match. GetHashCode is not derived from these fields, so
-		/// equal instances can hash differently.
+		/// Equal when Number and Child match. GetHashCode is derived from these fields, so
+		/// equal instances hash the same.
 		/// </summary>
 		public override bool Equals(object oObj)
 		{
@@ -90,7 +90,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked((m_nNumber * 397) ^ m_nChild);
 		}
 	}
 }
