@@ -290,9 +290,9 @@ namespace TELRIVIA.MLV5
                         }
                         else
                         {
-                            // A bare CR left inside a line is widened to CRLF. This keeps it as an
-                            // embedded line break inside the field text.
-                            NonProcessedData.Enqueue(sItem.Replace("\r", "\r\n"));
+                            // A bare CR left inside a line is kept as it is here. It is widened to
+                            // CRLF when the line is taken for parsing, as an embedded line break.
+                            NonProcessedData.Enqueue(sItem);
                         }
                     }
                 }
@@ -305,7 +305,7 @@ namespace TELRIVIA.MLV5
                         {
                             oFields.Append(Environment.NewLine);
                         }
-                        oFields.Append(NonProcessedData.Dequeue());
+                        oFields.Append(NonProcessedData.Dequeue().Replace("\r", "\r\n"));
 
                         if (!string.IsNullOrEmpty(oFields.ToString()))
                         {
