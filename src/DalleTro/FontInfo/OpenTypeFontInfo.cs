@@ -293,7 +293,7 @@ namespace DalleTro.FontInfo
                     records[i].ChangeOffset((uint)outputStream.Position);
 
                     long length = records[i].Length;
-                    length += (length % 4);
+                    length += (4 - (length % 4)) % 4;
 
                     if (proportionalPitchOnly && records[i].Tag == "post")
                     {
