@@ -284,7 +284,7 @@ namespace TELRIVIA.MLV5
 
             // The face name is pinned so CreateFont receives a stable pointer for the duration of
             // the call.
-            fixed (char* pFaceName = oLogFont.lfFaceName.ToCharArray())
+            fixed (char* pFaceName = oLogFont.lfFaceName)
             {
                 IntPtr ptrHandle = GDI32.CreateFont(
                         oLogFont.lfHeight,
@@ -362,6 +362,7 @@ namespace TELRIVIA.MLV5
             Graphics screenGraphic = null;
             IntPtr hScreenDC = IntPtr.Zero;
             IntPtr hFont = IntPtr.Zero;
+            IntPtr hOldFont = IntPtr.Zero;
 
             try
             {
@@ -379,7 +380,7 @@ namespace TELRIVIA.MLV5
 
                 if (hFont != IntPtr.Zero)
                 {
-                    GDI32.SelectObject(hScreenDC, hFont);
+                    hOldFont = GDI32.SelectObject(hScreenDC, hFont);
                     bool ret = GDI32.GetTextExtentPoint32W(hScreenDC, text, text.Length, out oSize);
                     if (ret)
                     {
@@ -403,6 +404,10 @@ namespace TELRIVIA.MLV5
             {
                 if (hFont != IntPtr.Zero)
                 {
+                    if (hOldFont != IntPtr.Zero)
+                    {
+                        GDI32.SelectObject(hScreenDC, hOldFont);
+                    }
                     GDI32.DeleteObject(hFont);
                 }
                 if (screenGraphic != null)
