@@ -26,8 +26,8 @@ namespace TELRIVIA.MLV5
         }
 
         /// <summary>
-        /// Mode is set to draw or calc by the Begin methods, but neither End method sets it back to
-        /// ModeNone, so after one full cycle both Begin methods return false on this instance.
+        /// Mode is set to draw or calc by the Begin methods and set back to ModeNone by the
+        /// matching End method.
         /// </summary>
         Mode mode;
         /// <summary>
@@ -41,6 +41,7 @@ namespace TELRIVIA.MLV5
 
         IntPtr hdcHandle = IntPtr.Zero;
         IntPtr fontHandle = IntPtr.Zero;
+        IntPtr oldFontHandle = IntPtr.Zero;
         IntPtr bitmapHandle = IntPtr.Zero;
         IntPtr deviceContext = IntPtr.Zero;
 
@@ -136,9 +137,12 @@ namespace TELRIVIA.MLV5
             }
 
             bool b_check = false;
-            // An empty string throws here, because the first element is pinned even when the array
-            // has no elements.
+            // An empty string draws nothing, because there is no first element to pin.
             char[] arrString = oText.ToCharArray();
+            if (arrString.Length == 0)
+            {
+                return true;
+            }
             unsafe
             {
                 fixed (char* p_chtest = &arrString[0])
@@ -190,6 +194,7 @@ namespace TELRIVIA.MLV5
             }
 
             beginFlg = false;
+            mode = Mode.ModeNone;
             return true;
         }
 
@@ -233,7 +238,7 @@ namespace TELRIVIA.MLV5
                 fontHandle = FontService.CreateLogFont(lFont);
                 if(fontHandle != IntPtr.Zero)
                 {
-                    GDI32.SelectObject(hdcHandle, fontHandle);
+                    oldFontHandle = GDI32.SelectObject(hdcHandle, fontHandle);
                     mode = Mode.ModeCalc;
 
                     beginFlg = true;
@@ -284,7 +289,7 @@ namespace TELRIVIA.MLV5
         }
 
         /// <summary>
-        /// Deletes the font before releasing the DC while the font is still selected into it.
+        /// Puts the DC's previous font back before deleting the font, then releases the DC.
         /// </summary>
         public bool EndCalc()
         {
@@ -295,6 +300,10 @@ namespace TELRIVIA.MLV5
 
             if (fontHandle != IntPtr.Zero)
             {
+                if (oldFontHandle != IntPtr.Zero)
+                {
+                    GDI32.SelectObject(hdcHandle, oldFontHandle);
+                }
                 GDI32.DeleteObject(fontHandle);
             }
 
@@ -309,6 +318,7 @@ namespace TELRIVIA.MLV5
             }
 
             beginFlg = false;
+            mode = Mode.ModeNone;
 
             return true;
         }
@@ -361,9 +371,8 @@ namespace TELRIVIA.MLV5
                 lFont.lfQuality = GDI32.FontQuality.NONANTIALIASED_QUALITY;
                 lFont.lfPitchAndFamily = oParam.GdiLogfont.lfPitchAndFamily; 
 
-                // The pinned array has no terminating null character, so the call depends on the
-                // memory that follows it.
-                fixed (char* pFaceName = lFont.lfFaceName.ToCharArray())
+                // The pinned string ends with a null character, as CreateFont expects.
+                fixed (char* pFaceName = lFont.lfFaceName)
                 {
                    return GDI32.CreateFont(lFont.lfHeight, lFont.lfWidth, lFont.lfEscapement, lFont.lfOrientation, (Int32)lFont.lfWeight, (UInt32)(lFont.lfItalic ? 1 : 0), (UInt32)(lFont.lfUnderline ? 1 : 0), (UInt32)(lFont.lfStrikeOut ? 1 : 0), (Byte)lFont.lfCharSet, (Byte)lFont.lfOutPrecision, (Byte)lFont.lfClipPrecision, (Byte)lFont.lfQuality, (Byte)lFont.lfPitchAndFamily, pFaceName);
                 }
