@@ -340,7 +340,7 @@ namespace LanbeVo.Designer.Drawing
                             // text reaches past that group's start. A 22-character text becomes 26
                             // characters with four spaces.
                             if (annotationText.Length > 0)
-                                stringBuilder.Append(annotationText.Substring(0, 4));
+                                stringBuilder.Append(annotationText.Substring(0, Math.Min(4, annotationText.Length)));
                             if (annotationText.Length > 4)
                             {
                                 stringBuilder.Append(" ");
@@ -349,12 +349,12 @@ namespace LanbeVo.Designer.Drawing
                             if (annotationText.Length > 5)
                             {
                                 stringBuilder.Append(" ");
-                                stringBuilder.Append(annotationText.Substring(5, 7));
+                                stringBuilder.Append(annotationText.Substring(5, Math.Min(7, annotationText.Length - 5)));
                             }
                             if (annotationText.Length > 12)
                             {
                                 stringBuilder.Append(" ");
-                                stringBuilder.Append(annotationText.Substring(12, 9));
+                                stringBuilder.Append(annotationText.Substring(12, Math.Min(9, annotationText.Length - 12)));
                             }
                             if (annotationText.Length > 21)
                             {
