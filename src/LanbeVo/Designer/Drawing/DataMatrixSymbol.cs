@@ -198,25 +198,26 @@ namespace LanbeVo.Designer.Drawing
 
 				if (this.mSymbolBitmap == null)
 				{
+					Size encodedSize;
 					// The first pass draws onto a throwaway 1x1 bitmap only to learn the symbol
 					// size that the second pass needs to allocate the real bitmap.
 					using (Bitmap tempBitmap = new Bitmap(1, 1, PixelFormat.Format24bppRgb))
 					using (Graphics tempGraphics = Graphics.FromImage(tempBitmap))
 					{
-						size = this.Draw(this.mHorizontalCellSize, this.mVerticalCellSize, tempGraphics);
+						encodedSize = this.Draw(this.mHorizontalCellSize, this.mVerticalCellSize, tempGraphics);
 					}
 
-					if (size.IsEmpty)
+					if (encodedSize.IsEmpty)
 						return Size.Empty;
 
-					this.mSymbolBitmap = new Bitmap(size.Width, size.Height, PixelFormat.Format24bppRgb);
+					this.mSymbolBitmap = new Bitmap(encodedSize.Width, encodedSize.Height, PixelFormat.Format24bppRgb);
 					using (Graphics bitmapGraphics = Graphics.FromImage(this.mSymbolBitmap))
 					{
-						size = this.Draw(this.mHorizontalCellSize, this.mVerticalCellSize, bitmapGraphics);
+						encodedSize = this.Draw(this.mHorizontalCellSize, this.mVerticalCellSize, bitmapGraphics);
 					}
 					// If the second pass fails, the bitmap is cleared so a half-drawn image is not
 					// cached.
-					if (size.IsEmpty)
+					if (encodedSize.IsEmpty)
 					{
 						this.mSymbolBitmap = null;
 						return Size.Empty;
