@@ -865,9 +865,9 @@ namespace LanbeVo.Designer.Drawing
 					}
 
 					// Success?
-					if ((nRet == 0) == true)
+					if ((nRet == 1) == true)
 					{
-						// A size is returned only when the library returns 0; any other code
+						// A size is returned only when the library returns 1; any other code
 						// leaves the size empty, which callers treat as failure.
 						szImageSize.Width = rSize.width;
 						szImageSize.Height = rSize.height;
