@@ -470,12 +470,12 @@ public static BitmapSource CreateBitmapFromVisual(Visual oVisual, out Rect oOutR
 		using (DrawingContext oDrawingContext = oDrawingVisual.RenderOpen())
 		{
 			VisualBrush oVisualBrush = new VisualBrush(oVisual);
-			// The brush is drawn at the bounds rectangle itself, so a non-zero bounds origin
-			// shifts the content inside the bitmap.
+			// The brush is drawn at the origin with the bounds size, so the content fills the
+			// bitmap whatever the bounds origin is.
 			oDrawingContext.DrawRectangle(
 				oVisualBrush,
 				null,
-				oOutRect
+				new Rect(0, 0, oOutRect.Width, oOutRect.Height)
 			);
 		}
 		oRenderTargetBitmap.Render(oDrawingVisual);
@@ -743,7 +743,10 @@ public static System.Drawing.Bitmap ConvertToDrawingBitmap(BitmapSource oBitmapS
 			BitmapEncoder oEncoder = new BmpBitmapEncoder();
 			oEncoder.Frames.Add(oBitmapFrame);
 			oEncoder.Save(outStream);
-			return new System.Drawing.Bitmap(outStream);
+			using (var oStreamBitmap = new System.Drawing.Bitmap(outStream))
+			{
+				return new System.Drawing.Bitmap(oStreamBitmap);
+			}
 		}
 	}
 	finally
