@@ -422,7 +422,7 @@ namespace TELRIVIA.MLV5
                     // 対象文字列の長さを超える文字インデックスに対し
 
                     // そのまま追加
-                    if (j < this._inLineLastFormatIndex || elDrawingText.Length <= this._inLineLastTextIndex)
+                    if (j < this._inLineLastFormatIndex || string.IsNullOrEmpty(elDrawingText) || elDrawingText.Length <= this._inLineLastTextIndex)
                     {
                         result.Add(el);
                         continue;
@@ -569,7 +569,7 @@ namespace TELRIVIA.MLV5
                     // The characters up to and including the seek index are removed. For example,
                     // "hello" with index 1 leaves "llo".
                     int start = this._inLineLastTextIndex + 1;
-                    int length = elDrawingText.Length - start;
+                    int length = (elDrawingText ?? string.Empty).Length - start;
 
                     // 削除できそうにないとき、自身を削除する
                     if (string.IsNullOrEmpty(elDrawingText) || length < 1)
