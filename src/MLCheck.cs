@@ -87,9 +87,11 @@ namespace TELRIVIA.MLV5
 				}
 
 				// 日の範囲であるかを調べる
-				if ((oInputTime.Day < 1) || (oInputTime.Day > 31))
+				if ((oInputTime.Day < 1) || (oInputTime.Day > 31) ||
+					(oDateTimeFormatSettings.IsYear && oDateTimeFormatSettings.IsMonth &&
+					 (oInputTime.Day > DateTime.DaysInMonth(oInputTime.Year, oInputTime.Month))))
 				{
-					// Days are checked only against 1–31, not against the month, so 2/31 passes.
+					// Days are checked against 1–31, and against the month's length when year and month are also required.
 					return false;
 				}
 			}
@@ -367,12 +369,13 @@ namespace TELRIVIA.MLV5
 				return false;
 			}
 
-			// Input and InputBase keep this date, built from the input with missing parts taken
-			// from the system date.
-			DateTime dtCheckDate = oInputTime.GetDateTime(dtSystemDate);
+			DateTime dtCheckDate;
 
 			try
 			{
+				// Input and InputBase keep this date, built from the input with missing parts taken
+				// from the system date.
+				dtCheckDate = oInputTime.GetDateTime(dtSystemDate);
 				switch (oDateRangeSettings.TargetDate)
 				{
 					case EnumTargetDateRange.Base:
@@ -433,8 +436,9 @@ namespace TELRIVIA.MLV5
 			}
 			catch (ArgumentException)
 			{
-				// An addition that goes past DateTime.MinValue or MaxValue throws
-				// ArgumentOutOfRangeException, which derives from ArgumentException.
+				// An input part out of range, such as month 13, or an addition that goes past
+				// DateTime.MinValue or MaxValue throws ArgumentOutOfRangeException, which derives
+				// from ArgumentException.
 				return false;
 			}
 
