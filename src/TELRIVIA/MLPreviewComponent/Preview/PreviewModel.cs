@@ -176,6 +176,7 @@ namespace TELRIVIA.MLPreviewComponent.Preview
                 {
                     m_nZoomRatio = value;
                     NotifyPropertyChanged("ZoomRatio");
+                    NotifyPropertyChanged("Scale");
                 }
             }
         }
