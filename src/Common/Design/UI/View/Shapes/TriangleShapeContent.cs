@@ -260,8 +260,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                 // 透明色なら、要素外部を切り抜く
                 if (IsOffColorTransparent)
                 {
-                    // The clip keeps only the outline stroke and removes the inside of the
-                    // bounding rectangle and everything outside it.
+                    // The clip is the bounding rectangle minus the outline stroke, so the
+                    // outline is cut out and the objects behind it show through.
                     oClipGeometry = Geometry.Combine(
                         new RectangleGeometry(visableRectNew),
                         figureGeometryNew.GetWidenedPathGeometry(elementPen),
