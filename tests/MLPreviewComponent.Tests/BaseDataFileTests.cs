@@ -31,6 +31,9 @@ namespace MLPreviewComponent.Tests
                 System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("<FileType>Layout</FileType>", "<FileType>Unknown2</FileType>"));
                 loaded = Library.LoadMLFile(path, out error);
                 Assert.Equal("Printer-1", loaded.DefaultPrinter);
+                // So is such a value written as a CDATA section.
+                System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("<FileType>Unknown2</FileType>", "<FileType><![CDATA[Unknown2]]></FileType>"));
+                Assert.Equal("Printer-1", Library.LoadMLFile(path, out error).DefaultPrinter);
 
                 string missing = Path.Combine(folder, "missing.mllayx");
                 Assert.Null(Library.LoadMLFile(missing, out error));
@@ -65,6 +68,14 @@ namespace MLPreviewComponent.Tests
             Assert.True(settings.Localize(first));
             Assert.True(settings.Localize(second));
             Assert.Equal("消費税", tax.Caption);
+
+            // A clone keeps the language file and its own localized strings, and localizes anew.
+            settings.LanguageFile = "Other.xml";
+            var clone = (CommonSettings)settings.Clone();
+            Assert.Equal("Other.xml", clone.LanguageFile);
+            Assert.True(clone.Localize(second));
+            Assert.Equal("VAT", clone.TaxInfos[0].Caption);
+            Assert.Equal("消費税", tax.LocalizeCaption.Value);
         }
     }
 }

@@ -163,6 +163,29 @@ namespace MLPreviewComponent.Tests
         }
 
         [Fact]
+        public void ResolutionChangeKeepsEachSideWithinItsOwnPrintableSide()
+        {
+            // 8 to 12 dots/mm turns 300 x 200 into 450 x 300; the printable area is 800 wide and 400 high.
+            var oPrinter = new PrinterInfo { Area = new Area { Width = 800, Height = 400 } };
+            var oReverse = new Reverse { Width = 300, Height = 200 };
+            var oRectangle = new Rectangle { Width = 300, Height = 200 };
+            var oTriangle = new Triangle { Width = 300, Height = 200 };
+            foreach (DesignObject oObject in new DesignObject[] { oReverse, oRectangle, oTriangle })
+            {
+                oObject.ExchangeDpm(8, 12, oPrinter, EnumDeviceType.TelriviaPrinter);
+            }
+            Assert.Equal(new[] { 450, 300, 450, 300, 450, 300 },
+                new[] { oReverse.Width, oReverse.Height, oRectangle.Width, oRectangle.Height, oTriangle.Width, oTriangle.Height });
+        }
+
+        [Fact]
+        public void DataFileCommandWithoutAFileHasNoData()
+        {
+            // A data-file command whose file is not chosen yet sends no data rather than failing.
+            Assert.Equal(string.Empty, new Command("Command1") { CommandDataType = EnumCommandDataType.File }.GetFileDataBase64String());
+        }
+
+        [Fact]
         public void LibraryUnitRulesRoundHalvesAwayFromZero()
         {
             Assert.Equal(3, DesignLibrary.MmToDot(8, 0.3125));

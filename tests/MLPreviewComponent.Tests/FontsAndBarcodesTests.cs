@@ -75,6 +75,31 @@ namespace MLPreviewComponent.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ExtractFontPadsEachTableToFourBytes()
+        {
+            // Tables of 3 and 5 bytes, each padded to a 4-byte boundary: extracting gives the
+            // same bytes back.
+            byte[] font = Be(1, 0, 2, 32, 1, 0,
+                "AAAA", 0, 0, 0, 44, 0, 3,
+                "BBBB", 0, 0, 0, 48, 0, 5,
+                "aaa", new byte[1], "bbbbb", new byte[3]);
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(path, font);
+                using (MemoryStream output = new MemoryStream())
+                {
+                    OpenTypeFontInfo.ExtractFont(path, 0, output, false);
+                    Assert.Equal(font, output.ToArray());
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 
     public class CheckDigitTests

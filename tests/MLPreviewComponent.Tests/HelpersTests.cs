@@ -174,6 +174,16 @@ namespace MLPreviewComponent.Tests
             Assert.False(check.IsVCode("00000", 5, ""));
             Assert.False(check.IsVCode("12346", 5, "4"));
         }
+
+        [Fact]
+        public void DateCheckRejectsADayPastTheEndOfTheMonth()
+        {
+            var check = new MLCheck("Shift_JIS");
+            var format = new DateTimeFormatSettings { Format = "%YYYY%/%MM%/%DD%" };
+            Assert.True(check.IsDate("2024/02/29", format));
+            Assert.False(check.IsDate("2023/02/29", format));
+            Assert.False(check.IsDate("2024/04/31", format));
+        }
     }
 
     public class FunctionsRoundingTests
@@ -283,6 +293,33 @@ namespace MLPreviewComponent.Tests
             kept.Parse(formats, "\n", false);
             Assert.Equal("ab\n", TextFormat.GetDrawingText(kept.AllLineFormat[0]));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => kept.SeekLine(9));
+
+            // A format with null text is taken as empty when the seek lands on it.
+            var nulls = new LineBreakBuilder(true);
+            nulls.AddLine(new List<TextFormat> { new TextFormat("gh", false, false, false), new TextFormat(null, false, false, false) });
+            nulls.SeekLine(0);
+            Assert.Equal("gh", nulls.GetSeekInlineDrawingText());
+            nulls.RemoveSeekInlineFormats();
+            Assert.Equal(0, nulls.LineCount);
+        }
+    }
+
+    public class CustomStreamReaderTests
+    {
+        [Fact]
+        public void BareCrStaysInItsRecordWhereverTheBlockEnds()
+        {
+            // The first line is sized so that a 1024-character block ends in "a\rb" or not.
+            foreach (int nFirst in new[] { 1019, 10 })
+            {
+                string sText = new string('x', nFirst) + "\na\rb,c\nd,e\n";
+                using (var oReader = new CustomStreamReader(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(sText)), System.Text.Encoding.UTF8))
+                {
+                    Assert.Equal(new[] { new string('x', nFirst) }, oReader.ReadFields());
+                    Assert.Equal(new[] { "a\r\nb", "c" }, oReader.ReadFields());
+                    Assert.Equal(new[] { "d", "e" }, oReader.ReadFields());
+                }
+            }
         }
     }
 }

@@ -148,6 +148,7 @@ namespace MLPreviewComponent.Tests
             Assert.Equal((false, "", "InvalidPosition"), Calculate("[A,3,2]", "1", "1"));
             Assert.Equal((false, "", "BracketMisMatch"), Calculate("(1+2", "1", "1"));
             Assert.Equal((false, "", "NonOperator"), Calculate("1 2", "1", "1"));
+            Assert.Equal((false, "", "NonOperator"), Calculate("(1+2)3", "1", "1"));
             Assert.Equal((false, "", "OperatorError"), Calculate("1+", "1", "1"));
             Assert.False(Calculate("[A,1,5]/[B,1,3]", "1", "0").Item1);
         }
@@ -187,6 +188,16 @@ namespace MLPreviewComponent.Tests
             Assert.Equal("Lot 4-065 02 7", DateTimeFormat.GetValue("Lot %Y%-%03JD% %0H% %FF%", oDate, oEncoding, false));
             Assert.Equal("100%", DateTimeFormat.GetValue("100%", oDate, oEncoding, false));
             Assert.Equal(string.Empty, DateTimeFormat.GetValue(null, oDate, oEncoding, false));
+        }
+
+        [Fact]
+        public void PassTimeMovesTheWeekdayTheSameWayAsTheDate()
+        {
+            var oPassTime = new PassTimeSettings { IsPassTime = true, Type = EnumPassTimeType.Normal, Day = 3 };
+            Assert.Equal(DayOfWeek.Wednesday, oPassTime.AddPassTimeToWeek(DayOfWeek.Sunday, "", "", "", "", ""));
+            oPassTime.PastOrFuture = EnumPastOrFuture.Past;
+            Assert.Equal(new DateTime(2024, 3, 7), oPassTime.AddPassTimeToDateTime(new DateTime(2024, 3, 10), "", "", "", "", ""));
+            Assert.Equal(DayOfWeek.Thursday, oPassTime.AddPassTimeToWeek(DayOfWeek.Sunday, "", "", "", "", ""));
         }
 
         private static VariableItem LayoutSequence(EnumSequenceBaseType eBase, int nStart, int nEnd, int nStep, bool bLoop)

@@ -199,6 +199,81 @@ namespace MLPreviewComponent.Tests
             }
         }
 
+        /// <summary>
+        /// A rectangle with different top/bottom and left/right border widths, and a parent
+        /// variable whose first child takes a shorter input: ^FW gets the top/bottom width first,
+        /// and the child is padded to its own length inside the parent.
+        /// </summary>
+        [Fact]
+        public void RectangleWidthsAndChildDataArePrintedInPlace()
+        {
+            string sFolder = NewFolder();
+            try
+            {
+                string sError;
+                MLFile oLayout = NewLabel(EnumFileType.Layout);
+                oLayout.DesignSettings.SheetSettings.SheetWidth = 100;
+                oLayout.DesignSettings.SheetSettings.SheetHeight = 50;
+                oLayout.InputSettings.PrintOperationSettings.OtherSettings.IsDetectBadBitmap = false;
+                string[] sNames = { "Qty", "Item" };
+                for (int i = 0; i < sNames.Length; i++)
+                {
+                    VariableItem oVariable = new VariableItem(EnumVariableType.Input) { Name = sNames[i], Length = 4 };
+                    oVariable.Number.Number = i + 1;
+                    oLayout.Variables.Add(oVariable);
+                    Input oInput = new Input { ObjectID = "Input" + (i + 1), Name = sNames[i], IsPrintNumber = (i == 0), InputOrder = i + 1 };
+                    oInput.VariableNumber.Number = i + 1;
+                    oLayout.InputSettings.InputObjects.Add(oInput);
+                }
+                // Parent "ABCDEFGH" = Child1 (6, from Item) + Child2 (2).
+                VariableItem oParent = new VariableItem(EnumVariableType.Fix) { Name = "Parent", Length = 8 };
+                oParent.FixSettings.FixedData = "ABCDEFGH";
+                oParent.Number.Number = 3;
+                VariableItem oChild = new VariableItem(EnumVariableType.Fix) { Name = "Child1", Length = 6, OriginalVariableNumber = new VariableNumber { Number = 2 } };
+                oChild.Number.Number = 3;
+                oChild.Number.Child = 1;
+                VariableItem oRest = new VariableItem(EnumVariableType.Fix) { Name = "Child2", Length = 2 };
+                oRest.FixSettings.FixedData = "GH";
+                oRest.Number.Number = 3;
+                oRest.Number.Child = 2;
+                foreach (VariableItem oVariable in new[] { oParent, oChild, oRest })
+                {
+                    oLayout.Variables.Add(oVariable);
+                }
+                oLayout.DesignSettings.FrontSettings.DesignObjects.Add(PrinterFontText(16, null, 3));
+                oLayout.DesignSettings.FrontSettings.DesignObjects.Add(new Rectangle { X = 40, Y = 40, Width = 100, Height = 50, BorderThicknessV = 3, BorderThicknessH = 2 });
+                string sLayout = Path.Combine(sFolder, "label.mllayx");
+                Assert.True(Library.SaveMLFile(sLayout, oLayout, out sError), sError);
+                oLayout = Library.LoadMLFile(sLayout, out sError);
+
+                var oWriter = new PrintFileWriter();
+                PrinterManager oManager = oWriter.Printers();
+                Printer oPrinter = oManager.Printers["CL4NX"];
+                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
+                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+                DateTime dtNow = DateTime.Now;
+                CreatePrinterCommandProc oProc;
+                using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, new[] { "1 PEAR" }, false))
+                {
+                    oProc = new CreatePrinterCommandProc(null, sLayout, oLayout, string.Empty, null, oPrintFile, dtNow, dtNow, "CL4NX", oManager, oPrinter,
+                        false, string.Empty, false, null, true, true, null, false, false, false, false, 0, 0, null, null, true);
+                    oProc.MLComponentPrintInfo = new MLComponentPrintInfo(0, 0, string.Empty, string.Empty, string.Empty, 0, 0, 0, false, false, false, 0,
+                        string.Empty, 0, string.Empty, 0, null, string.Empty, false, false, false, null, null, null);
+                    Assert.Equal(EnumResult.OK, oProc.Run());
+                }
+                Assert.Empty(oProc.PrintErrorCorection);
+                string sLabel = Encoding.ASCII.GetString(Assert.Single(oProc.MLComponentPrintInfo.CommandInfos).GetBytes());
+                // The parent prints as Child1 (the item padded to 6) then Child2; the rectangle's
+                // ^FW takes the top/bottom width, then the left/right width.
+                Assert.Equal("\u0002\u001bA\u001b%0\u001bV16\u001bH40\u001bP02\u001bL0203\u001bXMPEAR  GH"
+                    + "\u001b%0\u001bV40\u001bH40\u001bFW0302V50H100\u001bQ1\u001bZ\u0003", sLabel);
+            }
+            finally
+            {
+                Directory.Delete(sFolder, true);
+            }
+        }
+
         [Fact]
         public void PreviewDataIsReadBackByPageAndLine()
         {

@@ -59,5 +59,16 @@ namespace MLPreviewComponent.Tests
             Assert.Null(printer.GetPrinterInfo(out string sError));
             Assert.NotEqual(string.Empty, sError);
         }
+
+        [Fact]
+        public void PrinterDataWithoutSymbolsSupportsNone()
+        {
+            LoadPrinterManager();
+
+            // A printer information without supported symbols supports none.
+            var info = new PrinterInfo();
+            Assert.Empty(info.Symbols);
+            Assert.Empty(info.GetSymbols(EnumSymbolGroup.Dimension));
+        }
     }
 }
