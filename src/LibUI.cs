@@ -649,8 +649,8 @@ namespace TELRIVIA.MLV5
                     }
                     break;
 
-                case EnumSymbolTypes.Gs1DataBar_ExpandedComposite:        // KSC#3820 Expanded対応
-                case EnumSymbolTypes.Gs1DataBar_ExpandedStackedComposite: // KSC#3820 Expanded対応
+                case EnumSymbolTypes.Gs1DataBar_ExpandedComposite:        // Expanded対応
+                case EnumSymbolTypes.Gs1DataBar_ExpandedStackedComposite: // Expanded対応
 
                     int nMinLength_2 = 16;
                     int nMaxLength_2 = 74;
@@ -668,7 +668,7 @@ namespace TELRIVIA.MLV5
                 // UPC-A
                 case EnumSymbolTypes.UpcA_Composite:
 
-                    // KSC#3800 UPC-A(Composite)の場合のチェック処理を追加
+                    // UPC-A(Composite)の場合のチェック処理を追加
                     int nMaxLength_4 = 11;
                     if (nLength1 > nMaxLength_4)
                     {
@@ -683,7 +683,7 @@ namespace TELRIVIA.MLV5
                 // UPC-E
                 case EnumSymbolTypes.UpcE_Composite:
 
-                    // KSC#3800 UPC-E(Composite)の場合のチェック処理を追加
+                    // UPC-E(Composite)の場合のチェック処理を追加
                     int nMaxLength_5 = 10;
                     if (nLength1 > nMaxLength_5)
                     {
@@ -695,7 +695,7 @@ namespace TELRIVIA.MLV5
                     }
                     // The || short-circuits, so Substring(2, 5) only runs when there are at least
                     // 7 characters. Characters 3 to 7 must be "00000".
-                    if (sNewString.Length < 7 || sNewString.Substring(2, 5) != "00000") // KSC#4253 2012-12-5追加
+                    if (sNewString.Length < 7 || sNewString.Substring(2, 5) != "00000")
                     {
                         throw new ArgumentException();
                     }
@@ -704,7 +704,7 @@ namespace TELRIVIA.MLV5
                 // EAN13
                 case EnumSymbolTypes.Ean13_Composite:
 
-                    // KSC#3800 EAN-13(Composite)の場合のチェック処理を追加
+                    // EAN-13(Composite)の場合のチェック処理を追加
                     int nMaxLength_6 = 12;
                     if (nLength1 > nMaxLength_6)
                     {
@@ -719,7 +719,7 @@ namespace TELRIVIA.MLV5
                 // EAN8
                 case EnumSymbolTypes.Ean8_Composite:
 
-                    // KSC#3800 EAN-8(Composite)の場合のチェック処理を追加
+                    // EAN-8(Composite)の場合のチェック処理を追加
                     int nMaxLength_7 = 7;
                     if (nLength1 > nMaxLength_7)
                     {
@@ -756,8 +756,8 @@ namespace TELRIVIA.MLV5
                 case EnumSymbolTypes.Gs1DataBar_StackedOmnidirectionalComposite:
                 case EnumSymbolTypes.Gs1DataBar_LimitedComposite:
 
-                case EnumSymbolTypes.Gs1DataBar_ExpandedComposite:        // KSC#3823
-                case EnumSymbolTypes.Gs1DataBar_ExpandedStackedComposite: // KSC#3823
+                case EnumSymbolTypes.Gs1DataBar_ExpandedComposite:
+                case EnumSymbolTypes.Gs1DataBar_ExpandedStackedComposite:
 
                 case EnumSymbolTypes.UpcA_Composite:    // UPC-A
                 case EnumSymbolTypes.UpcE_Composite:    // UPC-E
@@ -767,7 +767,6 @@ namespace TELRIVIA.MLV5
                 case EnumSymbolTypes.Gs1_128_CompositeCCAB: // EAN-128
                     {
                         // GS1DataBarは2次元部は全てCCAB固定
-                        // KSC#3823 2013-01-22追加
                         int nMax_CCAB = 338; // 仕様書より
                         if (nLength2 > nMax_CCAB)
                         {

@@ -91,7 +91,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
                 bool bRemoveLastByte = LibUI.IsRemoveLastByte(ObjectData);
                 if ((bRemoveLastByte) && (ObjectData.DataType == EnumDataType.Variable)) {
                     // 2D は最終バイトを削除する
-                    // 20180406-SRC6182-2次元変数バーコード取込エラー時の印字エラー修正　Start
                     // 古い変数データの取込エラーになる可能性があるので、最終バイト削除前に、２次元取込データを確認して
                     // 最終バイト削除する必要があるかを判断する。
                     Encoding oEncoding;
@@ -120,7 +119,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
                             bData1 = newData1;
                         }
                     }
-                    // 20180406-SRC6182-2次元変数バーコード取込エラー時の印字エラー修正　End
                 }
                 LibUI.ValidateSymbolData(bData1, ObjectData.PreviewDataByte2, ObjectData.Name, ObjectData.Name, ObjectData, ObjectData.PreviewDataEncoding);
 
@@ -384,7 +382,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
             }
         }
 
-        // 20180209-SRC6142-Start
         private void Show() {
             try {
                 // Redraws are skipped during BeginInit/EndInit and before placement.
@@ -467,7 +464,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
             } catch {
             }
         }
-        // 20180209-SRC6142-End
 
         private void Show(object symbol, bool error) {
 
