@@ -12,12 +12,10 @@ namespace TELRIVIA.MLV5.Common.Print {
                     // A fresh GeneratedCommand is created per registered command. This keeps each
                     // stored command as its own entry when pregenerating.
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command = this.CreateVerticalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor);
-                    this.RegistCommand(oLine, command);
+                    this.RegistCommand(oLine, this.CreateVerticalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor));
                 } else {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command2 = this.CreateHorizontalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor);
-                    this.RegistCommand(oLine, command2);
+                    this.RegistCommand(oLine, this.CreateHorizontalLineCommand(oLine.Rotation, oLine.X, oLine.Y, oLine.StrokeThickness, oLine.LineLength, oLine.PrintColor));
                 }
             } else {
                 this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
@@ -40,8 +38,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                     }
                     // Dimensions are passed in units of 8 dots. For example, 64x16 dots become 8
                     // and 2.
-                    byte[] command3 = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
-                    this.RegistCommand(oLine, command3);
+                    this.RegistCommand(oLine, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
                 } else {
                     int num3 = 0;
                     int num4 = 0;
@@ -57,8 +54,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                     // Locating happens after validation here because the origin is only known once
                     // the free graphic data has been computed.
                     this.ReplaceLocateCommand(oLine.Rotation, num3, num4, ref _command);
-                    byte[] command4 = this.ConvertGraphicCommand(num5 / 8, num6 / 8, graphicDataFree, ref _command);
-                    this.RegistCommand(oLine, command4);
+                    this.RegistCommand(oLine, this.ConvertGraphicCommand(num5 / 8, num6 / 8, graphicDataFree, ref _command));
                 }
             }
         }
@@ -80,8 +76,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                 if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
-                this.RegistCommand(oRectangle, command);
+                this.RegistCommand(oRectangle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
             } else {
                 TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oRectangle.X, oRectangle.Y);
                 TELRIVIA.MLV5.IntRect[] array;
@@ -95,63 +90,45 @@ namespace TELRIVIA.MLV5.Common.Print {
                     // The vertical border thickness is passed before the horizontal one, and
                     // height before width. This follows the parameter order of
                     // CreateRectangleCommand.
-                    byte[] command11 = this.CreateRectangleCommand(oRectangle.Rotation, array[0].X, array[0].Y, oRectangle.BorderThicknessV, oRectangle.BorderThicknessH, array[0].Height, array[0].Width, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command11);
+                    this.RegistCommand(oRectangle, this.CreateRectangleCommand(oRectangle.Rotation, array[0].X, array[0].Y, oRectangle.BorderThicknessV, oRectangle.BorderThicknessH, array[0].Height, array[0].Width, oRectangle.PrintColor));
                 } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command10 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command10);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oRectangle.PrintColor));
                 } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command12 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command12);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command13 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command13);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command14 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command14);
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command15 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command15);
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor));
                 } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command16 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command16);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command17 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command17);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command18 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command18);
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command19 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command19);
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor));
                 } else {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command2 = this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command2);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command3 = this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command3);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command4 = this.CreateArcCommand(oRectangle.Rotation, position, array[2], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command4);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[2], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command5 = this.CreateArcCommand(oRectangle.Rotation, position, array[3], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command5);
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[3], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command6 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[4], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command6);
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[4], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command7 = this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[5], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command7);
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[5], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command8 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[6], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command8);
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[6], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command9 = this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[7], oRectangle.PrintColor);
-                    this.RegistCommand(oRectangle, command9);
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[7], oRectangle.PrintColor));
                 }
             }
             // Reverse is not a drawing colour. After the outline has been emitted, a reverse area
@@ -189,8 +166,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                 if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
-                this.RegistCommand(oTriangle, command);
+                this.RegistCommand(oTriangle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
             } else {
                 string _command2 = this.GetCommand("Triangle", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = (oTriangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
@@ -233,14 +209,12 @@ namespace TELRIVIA.MLV5.Common.Print {
                 if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
-                this.RegistCommand(oCircle, command);
+                this.RegistCommand(oCircle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
             } else {
                 // The native arc command is positioned from GetCommandLocate and takes the radius.
                 // The Arc value selects which part of the circle is drawn.
                 TELRIVIA.MLV5.IntPoint commandLocate = oCircle.GetCommandLocate();
-                byte[] command2 = this.CreateArcCommand(oCircle.Rotation, commandLocate.X, commandLocate.Y, oCircle.GetRadius(), oCircle.BorderThickness, oCircle.Arc, oCircle.PrintColor);
-                this.RegistCommand(oCircle, command2);
+                this.RegistCommand(oCircle, this.CreateArcCommand(oCircle.Rotation, commandLocate.X, commandLocate.Y, oCircle.GetRadius(), oCircle.BorderThickness, oCircle.Arc, oCircle.PrintColor));
             }
         }
         private void BuildTableObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Table oTable, string sDesignObjectData) {
@@ -259,8 +233,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                 if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                byte[] command = this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command);
-                this.RegistCommand(oTable, command);
+                this.RegistCommand(oTable, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
             } else {
                 TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oTable.X, oTable.Y);
                 TELRIVIA.MLV5.IntRect[] array;
@@ -274,74 +247,54 @@ namespace TELRIVIA.MLV5.Common.Print {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
                     // The table has a single border thickness, which is used for both the vertical
                     // and horizontal edges.
-                    byte[] command11 = this.CreateRectangleCommand(oTable.Rotation, array[0].X, array[0].Y, oTable.BorderThickness, oTable.BorderThickness, array[0].Height, array[0].Width, oTable.PrintColor);
-                    this.RegistCommand(oTable, command11);
+                    this.RegistCommand(oTable, this.CreateRectangleCommand(oTable.Rotation, array[0].X, array[0].Y, oTable.BorderThickness, oTable.BorderThickness, array[0].Height, array[0].Width, oTable.PrintColor));
                 } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command10 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oTable.PrintColor);
-                    this.RegistCommand(oTable, command10);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oTable.PrintColor));
                 } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command12 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oTable.PrintColor);
-                    this.RegistCommand(oTable, command12);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command13 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oTable.PrintColor);
-                    this.RegistCommand(oTable, command13);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command14 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor);
-                    this.RegistCommand(oTable, command14);
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command15 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor);
-                    this.RegistCommand(oTable, command15);
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor));
                 } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command18 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oTable.PrintColor);
-                    this.RegistCommand(oTable, command18);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command19 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oTable.PrintColor);
-                    this.RegistCommand(oTable, command19);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command20 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor);
-                    this.RegistCommand(oTable, command20);
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command21 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor);
-                    this.RegistCommand(oTable, command21);
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor));
                 } else {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command2 = this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oTable.PrintColor);
-                    this.RegistCommand(oTable, command2);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command3 = this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oTable.PrintColor);
-                    this.RegistCommand(oTable, command3);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command4 = this.CreateArcCommand(oTable.Rotation, position, array[2], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oTable.PrintColor);
-                    this.RegistCommand(oTable, command4);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[2], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command5 = this.CreateArcCommand(oTable.Rotation, position, array[3], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oTable.PrintColor);
-                    this.RegistCommand(oTable, command5);
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[3], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command6 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[4], oTable.PrintColor);
-                    this.RegistCommand(oTable, command6);
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[4], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command7 = this.CreateHorizontalLineCommand(oTable.Rotation, position, array[5], oTable.PrintColor);
-                    this.RegistCommand(oTable, command7);
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[5], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command8 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[6], oTable.PrintColor);
-                    this.RegistCommand(oTable, command8);
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[6], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command9 = this.CreateVerticalLineCommand(oTable.Rotation, position, array[7], oTable.PrintColor);
-                    this.RegistCommand(oTable, command9);
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[7], oTable.PrintColor));
                 }
                 // Each inner vertical rule becomes its own command. An empty array adds nothing.
                 foreach (TELRIVIA.MLV5.IntRect intRect in array2) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command16 = this.CreateVerticalLineCommand(oTable.Rotation, position, intRect, oTable.PrintColor);
-                    this.RegistCommand(oTable, command16);
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, intRect, oTable.PrintColor));
                 }
                 foreach (TELRIVIA.MLV5.IntRect intRect2 in array3) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    byte[] command17 = this.CreateHorizontalLineCommand(oTable.Rotation, position, intRect2, oTable.PrintColor);
-                    this.RegistCommand(oTable, command17);
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, intRect2, oTable.PrintColor));
                 }
             }
             // Non-reverse tables are complete at this point. Reverse tables get a full-size
