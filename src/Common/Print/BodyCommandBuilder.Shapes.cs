@@ -19,42 +19,42 @@ namespace TELRIVIA.MLV5.Common.Print {
                 }
             } else {
                 this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = oLine.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red
                 });
                 // Only axis-aligned lines can use the object's own X/Y as the graphic origin.
                 // Other directions get their origin from GetGraphicDataFree.
                 if (oLine.Direction == TELRIVIA.MLV5.Common.Design.EnumDirection.Horizontal || oLine.Direction == TELRIVIA.MLV5.Common.Design.EnumDirection.Vertical) {
-                    this.ReplaceLocateCommand(oLine.Rotation, oLine.X, oLine.Y, ref _command);
-                    int num = 0;
-                    int num2 = 0;
-                    byte[] graphicData = oLine.GetGraphicData(false, out num, out num2);
+                    this.ReplaceLocateCommand(oLine.Rotation, oLine.X, oLine.Y, ref commandText);
+                    int pixelWidth = 0;
+                    int pixelHeight = 0;
+                    byte[] graphicData = oLine.GetGraphicData(false, out pixelWidth, out pixelHeight);
                     // Width and height must both be positive multiples of 8, with one bit per dot.
                     // Otherwise they cannot be expressed in whole bytes for the graphic command.
                     // For example, 64x16 dots need exactly 64*16/8 = 128 bytes; any other data
                     // length is rejected.
-                    if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                    if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicData == null || graphicData.Length != pixelWidth * pixelHeight / 8) {
                         throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                     }
                     // Dimensions are passed in units of 8 dots. For example, 64x16 dots become 8
                     // and 2.
-                    this.RegistCommand(oLine, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
+                    this.RegistCommand(oLine, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicData, ref commandText));
                 } else {
-                    int num3 = 0;
-                    int num4 = 0;
-                    int num5 = 0;
-                    int num6 = 0;
+                    int locationX = 0;
+                    int locationY = 0;
+                    int pixelWidth = 0;
+                    int pixelHeight = 0;
                     // For a free-direction line the bitmap has its own bounding box. The first two
                     // outputs are the origin used for locating, and the last two are the bitmap
                     // size in dots.
-                    byte[] graphicDataFree = oLine.GetGraphicDataFree(false, out num3, out num4, out num5, out num6);
-                    if (num5 <= 0 || num6 <= 0 || num5 % 8 != 0 || num6 % 8 != 0 || graphicDataFree == null || graphicDataFree.Length != num5 * num6 / 8) {
+                    byte[] graphicDataFree = oLine.GetGraphicDataFree(false, out locationX, out locationY, out pixelWidth, out pixelHeight);
+                    if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicDataFree == null || graphicDataFree.Length != pixelWidth * pixelHeight / 8) {
                         throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                     }
                     // Locating happens after validation here because the origin is only known once
                     // the free graphic data has been computed.
-                    this.ReplaceLocateCommand(oLine.Rotation, num3, num4, ref _command);
-                    this.RegistCommand(oLine, this.ConvertGraphicCommand(num5 / 8, num6 / 8, graphicDataFree, ref _command));
+                    this.ReplaceLocateCommand(oLine.Rotation, locationX, locationY, ref commandText);
+                    this.RegistCommand(oLine, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicDataFree, ref commandText));
                 }
             }
         }
@@ -66,84 +66,84 @@ namespace TELRIVIA.MLV5.Common.Print {
             // single graphic.
             if (oRectangle.GetPrintingMode(m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
                 this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = oRectangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red
                 });
-                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref _command);
-                int num = 0;
-                int num2 = 0;
-                byte[] graphicData = oRectangle.GetGraphicData(false, out num, out num2);
-                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref commandText);
+                int pixelWidth = 0;
+                int pixelHeight = 0;
+                byte[] graphicData = oRectangle.GetGraphicData(false, out pixelWidth, out pixelHeight);
+                if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicData == null || graphicData.Length != pixelWidth * pixelHeight / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                this.RegistCommand(oRectangle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
+                this.RegistCommand(oRectangle, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicData, ref commandText));
             } else {
                 TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oRectangle.X, oRectangle.Y);
-                TELRIVIA.MLV5.IntRect[] array;
+                TELRIVIA.MLV5.IntRect[] frameRects;
                 // The returned shape type determines how many entries the array holds and what
                 // each one means. Rectangle and Circle use [0]. Ovals use [0]-[1] for arcs and
                 // [2]-[3] for straight sides. Rounded rectangles use [0]-[3] for corner quadrants,
                 // [4]-[5] for horizontal sides and [6]-[7] for vertical sides.
-                TELRIVIA.MLV5.Common.Design.RoundRectType rectangleRects = oRectangle.GetRectangleRects(out array);
-                if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
+                TELRIVIA.MLV5.Common.Design.RoundRectType roundRectType = oRectangle.GetRectangleRects(out frameRects);
+                if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
                     // The vertical border thickness is passed before the horizontal one, and
                     // height before width. This follows the parameter order of
                     // CreateRectangleCommand.
-                    this.RegistCommand(oRectangle, this.CreateRectangleCommand(oRectangle.Rotation, array[0].X, array[0].Y, oRectangle.BorderThicknessV, oRectangle.BorderThicknessH, array[0].Height, array[0].Width, oRectangle.PrintColor));
-                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
+                    this.RegistCommand(oRectangle, this.CreateRectangleCommand(oRectangle.Rotation, frameRects[0].X, frameRects[0].Y, oRectangle.BorderThicknessV, oRectangle.BorderThicknessH, frameRects[0].Height, frameRects[0].Width, oRectangle.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oRectangle.PrintColor));
-                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oRectangle.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, frameRects[2], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor));
-                } else if (rectangleRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, frameRects[3], oRectangle.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[2], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, frameRects[2], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[3], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, frameRects[3], oRectangle.PrintColor));
                 } else {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[0], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[1], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[2], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[2], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, array[3], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateArcCommand(oRectangle.Rotation, position, frameRects[3], oRectangle.CornerRadius, oRectangle.BorderThicknessH, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[4], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, frameRects[4], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, array[5], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateHorizontalLineCommand(oRectangle.Rotation, position, frameRects[5], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[6], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, frameRects[6], oRectangle.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, array[7], oRectangle.PrintColor));
+                    this.RegistCommand(oRectangle, this.CreateVerticalLineCommand(oRectangle.Rotation, position, frameRects[7], oRectangle.PrintColor));
                 }
             }
             // Reverse is not a drawing colour. After the outline has been emitted, a reverse area
             // of the full object size is added over it. Its bytes come after the shape's bytes.
             if (oRectangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Reverse) {
                 this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                string _command2 = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
-                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref _command2);
-                this.ReplaceBodyParam("[ReverseWidth]", ref _command2, new object[]{
+                string reverseCommandText = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+                this.ReplaceLocateCommand(oRectangle.Rotation, oRectangle.X, oRectangle.Y, ref reverseCommandText);
+                this.ReplaceBodyParam("[ReverseWidth]", ref reverseCommandText, new object[]{
                     oRectangle.Width
                 });
-                this.ReplaceBodyParam("[ReverseHeight]", ref _command2, new object[]{
+                this.ReplaceBodyParam("[ReverseHeight]", ref reverseCommandText, new object[]{
                     oRectangle.Height
                 });
-                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(reverseCommandText);
                 this.RegistCommand(oRectangle, bytes);
             }
         }
@@ -156,40 +156,40 @@ namespace TELRIVIA.MLV5.Common.Print {
             // exactly one command is registered.
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
             if (oTriangle.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
-                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = (oTriangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
                 });
-                this.ReplaceLocateCommand(oTriangle.Rotation, oTriangle.X, oTriangle.Y, ref _command);
-                int num = 0;
-                int num2 = 0;
-                byte[] graphicData = oTriangle.GetGraphicData(false, out num, out num2);
-                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                this.ReplaceLocateCommand(oTriangle.Rotation, oTriangle.X, oTriangle.Y, ref commandText);
+                int pixelWidth = 0;
+                int pixelHeight = 0;
+                byte[] graphicData = oTriangle.GetGraphicData(false, out pixelWidth, out pixelHeight);
+                if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicData == null || graphicData.Length != pixelWidth * pixelHeight / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                this.RegistCommand(oTriangle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
+                this.RegistCommand(oTriangle, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicData, ref commandText));
             } else {
-                string _command2 = this.GetCommand("Triangle", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Triangle", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = (oTriangle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
                 });
                 // The native triangle command is positioned from GetCommandLocate rather than from
                 // X/Y.
                 TELRIVIA.MLV5.IntPoint commandLocate = oTriangle.GetCommandLocate();
-                this.ReplaceLocateCommand(oTriangle.Rotation, commandLocate.X, commandLocate.Y, ref _command2);
-                this.ReplaceBodyParam("[SideLength]", ref _command2, new object[]{
+                this.ReplaceLocateCommand(oTriangle.Rotation, commandLocate.X, commandLocate.Y, ref commandText);
+                this.ReplaceBodyParam("[SideLength]", ref commandText, new object[]{
                     oTriangle.GetSideLength()
                 });
-                this.ReplaceBodyParam("[TriangleLineWidth]", ref _command2, new object[]{
+                this.ReplaceBodyParam("[TriangleLineWidth]", ref commandText, new object[]{
                     oTriangle.BorderThickness
                 });
-                this.ReplaceBodyParam("[BaseLength]", ref _command2, new object[]{
+                this.ReplaceBodyParam("[BaseLength]", ref commandText, new object[]{
                     oTriangle.Width
                 });
                 // The print colour itself fills the grayscale placeholder, formatted by
                 // ReplaceBodyParam.
-                this.ReplaceBodyParam("[TriangleGrayscale]", ref _command2, new object[]{
+                this.ReplaceBodyParam("[TriangleGrayscale]", ref commandText, new object[]{
                     oTriangle.PrintColor
                 });
-                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+                byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(commandText);
                 this.RegistCommand(oTriangle, bytes);
             }
         }
@@ -199,17 +199,17 @@ namespace TELRIVIA.MLV5.Common.Print {
             }
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
             if (oCircle.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
-                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = (oCircle.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
                 });
-                this.ReplaceLocateCommand(oCircle.Rotation, oCircle.X, oCircle.Y, ref _command);
-                int num = 0;
-                int num2 = 0;
-                byte[] graphicData = oCircle.GetGraphicData(false, out num, out num2);
-                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                this.ReplaceLocateCommand(oCircle.Rotation, oCircle.X, oCircle.Y, ref commandText);
+                int pixelWidth = 0;
+                int pixelHeight = 0;
+                byte[] graphicData = oCircle.GetGraphicData(false, out pixelWidth, out pixelHeight);
+                if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicData == null || graphicData.Length != pixelWidth * pixelHeight / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                this.RegistCommand(oCircle, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
+                this.RegistCommand(oCircle, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicData, ref commandText));
             } else {
                 // The native arc command is positioned from GetCommandLocate and takes the radius.
                 // The Arc value selects which part of the circle is drawn.
@@ -223,78 +223,78 @@ namespace TELRIVIA.MLV5.Common.Print {
             }
             if (oTable.GetPrintingMode(this.m_oPrinter.PrinterInfo) == TELRIVIA.MLV5.Common.Design.EnumPrintingMode.Graphic) {
                 this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                string _command = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
+                string commandText = this.GetCommand("Graphic", null, new BodyCommandBuilder.ReplaceAnyCommandParam {
                     TwoColor = (oTable.PrintColor == TELRIVIA.MLV5.Common.Design.EnumPrintColor.Red)
                 });
-                this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref _command);
-                int num = 0;
-                int num2 = 0;
-                byte[] graphicData = oTable.GetGraphicData(false, out num, out num2);
-                if (num <= 0 || num2 <= 0 || num % 8 != 0 || num2 % 8 != 0 || graphicData == null || graphicData.Length != num * num2 / 8) {
+                this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref commandText);
+                int pixelWidth = 0;
+                int pixelHeight = 0;
+                byte[] graphicData = oTable.GetGraphicData(false, out pixelWidth, out pixelHeight);
+                if (pixelWidth <= 0 || pixelHeight <= 0 || pixelWidth % 8 != 0 || pixelHeight % 8 != 0 || graphicData == null || graphicData.Length != pixelWidth * pixelHeight / 8) {
                     throw new BodyCommandBuilder.BodyCommandBuilderException("E_ConvertGraphic");
                 }
-                this.RegistCommand(oTable, this.ConvertGraphicCommand(num / 8, num2 / 8, graphicData, ref _command));
+                this.RegistCommand(oTable, this.ConvertGraphicCommand(pixelWidth / 8, pixelHeight / 8, graphicData, ref commandText));
             } else {
                 TELRIVIA.MLV5.IntPoint position = new TELRIVIA.MLV5.IntPoint(oTable.X, oTable.Y);
-                TELRIVIA.MLV5.IntRect[] array;
-                TELRIVIA.MLV5.IntRect[] array2;
-                TELRIVIA.MLV5.IntRect[] array3;
-                // array has the same layout as in the rectangle case and describes the outer
-                // border. array2 holds the inner vertical rules and array3 the inner horizontal
-                // rules. Those are drawn after the border.
-                TELRIVIA.MLV5.Common.Design.RoundRectType tableRects = oTable.GetTableRects(out array, out array2, out array3);
-                if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
+                TELRIVIA.MLV5.IntRect[] frameRects;
+                TELRIVIA.MLV5.IntRect[] verticalLineRects;
+                TELRIVIA.MLV5.IntRect[] horizontalLineRects;
+                // frameRects has the same layout as in the rectangle case and describes the outer
+                // border. verticalLineRects holds the inner vertical rules and horizontalLineRects
+                // the inner horizontal rules. Those are drawn after the border.
+                TELRIVIA.MLV5.Common.Design.RoundRectType roundRectType = oTable.GetTableRects(out frameRects, out verticalLineRects, out horizontalLineRects);
+                if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.Rectangle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
                     // The table has a single border thickness, which is used for both the vertical
                     // and horizontal edges.
-                    this.RegistCommand(oTable, this.CreateRectangleCommand(oTable.Rotation, array[0].X, array[0].Y, oTable.BorderThickness, oTable.BorderThickness, array[0].Height, array[0].Width, oTable.PrintColor));
-                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
+                    this.RegistCommand(oTable, this.CreateRectangleCommand(oTable.Rotation, frameRects[0].X, frameRects[0].Y, oTable.BorderThickness, oTable.BorderThickness, frameRects[0].Height, frameRects[0].Width, oTable.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.Circle) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oTable.PrintColor));
-                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.FullCircle, oTable.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.HorizontalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LeftSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.RightSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, frameRects[2], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor));
-                } else if (tableRects == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, frameRects[3], oTable.PrintColor));
+                } else if (roundRectType == TELRIVIA.MLV5.Common.Design.RoundRectType.VerticalOval) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerSemicircle, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[2], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, frameRects[2], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[3], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, frameRects[3], oTable.PrintColor));
                 } else {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[0], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperLeftQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[1], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.UpperRightQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[2], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[2], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerLeftQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, array[3], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateArcCommand(oTable.Rotation, position, frameRects[3], oTable.CornerRadius, oTable.BorderThickness, TELRIVIA.MLV5.Common.Design.EnumArc.LowerRightQuadrant, oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[4], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, frameRects[4], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, array[5], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, frameRects[5], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[6], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, frameRects[6], oTable.PrintColor));
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, array[7], oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, frameRects[7], oTable.PrintColor));
                 }
                 // Each inner vertical rule becomes its own command. An empty array adds nothing.
-                foreach (TELRIVIA.MLV5.IntRect intRect in array2) {
+                foreach (TELRIVIA.MLV5.IntRect verticalLineRect in verticalLineRects) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, intRect, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateVerticalLineCommand(oTable.Rotation, position, verticalLineRect, oTable.PrintColor));
                 }
-                foreach (TELRIVIA.MLV5.IntRect intRect2 in array3) {
+                foreach (TELRIVIA.MLV5.IntRect horizontalLineRect in horizontalLineRects) {
                     this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, intRect2, oTable.PrintColor));
+                    this.RegistCommand(oTable, this.CreateHorizontalLineCommand(oTable.Rotation, position, horizontalLineRect, oTable.PrintColor));
                 }
             }
             // Non-reverse tables are complete at this point. Reverse tables get a full-size
@@ -303,15 +303,15 @@ namespace TELRIVIA.MLV5.Common.Print {
                 return;
             }
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-            string _command2 = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
-            this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref _command2);
-            this.ReplaceBodyParam("[ReverseWidth]", ref _command2, new object[]{
+            string reverseCommandText = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceLocateCommand(oTable.Rotation, oTable.X, oTable.Y, ref reverseCommandText);
+            this.ReplaceBodyParam("[ReverseWidth]", ref reverseCommandText, new object[]{
                 oTable.Width
             });
-            this.ReplaceBodyParam("[ReverseHeight]", ref _command2, new object[]{
+            this.ReplaceBodyParam("[ReverseHeight]", ref reverseCommandText, new object[]{
                 oTable.Height
             });
-            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command2);
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(reverseCommandText);
             this.RegistCommand(oTable, bytes);
         }
         /// <summary>
@@ -322,15 +322,15 @@ namespace TELRIVIA.MLV5.Common.Print {
                 throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
             }
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-            string _command = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
-            this.ReplaceLocateCommand(oReverse.Rotation, oReverse.X, oReverse.Y, ref _command);
-            this.ReplaceBodyParam("[ReverseWidth]", ref _command, new object[]{
+            string commandText = this.GetCommand("Reverse", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceLocateCommand(oReverse.Rotation, oReverse.X, oReverse.Y, ref commandText);
+            this.ReplaceBodyParam("[ReverseWidth]", ref commandText, new object[]{
                 oReverse.Width
             });
-            this.ReplaceBodyParam("[ReverseHeight]", ref _command, new object[]{
+            this.ReplaceBodyParam("[ReverseHeight]", ref commandText, new object[]{
                 oReverse.Height
             });
-            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(commandText);
             this.RegistCommand(oReverse, bytes);
         }
         /// <summary>
@@ -342,17 +342,17 @@ namespace TELRIVIA.MLV5.Common.Print {
                 throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
             }
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-            string _command = this.GetCommand("RedArea", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
-            this.ReplaceBodyParam("[HeadBlock]", ref _command, new object[]{
+            string commandText = this.GetCommand("RedArea", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceBodyParam("[HeadBlock]", ref commandText, new object[]{
                 oReadArea.HeadBlock
             });
-            this.ReplaceBodyParam("[VerticalStart]", ref _command, new object[]{
+            this.ReplaceBodyParam("[VerticalStart]", ref commandText, new object[]{
                 oReadArea.Y
             });
-            this.ReplaceBodyParam("[VerticalEnd]", ref _command, new object[]{
+            this.ReplaceBodyParam("[VerticalEnd]", ref commandText, new object[]{
                 oReadArea.Y + oReadArea.Height
             });
-            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(commandText);
             this.RegistCommand(oReadArea, bytes);
         }
         /// <summary>
@@ -360,21 +360,21 @@ namespace TELRIVIA.MLV5.Common.Print {
         /// output is just the decoded data with no locate prefix.
         /// </summary>
         private void BuildCommandObjectCommand(TELRIVIA.MLV5.Common.Design.Data.Command oCommand, string sDesignObjectData) {
-            string text = string.Empty;
+            string locatePrefix = string.Empty;
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
             if (oCommand.IsDesignArea) {
                 // When printing directly, the locate template is looked up and its '^' characters
                 // are turned into ESC bytes. When pregenerating, the text is left empty and the
                 // entry is only marked IsLocate.
                 if (!this.IsPregenerate) {
-                    text = this.m_oReplaceFormatList.GetCommand("&Locate&");
-                    text = text.Replace('^', '\u001B');
+                    locatePrefix = this.m_oReplaceFormatList.GetCommand("&Locate&");
+                    locatePrefix = locatePrefix.Replace('^', '\u001B');
                 } else {
                     this.m_oPregeneratedCommand.IsLocate = true;
                 }
-                this.ReplaceLocateCommand(oCommand.Rotation, oCommand.X, oCommand.Y, ref text);
+                this.ReplaceLocateCommand(oCommand.Rotation, oCommand.X, oCommand.Y, ref locatePrefix);
             }
-            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(text);
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(locatePrefix);
             // Escape-format data is parsed by GetByteData. All other data is Base64 and will throw
             // FormatException if malformed.
             byte[] dataBytes = oCommand.IsEscapeDataFormat ? base.GetByteData(sDesignObjectData) : System.Convert.FromBase64String(sDesignObjectData);
@@ -390,29 +390,29 @@ namespace TELRIVIA.MLV5.Common.Print {
                 throw new BodyCommandBuilder.BodyCommandBuilderException("E_NotSupportCommand");
             }
             this.m_oPregeneratedCommand = new TELRIVIA.MLV5.Common.Design.Data.GeneratedCommand();
-            string _command = this.GetCommand("RFID", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
-            this.ReplaceBodyParam("[InletType]", ref _command, new object[]{
+            string commandText = this.GetCommand("RFID", null, new BodyCommandBuilder.ReplaceAnyCommandParam());
+            this.ReplaceBodyParam("[InletType]", ref commandText, new object[]{
                 oRfid.InletType
             });
-            this.ReplaceBodyParam("[ErrorDisregard]", ref _command, new object[]{
+            this.ReplaceBodyParam("[ErrorDisregard]", ref commandText, new object[]{
                 oRfid.TagErrorIgnore,
                 oRfid.TagErrorIgnoreNumber
             });
             // The data length placeholder is filled from the raw design string.
-            this.ReplaceBodyParam("[RfidDataLength]", ref _command, new object[]{
+            this.ReplaceBodyParam("[RfidDataLength]", ref commandText, new object[]{
                 sDesignObjectData
             });
-            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(_command);
+            byte[] bytes = this.m_oAscIIEncoding.Encoding.GetBytes(commandText);
             // The placeholder offset is found in the string but applied to the encoded byte array.
             // This only matches while every character before it encodes to exactly one byte.
-            int num = _command.IndexOf("[Data]");
-            if (num >= 0) {
+            int dataIndex = commandText.IndexOf("[Data]");
+            if (dataIndex >= 0) {
                 byte[] byteData = base.GetByteData(sDesignObjectData);
                 if (byteData != null) {
                     // The 6-character "[Data]" placeholder is replaced by the decoded tag bytes.
                     // If the template has no placeholder, or the data cannot be decoded, the
                     // placeholder or template is sent unchanged.
-                    bytes = CommandBuilder.ReplaceByteData(bytes, num, "[Data]".Length, byteData);
+                    bytes = CommandBuilder.ReplaceByteData(bytes, dataIndex, "[Data]".Length, byteData);
                 }
             }
             this.RegistCommand(oRfid, bytes);
