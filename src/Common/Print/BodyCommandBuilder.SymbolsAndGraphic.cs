@@ -21,7 +21,7 @@ namespace TELRIVIA.MLV5.Common.Print
 			}
 			EnumMicroPDFMode? enumMicroPDFMode = null;
 			EnumInputMode? enumInputMode = null;
-			bool sQRCodeVersion = false;
+			bool bSecurityQR = false;
 			switch (oTwoDimensionCode.TwoDimensionCodeType)
 			{
 			case EnumSymbolTypes.MicroPdf:
@@ -38,7 +38,7 @@ namespace TELRIVIA.MLV5.Common.Print
 				break;
 			case EnumSymbolTypes.SecurityQr:
 				enumInputMode = (oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings).InputMode;
-				sQRCodeVersion = true;
+				bSecurityQR = true;
 				break;
 			case EnumSymbolTypes.Gs1_QrCode:
 				enumInputMode = (oTwoDimensionCode.TwoDimensionCodeSettings as GS1QRSettings).InputMode;
@@ -46,22 +46,22 @@ namespace TELRIVIA.MLV5.Common.Print
 			}
 			// The version-support subkey is never used for Security QR, even on printers that
 			// support versions.
-			bool sQRCodeVersion2 = m_oPrinter.PrinterInfo.SymbolCommand.QRCodeVersionSupport && !sQRCodeVersion;
-			string sumbolSubKey = GetSumbolSubKey(oTwoDimensionCode.TwoDimensionCodeType.ToString(), null, null, enumMicroPDFMode, enumInputMode, sQRCodeVersion2);
+			bool bQRCodeVersion = m_oPrinter.PrinterInfo.SymbolCommand.QRCodeVersionSupport && !bSecurityQR;
+			string sumbolSubKey = GetSumbolSubKey(oTwoDimensionCode.TwoDimensionCodeType.ToString(), null, null, enumMicroPDFMode, enumInputMode, bQRCodeVersion);
 			// Data is sent in the system default encoding unless the symbol is a QR type. Non-GS1
 			// QR in a non-binary mode uses the printer encoding; GS1 QR or binary mode uses the
 			// encoding chosen in the settings, and any unlisted choice keeps the default.
 			Encoding dataEncoding = Encoding.Default;
 			if (oTwoDimensionCode.TwoDimensionCodeSettings is BaseQRSettings)
 			{
-				BaseQRSettings obj = oTwoDimensionCode.TwoDimensionCodeSettings as BaseQRSettings;
-				if (!(obj is GS1QRSettings) && obj.InputMode != EnumInputMode.Binary)
+				BaseQRSettings oQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as BaseQRSettings;
+				if (!(oQRSettings is GS1QRSettings) && oQRSettings.InputMode != EnumInputMode.Binary)
 				{
 					dataEncoding = m_oPrinter.BasicInfo.PrinterEncoding;
 				}
 				else
 				{
-					switch (obj.DataEncoding)
+					switch (oQRSettings.DataEncoding)
 					{
 					case EnumDataEncoding.IBM00858:
 						dataEncoding = Encoding.GetEncoding("IBM00858");
@@ -75,101 +75,101 @@ namespace TELRIVIA.MLV5.Common.Print
 					}
 				}
 			}
-			bool flag = false;
-			bool flag2 = false;
-			bool flag3 = false;
+			bool bSQRCipherManual = false;
+			bool bSQRCipherAuto = false;
+			bool bMaxiMode2or3 = false;
 			if (oTwoDimensionCode.TwoDimensionCodeType == EnumSymbolTypes.SecurityQr)
 			{
-				SecurityQRSettings obj2 = oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings;
+				SecurityQRSettings oSecurityQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings;
 				// The ciphered-data check can rewrite sDesignObjectData. Automatic mode sets
 				// SQRCipherAuto and every other mode sets SQRCipherManual, so at most one of the
 				// two is ever true.
-				if (HasSecurityQRCipheredData(obj2, ref sDesignObjectData))
+				if (HasSecurityQRCipheredData(oSecurityQRSettings, ref sDesignObjectData))
 				{
-					flag2 = (obj2.InputMode == EnumInputMode.Auto);
-					flag = !flag2;
+					bSQRCipherAuto = (oSecurityQRSettings.InputMode == EnumInputMode.Auto);
+					bSQRCipherManual = !bSQRCipherAuto;
 				}
 			}
 			if (oTwoDimensionCode.TwoDimensionCodeType == EnumSymbolTypes.MaxiCode)
 			{
-				MAXICodeSettings obj3 = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
+				MAXICodeSettings oMAXICodeSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
 				// Only the delivery modes fill in service class, country and post code below. In
 				// other modes those placeholders are left untouched.
-				flag3 = ((obj3.Mode == EnumMAXICodeMode.Delivery_Numeric || obj3.Mode == EnumMAXICodeMode.Delivery_AlphaNumeric) ? true : false);
+				bMaxiMode2or3 = ((oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_Numeric || oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_AlphaNumeric) ? true : false);
 			}
 			ReplaceAnyCommandParam oReplaceAnyCommandParam = new ReplaceAnyCommandParam
 			{
-				SQRCipherManual = flag,
-				SQRCipherAuto = flag2,
-				MaxiMode2or3 = flag3
+				SQRCipherManual = bSQRCipherManual,
+				SQRCipherAuto = bSQRCipherAuto,
+				MaxiMode2or3 = bMaxiMode2or3
 			};
 			m_oPregeneratedCommand = new GeneratedCommand();
 			// The command template is selected with the flags above, so they must be set before
 			// this call.
-			string text = GetCommand(oTwoDimensionCode.TwoDimensionCodeType.ToString(), sumbolSubKey, oReplaceAnyCommandParam);
-			ReplaceLocateCommand(oTwoDimensionCode.Rotation, oTwoDimensionCode.X, oTwoDimensionCode.Y, ref text);
-			int num = 0;
-			string text2 = string.Empty;
+			string sCommand = GetCommand(oTwoDimensionCode.TwoDimensionCodeType.ToString(), sumbolSubKey, oReplaceAnyCommandParam);
+			ReplaceLocateCommand(oTwoDimensionCode.Rotation, oTwoDimensionCode.X, oTwoDimensionCode.Y, ref sCommand);
+			int nAutoNullCount = 0;
+			string sSeparatorSymbol = string.Empty;
 			switch (oTwoDimensionCode.TwoDimensionCodeType)
 			{
 			case EnumSymbolTypes.Pdf417:
 			{
 				PDF417Settings pDF417Settings = oTwoDimensionCode.TwoDimensionCodeSettings as PDF417Settings;
-				ReplaceBodyParam("[ModuleWidth]", ref text, new object[] { pDF417Settings.MinModuleWidth }, null);
-				ReplaceBodyParam("[ModuleHeight]", ref text, new object[] { pDF417Settings.MinModulePitch }, null);
-				ReplaceBodyParam("[SecurityLevel]", ref text, new object[] { pDF417Settings.SecurityLevel }, null);
-				ReplaceBodyParam("[DataCodeword]", ref text, new object[] { pDF417Settings.IsAutoDataCodeWord, pDF417Settings.DataCodeWord }, null);
-				ReplaceBodyParam("[SymbolLines]", ref text, new object[] { pDF417Settings.IsAutoSymbolLineCount, pDF417Settings.SymbolLineCount }, null);
-				ReplaceBodyParam("[Truncate]", ref text, new object[] { pDF417Settings.IsTruncationPrint }, null);
+				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { pDF417Settings.MinModuleWidth }, null);
+				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { pDF417Settings.MinModulePitch }, null);
+				ReplaceBodyParam("[SecurityLevel]", ref sCommand, new object[] { pDF417Settings.SecurityLevel }, null);
+				ReplaceBodyParam("[DataCodeword]", ref sCommand, new object[] { pDF417Settings.IsAutoDataCodeWord, pDF417Settings.DataCodeWord }, null);
+				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { pDF417Settings.IsAutoSymbolLineCount, pDF417Settings.SymbolLineCount }, null);
+				ReplaceBodyParam("[Truncate]", ref sCommand, new object[] { pDF417Settings.IsTruncationPrint }, null);
 				break;
 			}
 			case EnumSymbolTypes.MicroPdf:
 			{
 				MicroPDFSettings microPDFSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroPDFSettings;
-				ReplaceBodyParam("[ModuleWidth]", ref text, new object[] { microPDFSettings.MinModuleWidth }, null);
-				ReplaceBodyParam("[ModuleHeight]", ref text, new object[] { microPDFSettings.MinModulePitch }, null);
-				ReplaceBodyParam("[MicroPdfDataCodeword]", ref text, new object[] { microPDFSettings.DataCodeWord }, null);
+				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { microPDFSettings.MinModuleWidth }, null);
+				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { microPDFSettings.MinModulePitch }, null);
+				ReplaceBodyParam("[MicroPdfDataCodeword]", ref sCommand, new object[] { microPDFSettings.DataCodeWord }, null);
 				// Micro PDF always passes false as the auto flag, so the line count is always
 				// fixed.
-				ReplaceBodyParam("[SymbolLines]", ref text, new object[] { false, microPDFSettings.SymbolLineCount }, null);
+				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { false, microPDFSettings.SymbolLineCount }, null);
 				break;
 			}
 			case EnumSymbolTypes.DataMatrix:
 			{
 				DataMatrixECC200Settings dataMatrixECC200Settings = oTwoDimensionCode.TwoDimensionCodeSettings as DataMatrixECC200Settings;
-				ReplaceBodyParam("[CellSizeX]", ref text, new object[] { dataMatrixECC200Settings.CellSizeH }, null);
-				ReplaceBodyParam("[CellSizeY]", ref text, new object[] { dataMatrixECC200Settings.CellSizeV }, null);
-				ReplaceBodyParam("[CellNumber]", ref text, new object[] { dataMatrixECC200Settings.CellParLine }, null);
-				ReplaceBodyParam("[CellLines]", ref text, new object[] { dataMatrixECC200Settings.LineCount }, null);
-				num = dataMatrixECC200Settings.AutoNullCount;
+				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { dataMatrixECC200Settings.CellSizeH }, null);
+				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { dataMatrixECC200Settings.CellSizeV }, null);
+				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { dataMatrixECC200Settings.CellParLine }, null);
+				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { dataMatrixECC200Settings.LineCount }, null);
+				nAutoNullCount = dataMatrixECC200Settings.AutoNullCount;
 				break;
 			}
 			case EnumSymbolTypes.Gs1_DataMatrix:
 			{
 				GS1DataMatrixSettings gS1DataMatrixSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1DataMatrixSettings;
-				ReplaceBodyParam("[CellSizeX]", ref text, new object[] { gS1DataMatrixSettings.CellSizeH }, null);
-				ReplaceBodyParam("[CellSizeY]", ref text, new object[] { gS1DataMatrixSettings.CellSizeV }, null);
-				ReplaceBodyParam("[CellNumber]", ref text, new object[] { gS1DataMatrixSettings.CellParLine }, null);
-				ReplaceBodyParam("[CellLines]", ref text, new object[] { gS1DataMatrixSettings.LineCount }, null);
-				num = gS1DataMatrixSettings.AutoNullCount;
+				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { gS1DataMatrixSettings.CellSizeH }, null);
+				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { gS1DataMatrixSettings.CellSizeV }, null);
+				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { gS1DataMatrixSettings.CellParLine }, null);
+				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { gS1DataMatrixSettings.LineCount }, null);
+				nAutoNullCount = gS1DataMatrixSettings.AutoNullCount;
 				break;
 			}
 			case EnumSymbolTypes.QrCode_Model1:
 			{
 				QRModelOneSettings qRModelOneSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelOneSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref text, new object[] { qRModelOneSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref text, new object[] { qRModelOneSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref text, new object[] { qRModelOneSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref text, new object[] { (int)qRModelOneSettings.Version }, null);
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { qRModelOneSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { qRModelOneSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { qRModelOneSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)qRModelOneSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.QrCode_Model2:
 			{
 				QRModelTwoSettings qRModelTwoSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelTwoSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref text, new object[] { qRModelTwoSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref text, new object[] { qRModelTwoSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref text, new object[] { qRModelTwoSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref text, new object[] { (int)qRModelTwoSettings.Version }, null);
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { qRModelTwoSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { qRModelTwoSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { qRModelTwoSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)qRModelTwoSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.SecurityQr:
@@ -177,127 +177,127 @@ namespace TELRIVIA.MLV5.Common.Print
 				SecurityQRSettings securityQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings;
 				// The separator is only used below when a cipher flag is set. Otherwise it stays
 				// empty.
-				text2 = securityQRSettings.SeparatorSymbol;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref text, new object[] { securityQRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref text, new object[] { securityQRSettings.CellSize }, null);
-				ReplaceBodyParam("[CipherKey]", ref text, new object[] { securityQRSettings.EncryptionKey }, null);
-				ReplaceBodyParam("[CipherDataMode]", ref text, new object[] { securityQRSettings.InputMode }, null);
-				ReplaceBodyParam("[DataMode]", ref text, new object[] { securityQRSettings.InputMode }, null);
+				sSeparatorSymbol = securityQRSettings.SeparatorSymbol;
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { securityQRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { securityQRSettings.CellSize }, null);
+				ReplaceBodyParam("[CipherKey]", ref sCommand, new object[] { securityQRSettings.EncryptionKey }, null);
+				ReplaceBodyParam("[CipherDataMode]", ref sCommand, new object[] { securityQRSettings.InputMode }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { securityQRSettings.InputMode }, null);
 				break;
 			}
 			case EnumSymbolTypes.MicroQr:
 			{
 				MicroQRSettings microQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroQRSettings;
-				ReplaceBodyParam("[MicroQRErrorCollectionLevel]", ref text, new object[] { microQRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref text, new object[] { microQRSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref text, new object[] { microQRSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref text, new object[] { (int)microQRSettings.Version }, null);
+				ReplaceBodyParam("[MicroQRErrorCollectionLevel]", ref sCommand, new object[] { microQRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { microQRSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { microQRSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)microQRSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.MaxiCode:
 			{
 				MAXICodeSettings mAXICodeSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
-				ReplaceBodyParam("[Mode]", ref text, new object[] { mAXICodeSettings.Mode }, null);
-				if (flag3)
+				ReplaceBodyParam("[Mode]", ref sCommand, new object[] { mAXICodeSettings.Mode }, null);
+				if (bMaxiMode2or3)
 				{
-					ReplaceBodyParam("[ServiceClass]", ref text, new object[] { mAXICodeSettings.ServiceClass }, null);
-					ReplaceBodyParam("[CountryCode]", ref text, new object[] { mAXICodeSettings.CountryCode }, null);
-					ReplaceBodyParam("[PostCode]", ref text, new object[] { mAXICodeSettings.Mode, mAXICodeSettings.PostCode }, null);
+					ReplaceBodyParam("[ServiceClass]", ref sCommand, new object[] { mAXICodeSettings.ServiceClass }, null);
+					ReplaceBodyParam("[CountryCode]", ref sCommand, new object[] { mAXICodeSettings.CountryCode }, null);
+					ReplaceBodyParam("[PostCode]", ref sCommand, new object[] { mAXICodeSettings.Mode, mAXICodeSettings.PostCode }, null);
 				}
 				break;
 			}
 			case EnumSymbolTypes.Gs1_QrCode:
 			{
 				GS1QRSettings gS1QRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1QRSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref text, new object[] { gS1QRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref text, new object[] { gS1QRSettings.CellSize }, null);
-				ReplaceBodyParam("[Version]", ref text, new object[] { (int)gS1QRSettings.Version }, null);
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { gS1QRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { gS1QRSettings.CellSize }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)gS1QRSettings.Version }, null);
 				break;
 			}
 			}
-			string text3 = string.Empty;
-			string text4 = string.Empty;
-			if (flag2 || flag)
+			string sCipherPart = string.Empty;
+			string sDataPart = string.Empty;
+			if (bSQRCipherAuto || bSQRCipherManual)
 			{
 				// Splits ciphered data at the first separator: the text before it is the cipher
 				// part, the text after it is the plain data. A leading separator gives an empty
 				// cipher part, and a trailing one gives empty data.
-				if (!string.IsNullOrEmpty(sDesignObjectData) && sDesignObjectData.Contains(text2))
+				if (!string.IsNullOrEmpty(sDesignObjectData) && sDesignObjectData.Contains(sSeparatorSymbol))
 				{
-					int num2 = sDesignObjectData.IndexOf(text2);
-					if (num2 > 0)
+					int nSeparatorIndex = sDesignObjectData.IndexOf(sSeparatorSymbol);
+					if (nSeparatorIndex > 0)
 					{
-						text3 = sDesignObjectData.Substring(0, num2);
+						sCipherPart = sDesignObjectData.Substring(0, nSeparatorIndex);
 					}
 					// IndexOf cannot be negative here because Contains was checked first.
-					if (num2 < 0)
+					if (nSeparatorIndex < 0)
 					{
-						text4 = sDesignObjectData;
+						sDataPart = sDesignObjectData;
 					}
-					else if (num2 + 1 < sDesignObjectData.Length)
+					else if (nSeparatorIndex + 1 < sDesignObjectData.Length)
 					{
-						text4 = sDesignObjectData.Substring(num2 + 1);
+						sDataPart = sDesignObjectData.Substring(nSeparatorIndex + 1);
 					}
 				}
 				else
 				{
-					text4 = sDesignObjectData;
+					sDataPart = sDesignObjectData;
 				}
 				// The encoding-specific counters override the default count. The comparisons work
 				// because Encoding.GetEncoding returns instances that compare equal for the same
 				// code page.
-				int dataLength = GetDataLength(text3);
+				int dataLength = GetDataLength(sCipherPart);
 				if (dataEncoding == Encoding.UTF8)
 				{
-					dataLength = GetDataLengthUTF8(text3);
+					dataLength = GetDataLengthUTF8(sCipherPart);
 				}
 				else if (dataEncoding == Encoding.GetEncoding("shift_jis"))
 				{
-					dataLength = GetDataLengthShiftJIS(text3);
+					dataLength = GetDataLengthShiftJIS(sCipherPart);
 				}
 				else if (dataEncoding == Encoding.GetEncoding("IBM00858"))
 				{
-					dataLength = GetDataLengthIBM00858(text3);
+					dataLength = GetDataLengthIBM00858(sCipherPart);
 				}
 				// An empty cipher part always reports length 0, whatever the encoding-specific
 				// counter returns.
-				ReplaceBodyParam("[CipherLength]", ref text, new object[] { string.IsNullOrEmpty(text3) ? 0 : dataLength }, null);
-				ReplaceBodyParam("[DataLength]", ref text, new object[] { text4 }, dataEncoding);
-				ReplaceBodyParam("[DataLengthDataMatrix]", ref text, new object[] { text4, num }, null);
-				ReplaceBodyParam("[DataLengthGS1DataMatrix]", ref text, new object[] { text4, num }, null);
+				ReplaceBodyParam("[CipherLength]", ref sCommand, new object[] { string.IsNullOrEmpty(sCipherPart) ? 0 : dataLength }, null);
+				ReplaceBodyParam("[DataLength]", ref sCommand, new object[] { sDataPart }, dataEncoding);
+				ReplaceBodyParam("[DataLengthDataMatrix]", ref sCommand, new object[] { sDataPart, nAutoNullCount }, null);
+				ReplaceBodyParam("[DataLengthGS1DataMatrix]", ref sCommand, new object[] { sDataPart, nAutoNullCount }, null);
 			}
 			else
 			{
-				ReplaceBodyParam("[DataLength]", ref text, new object[] { sDesignObjectData }, dataEncoding);
-				ReplaceBodyParam("[DataLengthDataMatrix]", ref text, new object[] { sDesignObjectData, num }, null);
-				ReplaceBodyParam("[DataLengthGS1DataMatrix]", ref text, new object[] { sDesignObjectData, num }, null);
+				ReplaceBodyParam("[DataLength]", ref sCommand, new object[] { sDesignObjectData }, dataEncoding);
+				ReplaceBodyParam("[DataLengthDataMatrix]", ref sCommand, new object[] { sDesignObjectData, nAutoNullCount }, null);
+				ReplaceBodyParam("[DataLengthGS1DataMatrix]", ref sCommand, new object[] { sDesignObjectData, nAutoNullCount }, null);
 			}
 			// The template is encoded first, so the byte offset of a placeholder matches its char
 			// index only if the text before it is single-byte in this encoding. [Data] and
 			// [Cipher] are then swapped in as raw bytes, so data in other encodings is never sent
 			// through the template encoding.
-			byte[] array = base.m_oAscIIEncoding.Encoding.GetBytes(text);
-			int num3 = text.IndexOf("[Data]");
-			if (num3 >= 0)
+			byte[] bytCommand = base.m_oAscIIEncoding.Encoding.GetBytes(sCommand);
+			int nTagIndex = sCommand.IndexOf("[Data]");
+			if (nTagIndex >= 0)
 			{
 				byte[] byteData;
-				if (flag2 || flag)
+				if (bSQRCipherAuto || bSQRCipherManual)
 				{
 					if (dataEncoding == Encoding.UTF8)
 					{
-						byteData = GetByteDataUTF8(text4);
+						byteData = GetByteDataUTF8(sDataPart);
 					}
 					else if (dataEncoding == Encoding.GetEncoding("shift_jis"))
 					{
-						byteData = GetByteDataShiftJIS(text4);
+						byteData = GetByteDataShiftJIS(sDataPart);
 					}
 					else if (dataEncoding == Encoding.GetEncoding("IBM00858"))
 					{
-						byteData = GetByteDataIBM00858(text4);
+						byteData = GetByteDataIBM00858(sDataPart);
 					}
 					else
 					{
-						byteData = GetByteData(text4);
+						byteData = GetByteData(sDataPart);
 					}
 				}
 				else if (dataEncoding == Encoding.UTF8)
@@ -318,61 +318,61 @@ namespace TELRIVIA.MLV5.Common.Print
 				}
 				if (byteData != null)
 				{
-					long num4 = byteData.LongLength;
+					long nDataLength = byteData.LongLength;
 					if (oTwoDimensionCode.TwoDimensionCodeType == EnumSymbolTypes.Gs1_DataMatrix)
 					{
 						// GS1 DataMatrix counts two extra bytes against the padding target, so it
 						// gets two fewer zero bytes than plain DataMatrix for the same
 						// AutoNullCount.
-						num4 += 2;
+						nDataLength += 2;
 					}
 					// Pads the data with zero bytes up to the AutoNullCount target; e.g. target 10
-					// with 6 data bytes appends 4 zeros. num stays 0 for every symbol except the
-					// DataMatrix types, so no padding happens for them.
-					if (num > num4)
+					// with 6 data bytes appends 4 zeros. nAutoNullCount stays 0 for every symbol
+					// except the DataMatrix types, so no padding happens for them.
+					if (nAutoNullCount > nDataLength)
 					{
-						byte[] array2 = new byte[num - num4];
-						for (long num5 = 0L; num5 < array2.LongLength; num5++)
+						byte[] bytPadding = new byte[nAutoNullCount - nDataLength];
+						for (long i = 0L; i < bytPadding.LongLength; i++)
 						{
-							array2[num5] = 0;
+							bytPadding[i] = 0;
 						}
-						byteData = byteData.Concat(array2).ToArray();
+						byteData = byteData.Concat(bytPadding).ToArray();
 					}
-					array = ReplaceByteData(array, num3, "[Data]".Length, byteData);
+					bytCommand = ReplaceByteData(bytCommand, nTagIndex, "[Data]".Length, byteData);
 				}
 			}
-			if (flag2 || flag)
+			if (bSQRCipherAuto || bSQRCipherManual)
 			{
 				// [Cipher] is looked up in the original template text, and its offset still refers
 				// to positions before [Data] was replaced. The replacement here relies on
 				// ReplaceByteData handling that shift.
-				num3 = text.IndexOf("[Cipher]");
-				if (num3 >= 0)
+				nTagIndex = sCommand.IndexOf("[Cipher]");
+				if (nTagIndex >= 0)
 				{
-					byte[] byteData2;
+					byte[] byteCipherData;
 					if (dataEncoding == Encoding.UTF8)
 					{
-						byteData2 = GetByteDataUTF8(text3);
+						byteCipherData = GetByteDataUTF8(sCipherPart);
 					}
 					else if (dataEncoding == Encoding.GetEncoding("shift_jis"))
 					{
-						byteData2 = GetByteDataShiftJIS(text3);
+						byteCipherData = GetByteDataShiftJIS(sCipherPart);
 					}
 					else if (dataEncoding == Encoding.GetEncoding("IBM00858"))
 					{
-						byteData2 = GetByteDataIBM00858(text3);
+						byteCipherData = GetByteDataIBM00858(sCipherPart);
 					}
 					else
 					{
-						byteData2 = GetByteData(text3);
+						byteCipherData = GetByteData(sCipherPart);
 					}
-					if (byteData2 != null)
+					if (byteCipherData != null)
 					{
-						array = ReplaceByteData(array, num3, "[Cipher]".Length, byteData2);
+						bytCommand = ReplaceByteData(bytCommand, nTagIndex, "[Cipher]".Length, byteCipherData);
 					}
 				}
 			}
-			RegistCommand(oTwoDimensionCode, array);
+			RegistCommand(oTwoDimensionCode, bytCommand);
 		}
 
 		private void BuildCompositeSymbolObjectCommand(CompositeSymbol oCompositeSymbol, string sDesignObjectData)
@@ -389,50 +389,50 @@ namespace TELRIVIA.MLV5.Common.Print
 			{
 				sequencePrinterInfo = GetSequencePrinterInfo(oCompositeSymbol.VariableReference1, oCompositeSymbol.VariableNumber1);
 			}
-			bool sCounter = false;
+			bool bCounter = false;
 			if (sequencePrinterInfo != null)
 			{
-				sCounter = true;
+				bCounter = true;
 			}
 			ReplaceAnyCommandParam oReplaceAnyCommandParam = new ReplaceAnyCommandParam
 			{
-				Counter = sCounter
+				Counter = bCounter
 			};
 			m_oPregeneratedCommand = new GeneratedCommand();
-			string text = GetCommand(oCompositeSymbol.CompositeType.ToString(), sumbolSubKey, oReplaceAnyCommandParam);
-			ReplaceLocateCommand(oCompositeSymbol.Rotation, oCompositeSymbol.X, oCompositeSymbol.Y, ref text);
-			if (sCounter)
+			string sCommand = GetCommand(oCompositeSymbol.CompositeType.ToString(), sumbolSubKey, oReplaceAnyCommandParam);
+			ReplaceLocateCommand(oCompositeSymbol.Rotation, oCompositeSymbol.X, oCompositeSymbol.Y, ref sCommand);
+			if (bCounter)
 			{
-				ReplaceCounterCommand(sequencePrinterInfo, ref text);
+				ReplaceCounterCommand(sequencePrinterInfo, ref sCommand);
 			}
-			ReplaceBodyParam("[BarExpand]", ref text, new object[] { oCompositeSymbol.Magnification }, null);
-			ReplaceBodyParam("[BarHeight]", ref text, new object[] { oCompositeSymbol.CompositeHeight }, null);
-			ReplaceBodyParam("[Segment]", ref text, new object[] { oCompositeSymbol.Segment }, null);
-			byte[] array = base.m_oAscIIEncoding.Encoding.GetBytes(text);
-			int num = text.IndexOf("[Data]");
-			if (num >= 0)
+			ReplaceBodyParam("[BarExpand]", ref sCommand, new object[] { oCompositeSymbol.Magnification }, null);
+			ReplaceBodyParam("[BarHeight]", ref sCommand, new object[] { oCompositeSymbol.CompositeHeight }, null);
+			ReplaceBodyParam("[Segment]", ref sCommand, new object[] { oCompositeSymbol.Segment }, null);
+			byte[] bytCommand = base.m_oAscIIEncoding.Encoding.GetBytes(sCommand);
+			int nDataIndex = sCommand.IndexOf("[Data]");
+			if (nDataIndex >= 0)
 			{
 				byte[] byteData = GetByteData(sDesignObjectData);
 				if (byteData != null)
 				{
-					bool flag = Library.IsGs1DataBarNotExpanded(oCompositeSymbol.CompositeType);
+					bool bGs1DataBarNotExpanded = Library.IsGs1DataBarNotExpanded(oCompositeSymbol.CompositeType);
 					// For a non-expanded GS1 DataBar with variable data starting with "\a01",
 					// three bytes are dropped. Both length guards must hold, since the copies
 					// below read through index 15; data of 16 bytes or fewer is passed through
 					// unchanged.
-					if (flag && sDesignObjectData.StartsWith("\a01") && oCompositeSymbol.DataType == EnumDataType.Variable && byteData.Length - 3 > 0 && byteData.Length - 16 > 0)
+					if (bGs1DataBarNotExpanded && sDesignObjectData.StartsWith("\a01") && oCompositeSymbol.DataType == EnumDataType.Variable && byteData.Length - 3 > 0 && byteData.Length - 16 > 0)
 					{
-						byte[] array2 = new byte[byteData.Length - 3];
-						Array.Copy(byteData, 2, array2, 0, 13);
+						byte[] bytTrimmedData = new byte[byteData.Length - 3];
+						Array.Copy(byteData, 2, bytTrimmedData, 0, 13);
 						// Keeps bytes 2..14 (13 bytes) and drops bytes 0-1 and 15; e.g. 20 input
 						// bytes become 17, bytes 2-14 then 16-19.
-						Array.Copy(byteData, 16, array2, 13, byteData.Length - 16);
-						byteData = array2;
+						Array.Copy(byteData, 16, bytTrimmedData, 13, byteData.Length - 16);
+						byteData = bytTrimmedData;
 					}
-					array = ReplaceByteData(array, num, "[Data]".Length, byteData);
+					bytCommand = ReplaceByteData(bytCommand, nDataIndex, "[Data]".Length, byteData);
 				}
 			}
-			RegistCommand(oCompositeSymbol, array);
+			RegistCommand(oCompositeSymbol, bytCommand);
 		}
 
 		private void BuildGraphicObjectCommand(Graphic oGraphic, string sDesignObjectData)
@@ -459,46 +459,46 @@ namespace TELRIVIA.MLV5.Common.Print
 			if (oGraphic.HasPrintGraphic)
 			{
 				m_oPregeneratedCommand = new GeneratedCommand();
-				string text = "Graphic";
+				string sCommandKey = "Graphic";
 				ReplaceAnyCommandParam oReplaceAnyCommandParam = new ReplaceAnyCommandParam();
 				// Red print selects the two-color variant of the graphic command.
 				oReplaceAnyCommandParam.TwoColor = (oGraphic.PrintColor == EnumPrintColor.Red);
-				string text2 = GetCommand(text, null, oReplaceAnyCommandParam);
+				string sCommand = GetCommand(sCommandKey, null, oReplaceAnyCommandParam);
 				// Parallel fineness-ratio graphics are placed at an offset from the object
 				// position given by the graphic data base position.
 				if (oGraphic.PrintMethod == EnumPrintMethod.Printer && oGraphic.IsFinenessRatio)
 				{
 					int oX = oGraphic.X + oGraphic.GetGraphicDataBasePosX(true);
 					int oY = oGraphic.Y + oGraphic.GetGraphicDataBasePosY(true);
-					ReplaceLocateCommand(oGraphic.Rotation, oX, oY, ref text2);
+					ReplaceLocateCommand(oGraphic.Rotation, oX, oY, ref sCommand);
 				}
 				else
 				{
-					ReplaceLocateCommand(oGraphic.Rotation, oGraphic.X, oGraphic.Y, ref text2);
+					ReplaceLocateCommand(oGraphic.Rotation, oGraphic.X, oGraphic.Y, ref sCommand);
 				}
 				int oSizeWidth = 0;
 				int oSizeHeight = 0;
-				byte[] array = null;
-				array = oGraphic.GetGraphicData(false, out oSizeWidth, out oSizeHeight);
+				byte[] bytGraphicData = null;
+				bytGraphicData = oGraphic.GetGraphicData(false, out oSizeWidth, out oSizeHeight);
 				// The bitmap must be 1 bit per pixel, with both sides multiples of 8; e.g. 64x16
 				// needs exactly 128 bytes. Width and height are passed on in units of 8 pixels.
-				if (oSizeWidth <= 0 || oSizeHeight <= 0 || oSizeWidth % 8 != 0 || oSizeHeight % 8 != 0 || array == null || array.Length != oSizeWidth * oSizeHeight / 8)
+				if (oSizeWidth <= 0 || oSizeHeight <= 0 || oSizeWidth % 8 != 0 || oSizeHeight % 8 != 0 || bytGraphicData == null || bytGraphicData.Length != oSizeWidth * oSizeHeight / 8)
 				{
 					throw new BodyCommandBuilderException("E_ConvertGraphic");
 				}
-				byte[] value = ConvertGraphicCommand(oSizeWidth / 8, oSizeHeight / 8, array, ref text2);
-				RegistCommand(oGraphic, value);
+				byte[] bytGraphicCommand = ConvertGraphicCommand(oSizeWidth / 8, oSizeHeight / 8, bytGraphicData, ref sCommand);
+				RegistCommand(oGraphic, bytGraphicCommand);
 				// Reverse printing is a separate command, registered after the graphic, that
 				// covers the object's design size rather than the bitmap size.
 				if (oGraphic.PrintColor == EnumPrintColor.Reverse)
 				{
 					m_oPregeneratedCommand = new GeneratedCommand();
-					text2 = GetCommand("Reverse", null, new ReplaceAnyCommandParam());
-					ReplaceLocateCommand(oGraphic.Rotation, oGraphic.X, oGraphic.Y, ref text2);
-					ReplaceBodyParam("[ReverseWidth]", ref text2, new object[] { oGraphic.SizeWidth }, null);
-					ReplaceBodyParam("[ReverseHeight]", ref text2, new object[] { oGraphic.SizeHeight }, null);
-					byte[] value2 = base.m_oAscIIEncoding.Encoding.GetBytes(text2);
-					RegistCommand(oGraphic, value2);
+					sCommand = GetCommand("Reverse", null, new ReplaceAnyCommandParam());
+					ReplaceLocateCommand(oGraphic.Rotation, oGraphic.X, oGraphic.Y, ref sCommand);
+					ReplaceBodyParam("[ReverseWidth]", ref sCommand, new object[] { oGraphic.SizeWidth }, null);
+					ReplaceBodyParam("[ReverseHeight]", ref sCommand, new object[] { oGraphic.SizeHeight }, null);
+					byte[] bytReverseCommand = base.m_oAscIIEncoding.Encoding.GetBytes(sCommand);
+					RegistCommand(oGraphic, bytReverseCommand);
 				}
 			}
 		}
