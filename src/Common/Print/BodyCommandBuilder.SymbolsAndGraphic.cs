@@ -95,7 +95,7 @@ namespace TELRIVIA.MLV5.Common.Print
 				MAXICodeSettings oMAXICodeSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
 				// Only the delivery modes fill in service class, country and post code below. In
 				// other modes those placeholders are left untouched.
-				bMaxiMode2or3 = ((oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_Numeric || oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_AlphaNumeric) ? true : false);
+				bMaxiMode2or3 = (oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_Numeric || oMAXICodeSettings.Mode == EnumMAXICodeMode.Delivery_AlphaNumeric);
 			}
 			ReplaceAnyCommandParam oReplaceAnyCommandParam = new ReplaceAnyCommandParam
 			{
@@ -459,11 +459,10 @@ namespace TELRIVIA.MLV5.Common.Print
 			if (oGraphic.HasPrintGraphic)
 			{
 				m_oPregeneratedCommand = new GeneratedCommand();
-				string sCommandKey = "Graphic";
 				ReplaceAnyCommandParam oReplaceAnyCommandParam = new ReplaceAnyCommandParam();
 				// Red print selects the two-color variant of the graphic command.
 				oReplaceAnyCommandParam.TwoColor = (oGraphic.PrintColor == EnumPrintColor.Red);
-				string sCommand = GetCommand(sCommandKey, null, oReplaceAnyCommandParam);
+				string sCommand = GetCommand("Graphic", null, oReplaceAnyCommandParam);
 				// Parallel fineness-ratio graphics are placed at an offset from the object
 				// position given by the graphic data base position.
 				if (oGraphic.PrintMethod == EnumPrintMethod.Printer && oGraphic.IsFinenessRatio)
@@ -478,16 +477,14 @@ namespace TELRIVIA.MLV5.Common.Print
 				}
 				int oSizeWidth = 0;
 				int oSizeHeight = 0;
-				byte[] bytGraphicData = null;
-				bytGraphicData = oGraphic.GetGraphicData(false, out oSizeWidth, out oSizeHeight);
+				byte[] bytGraphicData = oGraphic.GetGraphicData(false, out oSizeWidth, out oSizeHeight);
 				// The bitmap must be 1 bit per pixel, with both sides multiples of 8; e.g. 64x16
 				// needs exactly 128 bytes. Width and height are passed on in units of 8 pixels.
 				if (oSizeWidth <= 0 || oSizeHeight <= 0 || oSizeWidth % 8 != 0 || oSizeHeight % 8 != 0 || bytGraphicData == null || bytGraphicData.Length != oSizeWidth * oSizeHeight / 8)
 				{
 					throw new BodyCommandBuilderException("E_ConvertGraphic");
 				}
-				byte[] bytGraphicCommand = ConvertGraphicCommand(oSizeWidth / 8, oSizeHeight / 8, bytGraphicData, ref sCommand);
-				RegistCommand(oGraphic, bytGraphicCommand);
+				RegistCommand(oGraphic, ConvertGraphicCommand(oSizeWidth / 8, oSizeHeight / 8, bytGraphicData, ref sCommand));
 				// Reverse printing is a separate command, registered after the graphic, that
 				// covers the object's design size rather than the bitmap size.
 				if (oGraphic.PrintColor == EnumPrintColor.Reverse)
