@@ -763,8 +763,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     {
                         continue;
                     }
-                    EnumFontTypes type = oFont.FontBasic.Type;
-                    switch (type)
+                    switch (oFont.FontBasic.Type)
                     {
                         case EnumFontTypes.Ank:
                         case EnumFontTypes.OcrA:
@@ -783,10 +782,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                         fWidth += nExpandX * nPitch;
                                     }
 
-                                    MLEdit edit = this.m_oMLEdit;
-                                    string substring = sData.Substring(i, 1);
-                                    int XxxFontSize = edit.GetXxxFontSize(substring, ((int)fPrinterFontWidth) * nExpandX);
-                                    fWidth += XxxFontSize;
+                                    fWidth += this.m_oMLEdit.GetXxxFontSize(sData.Substring(i, 1), ((int)fPrinterFontWidth) * nExpandX);
                                     break;
                                 }
 
@@ -821,10 +817,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 }
                                 if (bProportional)
                                 {
-                                    MLEdit edit2 = this.m_oMLEdit;
-                                    string substring2 = sData.Substring(i, 1);
-                                    int name = edit2.GetOutFontSize(substring2, nOlWidth);
-                                    fWidth += name;
+                                    fWidth += this.m_oMLEdit.GetOutFontSize(sData.Substring(i, 1), nOlWidth);
                                     break;
                                 }
                                 if (nOlBold)
