@@ -741,7 +741,7 @@ namespace TELRIVIA.MLV5.Common.Print {
 		private EnumResult CreateFixedDocument(DesignViewModelBase oDesignViewModel, List<string[]> oObjectDataList, Point oPrintOffset, ref Canvas oSheetPage) {
 			// Any sheet direction other than Forward rotates the page by 180 degrees about its
 			// centre.
-			bool bIsSheetShowUp = (m_oLayoutFile.DesignSettings.PrintDetailSettings.SheetDirection == EnumSheetDirection.Forward) ? false : true;
+			bool bIsSheetShowUp = (m_oLayoutFile.DesignSettings.PrintDetailSettings.SheetDirection != EnumSheetDirection.Forward);
 			bool bIsMirrorImage = m_oLayoutFile.DesignSettings.PrintDetailSettings.IsMillarRotation;
 			System.Drawing.Drawing2D.Matrix s_Rot180 = new System.Drawing.Drawing2D.Matrix();
 

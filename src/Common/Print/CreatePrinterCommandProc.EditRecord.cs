@@ -621,7 +621,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                         // record. Cut type is 1 when a page break follows it, or
                                         // on the final record under the final-page or page-end
                                         // flags.
-                                        Boolean oSortingCutOnPage = SearchNewPageRecord(oRH2.RecordNum, true) ? true : false;
+                                        Boolean oSortingCutOnPage = SearchNewPageRecord(oRH2.RecordNum, true);
                                         if (oSortingCutOnPage)
                                         {
                                             // 改ぺージ ON
@@ -633,7 +633,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                             oRH2.SortType = 0;
                                         }
 
-                                        Boolean oSortingCutOffPage = SearchNewPageRecord(oRH2.RecordNum, false) ? true : ((m_bFinalPageFile && isFinalPage) || m_bIsRecordEndAsPageEnd && isFinalPage) ? true : false;
+                                        Boolean oSortingCutOffPage = SearchNewPageRecord(oRH2.RecordNum, false) || (m_bFinalPageFile && isFinalPage) || m_bIsRecordEndAsPageEnd && isFinalPage;
                                         if (oSortingCutOffPage)
                                         {
                                             // 改ぺージ ON
@@ -741,7 +741,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                         // sort/cut item value, with the
                                         // record-end-as-next-sort-cut flag used for the final
                                         // record.
-                                        Boolean oNewItemValueOn = SearchSortCutItemRecord(oRH2.RecordNum, true) ? true : false;
+                                        Boolean oNewItemValueOn = SearchSortCutItemRecord(oRH2.RecordNum, true);
                                         if (oNewItemValueOn)
                                         {
                                             oRH2.SortType = 1;
@@ -753,7 +753,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                             // アイテム OFF
                                         }
 
-                                        Boolean oNewItemValueOff = SearchSortCutItemRecord(oRH2.RecordNum, false) ? true : ((m_bFinalPageFile && isFinalPage) || m_bIsRecordEndAsNextSortCut && isFinalPage) ? true : false;
+                                        Boolean oNewItemValueOff = SearchSortCutItemRecord(oRH2.RecordNum, false) || (m_bFinalPageFile && isFinalPage) || m_bIsRecordEndAsNextSortCut && isFinalPage;
                                         if (oNewItemValueOff)
                                         {
                                             // アイテム ON
@@ -860,7 +860,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                         // Operation marks sort only on the first record and cut
                                         // only on the final one. Each applies only when the
                                         // matching first-page or final-page file flag is set.
-                                        Boolean oNewOperationOn = (m_bFirstPageFile && isFirstPage) ? true : false;
+                                        Boolean oNewOperationOn = (m_bFirstPageFile && isFirstPage);
                                         if (oNewOperationOn)
                                         {
                                             // 改ぺージ ON
@@ -871,7 +871,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                             // 改ぺージ OFF
                                             oRH2.SortType = 0;
                                         }
-                                        Boolean oNewOperationOff = (m_bFinalPageFile && isFinalPage) ? true : false;
+                                        Boolean oNewOperationOff = (m_bFinalPageFile && isFinalPage);
 
                                         if (oNewOperationOff)
                                         {

@@ -362,7 +362,7 @@ namespace TELRIVIA.MLV5.Common.Print
             if (m_oPrintOperationSettings.OtherSettings.IsSequenceHistory && !oVariableItem.IsChild)
 			{
 				// SetCounterHistory receives the opposite of bLocal.
-				m_oCounterHistoryArray.SetCounterHistory(bLocal ? false : true, oVariableItem.Number, oVariableItem.Name, sValue);
+				m_oCounterHistoryArray.SetCounterHistory(!bLocal, oVariableItem.Number, oVariableItem.Name, sValue);
 			}
 
             // 計算リンク処理
@@ -402,7 +402,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // 編集履歴のカウンタ編集履歴を登録
             if (m_oPrintOperationSettings.OtherSettings.IsSequenceHistory && !oLinkVariableItem.IsChild)
             {
-                m_oCounterHistoryArray.SetCounterHistory(bLocal ? false : true, oLinkVariableItem.Number, oLinkVariableItem.Name, sValue);
+                m_oCounterHistoryArray.SetCounterHistory(!bLocal, oLinkVariableItem.Number, oLinkVariableItem.Name, sValue);
             }
 
 		}
@@ -508,7 +508,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // 編集履歴のカウンタ編集履歴を登録
             if (m_oPrintOperationSettings.OtherSettings.IsSequenceHistory && !oVariableItem.IsChild)
             {
-                m_oCounterHistoryArray.SetCounterHistory(bLocal ? false : true, oVariableItem.Number, oVariableItem.Name, sValue);
+                m_oCounterHistoryArray.SetCounterHistory(!bLocal, oVariableItem.Number, oVariableItem.Name, sValue);
             }
 
             // 計算リンク処理
@@ -551,7 +551,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // 編集履歴のカウンタ編集履歴を登録
             if (m_oPrintOperationSettings.OtherSettings.IsSequenceHistory && !oLinkVariableItem.IsChild)
             {
-                m_oCounterHistoryArray.SetCounterHistory(bLocal ? false : true, oLinkVariableItem.Number, oLinkVariableItem.Name, sValue);
+                m_oCounterHistoryArray.SetCounterHistory(!bLocal, oLinkVariableItem.Number, oLinkVariableItem.Name, sValue);
             }
     	}
 

@@ -248,7 +248,7 @@ namespace TELRIVIA.MLV5.Common.Print
 			}
 			// oSettings1 is dereferenced here before the null check below, so it must already be
 			// set. The printer driver is used for every device type except TelriviaPrinter.
-			PrinterManager.EnablePrinterDriver = ( oSettings1.DeviceType == EnumDeviceType.TelriviaPrinter ) ? false : true;
+			PrinterManager.EnablePrinterDriver = ( oSettings1.DeviceType != EnumDeviceType.TelriviaPrinter );
 
 			//コードページ
 			Encoding oEncoding = Encoding.GetEncoding( PrinterManager.Printers[oSettings1.PrinterModel].BasicInfo.Codepage );
