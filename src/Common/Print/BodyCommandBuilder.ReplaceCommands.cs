@@ -113,7 +113,7 @@ namespace TELRIVIA.MLV5.Common.Print
             }
 
             //特殊文字の検索→置換
-            sRet = sRet.Replace('^', '\u001B');
+            sRet = sRet.Replace('^', StaticConst.EscCharacter);
 
             // Null keys are stored as empty strings, so pregenerated data never holds null here.
             if (IsPregenerate)

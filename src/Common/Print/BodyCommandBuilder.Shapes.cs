@@ -368,7 +368,7 @@ namespace TELRIVIA.MLV5.Common.Print {
                 // entry is only marked IsLocate.
                 if (!this.IsPregenerate) {
                     locatePrefix = this.m_oReplaceFormatList.GetCommand("&Locate&");
-                    locatePrefix = locatePrefix.Replace('^', '\u001B');
+                    locatePrefix = locatePrefix.Replace('^', StaticConst.EscCharacter);
                 } else {
                     this.m_oPregeneratedCommand.IsLocate = true;
                 }

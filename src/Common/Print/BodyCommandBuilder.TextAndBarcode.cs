@@ -435,8 +435,8 @@ namespace TELRIVIA.MLV5.Common.Print
                     #region 印刷文字データ編集
                     // Both control characters are packed before the AI conversion. The conversion
                     // and rendering then work on the packed string.
-                    m_oMLEdit.PackString(sDesignObjectData, '\u0004'.ToString(), false, out sDesignObjectData);
-                    m_oMLEdit.PackString(sDesignObjectData, '\u0005'.ToString(), false, out sDesignObjectData);
+                    m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryBegin.ToString(), false, out sDesignObjectData);
+                    m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryEnd.ToString(), false, out sDesignObjectData);
                     #endregion
 
                     // <AI:***>→<FNC1> に変換
@@ -546,8 +546,8 @@ namespace TELRIVIA.MLV5.Common.Print
 
                     #region 印刷文字データ編集
                     // 印刷文字データを制御文字でパック
-                    m_oMLEdit.PackString(sDesignObjectData, '\u0004'.ToString(), false, out sDesignObjectData);
-                    m_oMLEdit.PackString(sDesignObjectData, '\u0005'.ToString(), false, out sDesignObjectData);
+                    m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryBegin.ToString(), false, out sDesignObjectData);
+                    m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryEnd.ToString(), false, out sDesignObjectData);
                     #endregion
 
                     // <AI:***>→<FNC1> に変換
@@ -623,8 +623,8 @@ namespace TELRIVIA.MLV5.Common.Print
                 //---------------------------------------------------------------
 
                 // 印刷文字データを制御文字でパック
-                m_oMLEdit.PackString(sDesignObjectData, '\u0004'.ToString(), false, out sDesignObjectData);
-                m_oMLEdit.PackString(sDesignObjectData, '\u0005'.ToString(), false, out sDesignObjectData);
+                m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryBegin.ToString(), false, out sDesignObjectData);
+                m_oMLEdit.PackString(sDesignObjectData, StaticConst.BinaryEnd.ToString(), false, out sDesignObjectData);
 
 
 

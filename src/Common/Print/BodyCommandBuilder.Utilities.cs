@@ -1146,7 +1146,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     if (oCmd.IsLocate)
                     {
                         sCrl = m_oReplaceFormatList.GetCommand(Const.BodyKey.Locate);
-                        sCrl = sCrl.Replace('^', '\u001B');
+                        sCrl = sCrl.Replace('^', StaticConst.EscCharacter);
                         ReplaceLocateCommand(
                             oCmd.Rotation, oCmd.X, oCmd.Y, ref sCrl);
                     }

@@ -203,8 +203,8 @@ namespace TELRIVIA.MLV5.Common.Print
             while (string.IsNullOrEmpty(sTmpValue) == false)
             {
                 //中間処理文字の位置を得る。
-                int nIndicator1 = sTmpValue.IndexOf((char)0x04);
-                int nIndicator2 = sTmpValue.IndexOf((char)0x05);
+                int nIndicator1 = sTmpValue.IndexOf(StaticConst.BinaryBegin);
+                int nIndicator2 = sTmpValue.IndexOf(StaticConst.BinaryEnd);
 
                 //中間処理文字がある場合
                 if (nIndicator1 >= 0 && nIndicator2 >= 0 && nIndicator1 < nIndicator2)
@@ -367,27 +367,27 @@ namespace TELRIVIA.MLV5.Common.Print
             // When true, 0x07 and 0x08 become literal parentheses. When false, both are removed.
             if (IsQuateAiIndicator == true)
             {
-                if (sReturnString.Contains((char)0x07))
+                if (sReturnString.Contains(StaticConst.AiIndicatorStart))
                 {
                     //括弧に置換え
-                    sReturnString = sReturnString.Replace((char)0x07, '(');
+                    sReturnString = sReturnString.Replace(StaticConst.AiIndicatorStart, '(');
                 }
-                if (sReturnString.Contains((char)0x08))
+                if (sReturnString.Contains(StaticConst.AiIndicatorEnd))
                 {
                     //括弧に置換え
-                    sReturnString = sReturnString.Replace((char)0x08, ')');
+                    sReturnString = sReturnString.Replace(StaticConst.AiIndicatorEnd, ')');
                 }
             }
             else
             { //括弧の使用が現在のコードには無いので、削除
-                if (sReturnString.Contains((char)0x07))
+                if (sReturnString.Contains(StaticConst.AiIndicatorStart))
                 {
                     //括弧は無かったことにする　( = 括弧の設定がが無効なので、括弧文字列が消える)
-                    sReturnString = sReturnString.Replace(new string((char)0x07, 1), "");
+                    sReturnString = sReturnString.Replace(new string(StaticConst.AiIndicatorStart, 1), "");
                 }
-                if (sReturnString.Contains((char)0x08))
+                if (sReturnString.Contains(StaticConst.AiIndicatorEnd))
                 {
-                    sReturnString = sReturnString.Replace(new string((char)0x08, 1), "");
+                    sReturnString = sReturnString.Replace(new string(StaticConst.AiIndicatorEnd, 1), "");
                 }
             }
             return sReturnString;
@@ -407,14 +407,14 @@ namespace TELRIVIA.MLV5.Common.Print
 
                 // Both markers are removed wherever they appear, in any order or number, so any
                 // hex text between them stays as ordinary characters.
-                if (sReturnString.Contains((char)0x04))
+                if (sReturnString.Contains(StaticConst.BinaryBegin))
                 {
-                    sReturnString = sReturnString.Replace(((char)0x04).ToString(), "");
+                    sReturnString = sReturnString.Replace(StaticConst.BinaryBegin.ToString(), "");
                 }
 
-                if (sReturnString.Contains((char)0x05))
+                if (sReturnString.Contains(StaticConst.BinaryEnd))
                 {
-                    sReturnString = sReturnString.Replace(((char)0x05).ToString(), "");
+                    sReturnString = sReturnString.Replace(StaticConst.BinaryEnd.ToString(), "");
                 }
             return sReturnString;
         }
