@@ -422,8 +422,8 @@ namespace TELRIVIA.MLV5.Common.Print {
 								}
 								string soursDataCpy = soursData;
 								//アンパック
-								m_oMLEdit.PackString(soursDataCpy, '\u0004'.ToString(), false, out soursDataCpy);
-								m_oMLEdit.PackString(soursDataCpy, '\u0005'.ToString(), false, out soursDataCpy);
+								m_oMLEdit.PackString(soursDataCpy, StaticConst.BinaryBegin.ToString(), false, out soursDataCpy);
+								m_oMLEdit.PackString(soursDataCpy, StaticConst.BinaryEnd.ToString(), false, out soursDataCpy);
 								//⇒を外す
 								soursDataCpy = CommandBuilder.ReplaceAiIndicator(soursDataCpy, true);
 								oText.SetPrintTextData(soursDataCpy);
@@ -434,8 +434,8 @@ namespace TELRIVIA.MLV5.Common.Print {
 								}
 								string soursDataCpy = soursData;
 								//アンパック
-								m_oMLEdit.PackString(soursDataCpy, '\u0004'.ToString(), false, out soursDataCpy);
-								m_oMLEdit.PackString(soursDataCpy, '\u0005'.ToString(), false, out soursDataCpy);
+								m_oMLEdit.PackString(soursDataCpy, StaticConst.BinaryBegin.ToString(), false, out soursDataCpy);
+								m_oMLEdit.PackString(soursDataCpy, StaticConst.BinaryEnd.ToString(), false, out soursDataCpy);
 								//⇒を外す
 								soursDataCpy = CommandBuilder.ReplaceAiIndicator(soursDataCpy, true);
 								oText.SetPrintTextData(soursDataCpy);

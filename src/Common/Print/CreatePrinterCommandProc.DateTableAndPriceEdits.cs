@@ -512,7 +512,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     // element is looked up and sized on its own.
                     if (oVariable.IsItemSequenceItem())
                     {
-                        sInputDataArray = GetDataFromVariableRecord(eReference, oVariable, oVariableList, oVariableData).Split('\u0006');
+                        sInputDataArray = GetDataFromVariableRecord(eReference, oVariable, oVariableList, oVariableData).Split(StaticConst.ItemDiv);
                     }
                     else
                     {

@@ -298,8 +298,8 @@ namespace TELRIVIA.MLV5.Common.Print
                 return false;
             }
 
-            m_oMLEdit.PackString(sData, '\u0004'.ToString(), false, out sData);
-            m_oMLEdit.PackString(sData, '\u0005'.ToString(), false, out sData);
+            m_oMLEdit.PackString(sData, StaticConst.BinaryBegin.ToString(), false, out sData);
+            m_oMLEdit.PackString(sData, StaticConst.BinaryEnd.ToString(), false, out sData);
 
             if (String.IsNullOrEmpty(sData) == false)
             {

@@ -469,7 +469,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 m_oStringBuilder.Length = 0;
                 // An item sequence may hold several values joined by U+0006. Counting continues
                 // from the last one.
-                sValue = sValue.Split('\u0006').Last();
+                sValue = sValue.Split(StaticConst.ItemDiv).Last();
                 // The sequence gives one value per design object that references this variable, on
                 // both front and back. For example, three text objects produce three consecutive
                 // values in one field.
@@ -493,7 +493,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     sValue = m_oMLEdit.GetLengthString(sValue, oVariableItem.Length);
                     if (idx > 0)
                     {
-                        m_oStringBuilder.Append('\u0006');
+                        m_oStringBuilder.Append(StaticConst.ItemDiv);
                     }
                     m_oStringBuilder.Append(sValue);
                 }

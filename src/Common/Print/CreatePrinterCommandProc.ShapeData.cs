@@ -228,7 +228,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 {
                                     if (oVariableItem1.IsBinaryData == true)
                                     {
-                                        if (string.IsNullOrEmpty(sPastedData1) == false && sPastedData1[sPastedData1.Length - 1] == '\u0005')
+                                        if (string.IsNullOrEmpty(sPastedData1) == false && sPastedData1[sPastedData1.Length - 1] == StaticConst.BinaryEnd)
                                         {
                                             bIsBinObject = true;
                                             sPastedData1 = sPastedData1.Remove(sPastedData1.Length - 1);
@@ -243,7 +243,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                 {
                                     this.m_oStringBuilder.Clear();
                                     this.m_oStringBuilder.Append(sPastedData1);
-                                    this.m_oStringBuilder.Append('\u0005');
+                                    this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                                     sPastedData1 = this.m_oStringBuilder.ToString();
                                 }
                             }
@@ -256,7 +256,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             {
                                 if (oVariableItem2.IsBinaryData == true)
                                 {
-                                    if (string.IsNullOrEmpty(sPastedData2) == false && sPastedData2[sPastedData2.Length - 1] == '\u0005')
+                                    if (string.IsNullOrEmpty(sPastedData2) == false && sPastedData2[sPastedData2.Length - 1] == StaticConst.BinaryEnd)
                                     {
                                         bIsBinObject = true;
                                         sPastedData2 = sPastedData2.Remove(sPastedData2.Length - 1);
@@ -271,7 +271,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             {
                                 this.m_oStringBuilder.Clear();
                                 this.m_oStringBuilder.Append(sPastedData2);
-                                this.m_oStringBuilder.Append('\u0005');
+                                this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                                 sPastedData2 = this.m_oStringBuilder.ToString();
                             }
                         }
@@ -861,7 +861,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 if (oCommand.IsEscapeDataFormat == true)
                 {
                     sData = sData.Replace("^^", ((char)1).ToString());
-                    sData = sData.Replace('^', '\x1B');
+                    sData = sData.Replace('^', StaticConst.EscCharacter);
                     sData = sData.Replace((char)1, '^');
                 }
                 return true;
@@ -1160,7 +1160,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // itemsequence対応
             if (oVariableItem.IsItemSequenceItem() == true)
             {
-                string[] sBuffer = sData.Split('\u0006');
+                string[] sBuffer = sData.Split(StaticConst.ItemDiv);
                 if (sBuffer.Length > 1)
                 {
                     sData = sBuffer[0];
@@ -1169,7 +1169,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     {
                         if (this.m_oStringBuilder.Length > 0)
                         {
-                            this.m_oStringBuilder.Append('\u0006');
+                            this.m_oStringBuilder.Append(StaticConst.ItemDiv);
                         }
                         this.m_oStringBuilder.Append(sBuffer[i]);
                     }
@@ -1188,9 +1188,9 @@ namespace TELRIVIA.MLV5.Common.Print
                 if (bBinaryMark == true && oVariableItem.IsBinaryData == true)
                 {
                     this.m_oStringBuilder.Length = 0;
-                    this.m_oStringBuilder.Append('\u0004');
+                    this.m_oStringBuilder.Append(StaticConst.BinaryBegin);
                     this.m_oStringBuilder.Append(sData);
-                    this.m_oStringBuilder.Append('\u0005');
+                    this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                     sData = this.m_oStringBuilder.ToString();
                 }
             }
@@ -1239,8 +1239,8 @@ namespace TELRIVIA.MLV5.Common.Print
         /// <returns>バイナリ情報が含まれている場合はtrue、含まれていない場合はfalse</returns>
         private bool IsBinary(string sData)
         {
-            int nBinIndex = sData.IndexOf('\u0004');
-            int nEndBinIndex = sData.IndexOf('\u0005');
+            int nBinIndex = sData.IndexOf(StaticConst.BinaryBegin);
+            int nEndBinIndex = sData.IndexOf(StaticConst.BinaryEnd);
             if (nBinIndex >= 0 && nEndBinIndex >= 0 && nBinIndex < nEndBinIndex)
             {
                 return true;
@@ -1276,8 +1276,8 @@ namespace TELRIVIA.MLV5.Common.Print
             StringCollection oStrBuffer = new StringCollection();
             while (string.IsNullOrEmpty(sBuffer) == false)
             {
-                nBinIndex = sBuffer.IndexOf('\u0004');
-                nEndBinIndex = sBuffer.IndexOf('\u0005');
+                nBinIndex = sBuffer.IndexOf(StaticConst.BinaryBegin);
+                nEndBinIndex = sBuffer.IndexOf(StaticConst.BinaryEnd);
                 if (nBinIndex >= 0 && nEndBinIndex >= 0 && nBinIndex < nEndBinIndex)
                 {
                     // 手前に文字列があれば切っておく
@@ -1309,7 +1309,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 // Pieces are never empty here, so reading the first character is valid. The split
                 // loop only adds text before an opener when nBinIndex > 0, and it only adds a
                 // remainder while the buffer is non-empty.
-                if (sTemp[0] == '\u0004')
+                if (sTemp[0] == StaticConst.BinaryBegin)
                 {
                     // The two marker characters are stripped by skipping two bytes. MidB's start
                     // value 0x02 shows the encoding's positions are 1-based. This assumes each
@@ -1325,12 +1325,12 @@ namespace TELRIVIA.MLV5.Common.Print
                     }
                     else
                     {
-                        this.m_oStringBuilder.Append('\u0004');
+                        this.m_oStringBuilder.Append(StaticConst.BinaryBegin);
                         // The binary part is cut to twice the remaining budget, so it is cut at
                         // whole pairs and stays re-wrapped in its markers. For example, with 3
                         // bytes left, 6 encoded bytes are kept.
                         this.m_oStringBuilder.Append(oEncoding.LeftB(sBinData, ((nLength - nReadLen) * 2)));
-                        this.m_oStringBuilder.Append('\u0005');
+                        this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                         // Setting the count to the limit ends the loop, so no later piece is
                         // appended after a partial cut.
                         nReadLen = nLength;

@@ -448,14 +448,14 @@ namespace TELRIVIA.MLV5.Common.Print
                     // text variable of length 3 gives "000" instead.
                     if (oVariableItem.IsBinaryData)
                     {
-                        m_oStringBuilder.Append((char)0x04);
+                        m_oStringBuilder.Append(StaticConst.BinaryBegin);
 
                         for (int i = 0; i < oVariableItem.Length; i++)
                         {
                             m_oStringBuilder.Append("30");
                         }
 
-                        m_oStringBuilder.Append((char)0x05);
+                        m_oStringBuilder.Append(StaticConst.BinaryEnd);
                     }
                     else
                     {
@@ -483,7 +483,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     //     理由としては、状態システムで文字’文字そのものを扱う場合と、'^'+文字の形式でエスケープを扱う場合があるため、
                     //     '^'+文字の形式でエスケープを扱った結果が文字そのものとなるのと、文字そのものを重複して扱うことを避けるため。
                     sCommand = sCommand.Replace("^^", "\x01");//一時文字に全部置換え
-                    sCommand = sCommand.Replace('^', '\x1b');//エスケープに置換え
+                    sCommand = sCommand.Replace('^', StaticConst.EscCharacter);//エスケープに置換え
                     sCommand = sCommand.Replace('\x01', '^');//一時文字を’に置換え
                 }
 

@@ -791,7 +791,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         // バイナリデータの場合で末文字がパスワード対象文字だった場合は削除
                         if (oVariableItem.IsBinaryData &&
                             !string.IsNullOrEmpty(sData) &&
-                            sData[sData.Length - 1] == '\u0005')
+                            sData[sData.Length - 1] == StaticConst.BinaryEnd)
                         {
                             // パスワード対象文字であることを記録
                             bIsPasswordCharacter = true;
@@ -809,7 +809,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     {
                         this.m_oStringBuilder.Clear();
                         this.m_oStringBuilder.Append(sData);
-                        this.m_oStringBuilder.Append('\u0005');
+                        this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                         sData = this.m_oStringBuilder.ToString();
                     }
                 }
@@ -1012,7 +1012,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         // バイナリデータの場合で末文字がパスワード対象文字だった場合は削除
                         if (oVariableItem.IsBinaryData &&
                             !string.IsNullOrEmpty(sData) &&
-                            sData[sData.Length - 1] == '\u0005')
+                            sData[sData.Length - 1] == StaticConst.BinaryEnd)
                         {
                             // パスワード対象文字であることを記録
                             bIsPasswordCharacter = true;
@@ -1030,7 +1030,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     {
                         this.m_oStringBuilder.Clear();
                         this.m_oStringBuilder.Append(sData);
-                        this.m_oStringBuilder.Append('\u0005');
+                        this.m_oStringBuilder.Append(StaticConst.BinaryEnd);
                         sData = this.m_oStringBuilder.ToString();
                     }
                 }
