@@ -291,21 +291,21 @@ namespace TELRIVIA.MLV5.Common.Print
             m_bIsGlobalSequenceShare = false;
 
 
-            //１層目のソートデータファイルがあった場合は、そのPrintDataUnitを利用する（オペレーション設定情報 印刷データ単位 Bug2410）
+            //１層目のソートデータファイルがあった場合は、そのPrintDataUnitを利用する（オペレーション設定情報 印刷データ単位）
             if (m_oSortFile != null)
             {
                 // The first-layer sort file's print settings take priority over those of the
                 // layout.
                 m_oPrintOperationSettings.PrintSettings.SortingMarkCutType = m_oSortFile.InputSettings.PrintOperationSettings.PrintSettings.SortingMarkCutType;
-                //印刷枚数 BugNo:1899
+                //印刷枚数
                 m_oPrintOperationSettings.PrintSettings.PrintNumber = m_oSortFile.InputSettings.PrintOperationSettings.PrintSettings.PrintNumber;
                 m_oPrintOperationSettings.PrintSettings.PrintDataType = m_oSortFile.InputSettings.PrintOperationSettings.PrintSettings.PrintDataType;
                 m_oPrintOperationSettings.PrintSettings.PrintDataUnit = m_oSortFile.InputSettings.PrintOperationSettings.PrintSettings.PrintDataUnit;
                 m_oPrintOperationSettings.PrintSettings.DividePrintJob = m_oSortFile.InputSettings.PrintOperationSettings.PrintSettings.DividePrintJob;
                 m_oPrintOperationSettings.ErrorSettings = m_oSortFile.InputSettings.PrintOperationSettings.ErrorSettings.Clone() as Input.Data.ErrorSettings;
-                //シーケンス Bug2465 Cut-Index Datafile, Normalの挙動が忠実に反映されていない事に対する対応
+                //シーケンス Cut-Index Datafile, Normalの挙動が忠実に反映されていない事に対する対応
                 m_oPrintOperationSettings.OtherSettings.IsSequenceHistory = m_oSortFile.InputSettings.PrintOperationSettings.OtherSettings.IsSequenceHistory;
-                //印刷設定・印刷データ単位の設定内容がポップアップ画面と印刷PROCで異なる Redmine070
+                //印刷設定・印刷データ単位の設定内容がポップアップ画面と印刷PROCで異なる
                 if(m_oSortFile.InputSettings.PrintOperationSettings.OtherSettings.IsLastLayoutEjectionCut)
                 {
                     // With last-layout ejection cut, only the final page file ejects.
