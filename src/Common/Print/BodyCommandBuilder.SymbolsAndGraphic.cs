@@ -114,104 +114,104 @@ namespace TELRIVIA.MLV5.Common.Print
 			{
 			case EnumSymbolTypes.Pdf417:
 			{
-				PDF417Settings pDF417Settings = oTwoDimensionCode.TwoDimensionCodeSettings as PDF417Settings;
-				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { pDF417Settings.MinModuleWidth }, null);
-				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { pDF417Settings.MinModulePitch }, null);
-				ReplaceBodyParam("[SecurityLevel]", ref sCommand, new object[] { pDF417Settings.SecurityLevel }, null);
-				ReplaceBodyParam("[DataCodeword]", ref sCommand, new object[] { pDF417Settings.IsAutoDataCodeWord, pDF417Settings.DataCodeWord }, null);
-				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { pDF417Settings.IsAutoSymbolLineCount, pDF417Settings.SymbolLineCount }, null);
-				ReplaceBodyParam("[Truncate]", ref sCommand, new object[] { pDF417Settings.IsTruncationPrint }, null);
+				PDF417Settings oPDF417Settings = oTwoDimensionCode.TwoDimensionCodeSettings as PDF417Settings;
+				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { oPDF417Settings.MinModuleWidth }, null);
+				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { oPDF417Settings.MinModulePitch }, null);
+				ReplaceBodyParam("[SecurityLevel]", ref sCommand, new object[] { oPDF417Settings.SecurityLevel }, null);
+				ReplaceBodyParam("[DataCodeword]", ref sCommand, new object[] { oPDF417Settings.IsAutoDataCodeWord, oPDF417Settings.DataCodeWord }, null);
+				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { oPDF417Settings.IsAutoSymbolLineCount, oPDF417Settings.SymbolLineCount }, null);
+				ReplaceBodyParam("[Truncate]", ref sCommand, new object[] { oPDF417Settings.IsTruncationPrint }, null);
 				break;
 			}
 			case EnumSymbolTypes.MicroPdf:
 			{
-				MicroPDFSettings microPDFSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroPDFSettings;
-				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { microPDFSettings.MinModuleWidth }, null);
-				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { microPDFSettings.MinModulePitch }, null);
-				ReplaceBodyParam("[MicroPdfDataCodeword]", ref sCommand, new object[] { microPDFSettings.DataCodeWord }, null);
+				MicroPDFSettings oMicroPDFSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroPDFSettings;
+				ReplaceBodyParam("[ModuleWidth]", ref sCommand, new object[] { oMicroPDFSettings.MinModuleWidth }, null);
+				ReplaceBodyParam("[ModuleHeight]", ref sCommand, new object[] { oMicroPDFSettings.MinModulePitch }, null);
+				ReplaceBodyParam("[MicroPdfDataCodeword]", ref sCommand, new object[] { oMicroPDFSettings.DataCodeWord }, null);
 				// Micro PDF always passes false as the auto flag, so the line count is always
 				// fixed.
-				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { false, microPDFSettings.SymbolLineCount }, null);
+				ReplaceBodyParam("[SymbolLines]", ref sCommand, new object[] { false, oMicroPDFSettings.SymbolLineCount }, null);
 				break;
 			}
 			case EnumSymbolTypes.DataMatrix:
 			{
-				DataMatrixECC200Settings dataMatrixECC200Settings = oTwoDimensionCode.TwoDimensionCodeSettings as DataMatrixECC200Settings;
-				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { dataMatrixECC200Settings.CellSizeH }, null);
-				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { dataMatrixECC200Settings.CellSizeV }, null);
-				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { dataMatrixECC200Settings.CellParLine }, null);
-				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { dataMatrixECC200Settings.LineCount }, null);
-				nAutoNullCount = dataMatrixECC200Settings.AutoNullCount;
+				DataMatrixECC200Settings oDataMatrixECC200Settings = oTwoDimensionCode.TwoDimensionCodeSettings as DataMatrixECC200Settings;
+				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { oDataMatrixECC200Settings.CellSizeH }, null);
+				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { oDataMatrixECC200Settings.CellSizeV }, null);
+				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { oDataMatrixECC200Settings.CellParLine }, null);
+				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { oDataMatrixECC200Settings.LineCount }, null);
+				nAutoNullCount = oDataMatrixECC200Settings.AutoNullCount;
 				break;
 			}
 			case EnumSymbolTypes.Gs1_DataMatrix:
 			{
-				GS1DataMatrixSettings gS1DataMatrixSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1DataMatrixSettings;
-				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { gS1DataMatrixSettings.CellSizeH }, null);
-				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { gS1DataMatrixSettings.CellSizeV }, null);
-				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { gS1DataMatrixSettings.CellParLine }, null);
-				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { gS1DataMatrixSettings.LineCount }, null);
-				nAutoNullCount = gS1DataMatrixSettings.AutoNullCount;
+				GS1DataMatrixSettings oGS1DataMatrixSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1DataMatrixSettings;
+				ReplaceBodyParam("[CellSizeX]", ref sCommand, new object[] { oGS1DataMatrixSettings.CellSizeH }, null);
+				ReplaceBodyParam("[CellSizeY]", ref sCommand, new object[] { oGS1DataMatrixSettings.CellSizeV }, null);
+				ReplaceBodyParam("[CellNumber]", ref sCommand, new object[] { oGS1DataMatrixSettings.CellParLine }, null);
+				ReplaceBodyParam("[CellLines]", ref sCommand, new object[] { oGS1DataMatrixSettings.LineCount }, null);
+				nAutoNullCount = oGS1DataMatrixSettings.AutoNullCount;
 				break;
 			}
 			case EnumSymbolTypes.QrCode_Model1:
 			{
-				QRModelOneSettings qRModelOneSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelOneSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { qRModelOneSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { qRModelOneSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { qRModelOneSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)qRModelOneSettings.Version }, null);
+				QRModelOneSettings oQRModelOneSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelOneSettings;
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { oQRModelOneSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { oQRModelOneSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { oQRModelOneSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)oQRModelOneSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.QrCode_Model2:
 			{
-				QRModelTwoSettings qRModelTwoSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelTwoSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { qRModelTwoSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { qRModelTwoSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { qRModelTwoSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)qRModelTwoSettings.Version }, null);
+				QRModelTwoSettings oQRModelTwoSettings = oTwoDimensionCode.TwoDimensionCodeSettings as QRModelTwoSettings;
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { oQRModelTwoSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { oQRModelTwoSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { oQRModelTwoSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)oQRModelTwoSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.SecurityQr:
 			{
-				SecurityQRSettings securityQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings;
+				SecurityQRSettings oSecurityQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as SecurityQRSettings;
 				// The separator is only used below when a cipher flag is set. Otherwise it stays
 				// empty.
-				sSeparatorSymbol = securityQRSettings.SeparatorSymbol;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { securityQRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { securityQRSettings.CellSize }, null);
-				ReplaceBodyParam("[CipherKey]", ref sCommand, new object[] { securityQRSettings.EncryptionKey }, null);
-				ReplaceBodyParam("[CipherDataMode]", ref sCommand, new object[] { securityQRSettings.InputMode }, null);
-				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { securityQRSettings.InputMode }, null);
+				sSeparatorSymbol = oSecurityQRSettings.SeparatorSymbol;
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { oSecurityQRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { oSecurityQRSettings.CellSize }, null);
+				ReplaceBodyParam("[CipherKey]", ref sCommand, new object[] { oSecurityQRSettings.EncryptionKey }, null);
+				ReplaceBodyParam("[CipherDataMode]", ref sCommand, new object[] { oSecurityQRSettings.InputMode }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { oSecurityQRSettings.InputMode }, null);
 				break;
 			}
 			case EnumSymbolTypes.MicroQr:
 			{
-				MicroQRSettings microQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroQRSettings;
-				ReplaceBodyParam("[MicroQRErrorCollectionLevel]", ref sCommand, new object[] { microQRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { microQRSettings.CellSize }, null);
-				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { microQRSettings.InputMode }, null);
-				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)microQRSettings.Version }, null);
+				MicroQRSettings oMicroQRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MicroQRSettings;
+				ReplaceBodyParam("[MicroQRErrorCollectionLevel]", ref sCommand, new object[] { oMicroQRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { oMicroQRSettings.CellSize }, null);
+				ReplaceBodyParam("[DataMode]", ref sCommand, new object[] { oMicroQRSettings.InputMode }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)oMicroQRSettings.Version }, null);
 				break;
 			}
 			case EnumSymbolTypes.MaxiCode:
 			{
-				MAXICodeSettings mAXICodeSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
-				ReplaceBodyParam("[Mode]", ref sCommand, new object[] { mAXICodeSettings.Mode }, null);
+				MAXICodeSettings oMAXICodeSettings = oTwoDimensionCode.TwoDimensionCodeSettings as MAXICodeSettings;
+				ReplaceBodyParam("[Mode]", ref sCommand, new object[] { oMAXICodeSettings.Mode }, null);
 				if (bMaxiMode2or3)
 				{
-					ReplaceBodyParam("[ServiceClass]", ref sCommand, new object[] { mAXICodeSettings.ServiceClass }, null);
-					ReplaceBodyParam("[CountryCode]", ref sCommand, new object[] { mAXICodeSettings.CountryCode }, null);
-					ReplaceBodyParam("[PostCode]", ref sCommand, new object[] { mAXICodeSettings.Mode, mAXICodeSettings.PostCode }, null);
+					ReplaceBodyParam("[ServiceClass]", ref sCommand, new object[] { oMAXICodeSettings.ServiceClass }, null);
+					ReplaceBodyParam("[CountryCode]", ref sCommand, new object[] { oMAXICodeSettings.CountryCode }, null);
+					ReplaceBodyParam("[PostCode]", ref sCommand, new object[] { oMAXICodeSettings.Mode, oMAXICodeSettings.PostCode }, null);
 				}
 				break;
 			}
 			case EnumSymbolTypes.Gs1_QrCode:
 			{
-				GS1QRSettings gS1QRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1QRSettings;
-				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { gS1QRSettings.ErrorCorrectionLevel }, null);
-				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { gS1QRSettings.CellSize }, null);
-				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)gS1QRSettings.Version }, null);
+				GS1QRSettings oGS1QRSettings = oTwoDimensionCode.TwoDimensionCodeSettings as GS1QRSettings;
+				ReplaceBodyParam("[ErrorCollectionLevel]", ref sCommand, new object[] { oGS1QRSettings.ErrorCorrectionLevel }, null);
+				ReplaceBodyParam("[CellSize]", ref sCommand, new object[] { oGS1QRSettings.CellSize }, null);
+				ReplaceBodyParam("[Version]", ref sCommand, new object[] { (int)oGS1QRSettings.Version }, null);
 				break;
 			}
 			}
