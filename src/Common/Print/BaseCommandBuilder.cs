@@ -720,7 +720,7 @@ namespace TELRIVIA.MLV5.Common.Print
             if (CommandType != EnumBaseCommandType.BackSide)
             {
                 // 表面印刷時
-                nObjectCount = 13;
+                nObjectCount = StaticConst.PrintVariableData.HeaderItemCount;
             }
             else
             {
@@ -735,7 +735,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 // front-side objects, so with 5 front objects the first back object is read from
                 // ObjectData[18]. If this offset changes, every command object reads another
                 // object's value.
-                nObjectCount = 13 + DesignSettings.FrontSettings.DesignObjects.Count;
+                nObjectCount = StaticConst.PrintVariableData.HeaderItemCount + DesignSettings.FrontSettings.DesignObjects.Count;
             }
 
             ArrayOfDesignObject oDesignObjects = null;

@@ -112,7 +112,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             #region 演算変数（レコード単位：MLC演算項目部）
 
                             //シーケンス値
-                            int intSeq = 13;
+                            int intSeq = StaticConst.PrintVariableData.HeaderItemCount;
 
                             foreach (VariableItem item in this.m_oLayoutFile.Variables)
                             {
@@ -125,7 +125,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             if (m_oGlobalFile != null)
                             {
                                 //シーケンス値
-                                intSeq = 13 + LocalVariableCount;
+                                intSeq = StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount;
 
                                 foreach (VariableItem item in this.m_oGlobalFile.Variables)
                                 {

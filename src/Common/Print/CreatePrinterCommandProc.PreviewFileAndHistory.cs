@@ -56,7 +56,7 @@ namespace TELRIVIA.MLV5.Common.Print
             // The first 13 entries of oObjectData are common, head and tail records, so the front
             // object at position i reads entry 13 + i. For example, the third object (i = 2) reads
             // oObjectData[15].
-            int nDataIndex = 13;  // レコードの初期値位置(COMMON, TAIL, HEAD)が各13個のため14個めから
+            int nDataIndex = StaticConst.PrintVariableData.HeaderItemCount;  // レコードの初期値位置(COMMON, TAIL, HEAD)が各13個のため14個めから
 
             ArrayOfDesignObject oDesignObjects = oLayoutFile.DesignSettings.FrontSettings.DesignObjects;
 
@@ -743,7 +743,7 @@ namespace TELRIVIA.MLV5.Common.Print
                 var oDatas = new List<string>();
 
                 // 印刷に使用しないデータの取得
-                const int COMMAND_RECORD_COUNT = 13;    // 印刷するに使用しないレコード数 (共通、ヘッド、テールのレコード数) : 13
+                const int COMMAND_RECORD_COUNT = StaticConst.PrintVariableData.HeaderItemCount;    // 印刷するに使用しないレコード数 (共通、ヘッド、テールのレコード数) : 13
                 // The list holds 13 command slots, then one slot per front object, then one per
                 // back object. All slots start as null.
                 oDatas.AddRange(new string[COMMAND_RECORD_COUNT + nFrontObjectCount + nBackObjectCount]);

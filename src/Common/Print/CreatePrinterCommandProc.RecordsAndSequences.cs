@@ -90,7 +90,7 @@ namespace TELRIVIA.MLV5.Common.Print
 						    for(int nDivqty = 1; nDivqty <= nRecordQty; nDivqty++)
 						    {
 							    //ローカル変数の連番処理
-							    int nStartIndex = 13;
+							    int nStartIndex = StaticConst.PrintVariableData.HeaderItemCount;
 							    // Local variable values start at field 13, right after the record
 							    // head. Each value sits at 13 plus the variable's index in the
 							    // layout variable list.
@@ -142,7 +142,7 @@ namespace TELRIVIA.MLV5.Common.Print
                                     // Global variable values follow all local values in the row.
                                     // For example, with 5 local variables, global values start at
                                     // field 18.
-                                    nStartIndex = 13 + LocalVariableCount;
+                                    nStartIndex = StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount;
 								    foreach(VariableItem oVariableItem in m_oGlobalFile.Variables)
 								    {
                                         if (!m_oTargetVariableInfos.CanEdit(EnumPrintVariableReference.Global, oVariableItem.Number))
@@ -1076,9 +1076,9 @@ namespace TELRIVIA.MLV5.Common.Print
             }
             // Fixed slots: 13 record head fields, then one field per front object, then one per
             // back object. The unused head slots are filled by SetField at the end.
-            sDesignObjectData.AddRange(new string[13 + nFrontObjCount + nBackObjCount]);
+            sDesignObjectData.AddRange(new string[StaticConst.PrintVariableData.HeaderItemCount + nFrontObjCount + nBackObjCount]);
 
-            int nStartIndex = 13;
+            int nStartIndex = StaticConst.PrintVariableData.HeaderItemCount;
             if (!SetDesignObjectData(nLayoutType, oDesignObjects, sVariableData, oRecordHead, nStartIndex, sDesignObjectData))
             {
                 return false;
@@ -1087,7 +1087,7 @@ namespace TELRIVIA.MLV5.Common.Print
             {
                 // Back objects are placed right after the front objects. For example, with 4 front
                 // objects the back objects start at field 17.
-                nStartIndex = 13 + nFrontObjCount;
+                nStartIndex = StaticConst.PrintVariableData.HeaderItemCount + nFrontObjCount;
                 if (!SetDesignObjectData(nLayoutType, oBackDesignObjects, sVariableData, oRecordHead, nStartIndex, sDesignObjectData))
                 {
                     return false;

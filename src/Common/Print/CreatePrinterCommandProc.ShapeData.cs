@@ -1002,7 +1002,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         if (nIndex >= 0 && nIndex < this.LocalVariableCount)
                         {
                             oVariableItem = this.m_oLayoutFile.Variables[nIndex];
-                            nIndex += 13; // 可変データ0は別の項目なので+13でずらす
+                            nIndex += StaticConst.PrintVariableData.HeaderItemCount; // 可変データ0は別の項目なので+13でずらす
                         }
                         break;
                     case 1:
@@ -1017,7 +1017,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             oVariableItem = this.m_oHeadFile.Variables[nIndex];
                             // Head slots follow all local and global slots. For example, with 10
                             // local and 5 global variables, head variable 0 maps to slot 28.
-                            nIndex += 13 + this.LocalVariableCount + this.GlobalVariableCount; // 可変データ0は別の項目なので+13でずらす
+                            nIndex += StaticConst.PrintVariableData.HeaderItemCount + this.LocalVariableCount + this.GlobalVariableCount; // 可変データ0は別の項目なので+13でずらす
                         }
                         break;
                     case 2:
@@ -1032,7 +1032,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             oVariableItem = this.m_oTailFile.Variables[nIndex];
                             // Tail slots follow the head slots, so the order of the counts added
                             // here must match the order of the sections in the data array.
-                            nIndex += 13 + this.LocalVariableCount + this.GlobalVariableCount + this.HeadVariableCount; // 可変データ0は別の項目なので+13でずらす
+                            nIndex += StaticConst.PrintVariableData.HeaderItemCount + this.LocalVariableCount + this.GlobalVariableCount + this.HeadVariableCount; // 可変データ0は別の項目なので+13でずらす
                         }
                         break;
                     default:
@@ -1049,7 +1049,7 @@ namespace TELRIVIA.MLV5.Common.Print
                         oVariableItem = this.m_oGlobalFile.Variables[nIndex];
                         // Global slots come right after the local ones. For example, with 10 local
                         // variables, global variable 0 maps to slot 23.
-                        nIndex += 13 + this.LocalVariableCount; // 可変データ0は別の項目なので+13でずらす
+                        nIndex += StaticConst.PrintVariableData.HeaderItemCount + this.LocalVariableCount; // 可変データ0は別の項目なので+13でずらす
                     }
                 }
             }

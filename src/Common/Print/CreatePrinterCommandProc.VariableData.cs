@@ -315,7 +315,7 @@ namespace TELRIVIA.MLV5.Common.Print
 			{
 				case EnumPrintVariableReference.Layout:
 					oVariables = m_oLayoutFile.Variables;
-					nAddIndex = 13;
+					nAddIndex = StaticConst.PrintVariableData.HeaderItemCount;
 					break;
 				case EnumPrintVariableReference.Global:
 					if (m_oGlobalFile != null)
@@ -323,7 +323,7 @@ namespace TELRIVIA.MLV5.Common.Print
 						oVariables = m_oGlobalFile.Variables;
 						// Global variables follow the 13 head columns and the local variables,
 						// matching the layout of CreateVariableData.
-						nAddIndex = 13 + LocalVariableCount;
+						nAddIndex = StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount;
 					}
 					break;
 			}

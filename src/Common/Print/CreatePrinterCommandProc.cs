@@ -461,19 +461,19 @@ namespace TELRIVIA.MLV5.Common.Print
             switch (eReference)
             {
             case EnumPrintVariableReference.Layout:
-                return 13;
+                return StaticConst.PrintVariableData.HeaderItemCount;
 
             case EnumPrintVariableReference.Global:
                 // LocalVariableCount, GlobalVariableCount and HeadVariableCount must match the
                 // variable lists used by GetVariables. If they differ, values land in another
                 // section's columns.
-                return 13 + LocalVariableCount;
+                return StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount;
 
             case EnumPrintVariableReference.Head:
-                return 13 + LocalVariableCount + GlobalVariableCount;
+                return StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount + GlobalVariableCount;
 
             case EnumPrintVariableReference.Tail:
-                return 13 + LocalVariableCount + GlobalVariableCount + HeadVariableCount;
+                return StaticConst.PrintVariableData.HeaderItemCount + LocalVariableCount + GlobalVariableCount + HeadVariableCount;
 
             default:
                 throw new InvalidOperationException();

@@ -110,16 +110,16 @@ namespace TELRIVIA.MLV5.Common.Print
 			// Per-object data begins at field 13, one field per design object in order. Back
 			// objects follow all front objects; with 4 front objects, back data starts at field
 			// 17.
-			int				iFieldIndex	= 13;
+			int				iFieldIndex	= StaticConst.PrintVariableData.HeaderItemCount;
 			ArrayOfDesignObject	oDesignObjects = null;
 			if( bIsFrontSide )
 			{
-				iFieldIndex		= 13;
+				iFieldIndex		= StaticConst.PrintVariableData.HeaderItemCount;
 				oDesignObjects	= this.FrontViewModel.DesignObjects;
 			}
 			else
 			{
-				iFieldIndex		= 13 + oInfo.Layout.DesignSettings.FrontSettings.DesignObjects.Count;
+				iFieldIndex		= StaticConst.PrintVariableData.HeaderItemCount + oInfo.Layout.DesignSettings.FrontSettings.DesignObjects.Count;
 				oDesignObjects	= this.BackViewModel.DesignObjects;
 			}
 			#endregion
@@ -288,7 +288,7 @@ namespace TELRIVIA.MLV5.Common.Print
 					
 					iDataIndex++;	// 複数印刷用デザインデータ、順番
 					
-					int iFieldIndex	= 13;			// テーブルデータ、順番
+					int iFieldIndex	= StaticConst.PrintVariableData.HeaderItemCount;			// テーブルデータ、順番
 					//ここ変更したらExecute関数も変更する
 					foreach( DesignObject oObject in oInfo.Layout.DesignSettings.FrontSettings.DesignObjects )
 					{
@@ -370,7 +370,7 @@ namespace TELRIVIA.MLV5.Common.Print
 					iDataIndex++;
 					
 					// Back data follows the front fields, using this record's front object count.
-					int iFieldIndex	= 13 + oInfo.Layout.DesignSettings.FrontSettings.DesignObjects.Count;
+					int iFieldIndex	= StaticConst.PrintVariableData.HeaderItemCount + oInfo.Layout.DesignSettings.FrontSettings.DesignObjects.Count;
 					foreach( DesignObject oObject in oInfo.Layout.DesignSettings.BackSettings.DesignObjects )
 					{
 						DesignObject oTmpObject = oObject.Clone() as DesignObject;
