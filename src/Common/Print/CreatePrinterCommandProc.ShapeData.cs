@@ -932,11 +932,11 @@ namespace TELRIVIA.MLV5.Common.Print
                 // type allows 256.
                 if (oRfid.InletType == EnumInletType.I_CODE_SLI)
                 {
-                    nBytes = 112;
+                    nBytes = StaticConst.RfidLength.I_CODE_SLI;
                 }
                 else
                 {
-                    nBytes = 256;
+                    nBytes = StaticConst.RfidLength.TAG_IT_HF_I;
                 }
 
                 // The length check uses the printer encoding. Binary-marked data is then cut with
