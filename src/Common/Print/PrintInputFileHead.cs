@@ -12,10 +12,10 @@ namespace TELRIVIA.MLV5.Common.Print
         /// Bad text throws FormatException, and a shorter array throws IndexOutOfRangeException.
         /// </summary>
         public PrintInputFileHead(string[] sFieldData) {
-            this.m_nPageNum = int.Parse(sFieldData[0]);
-            this.m_nLineNum = int.Parse(sFieldData[1]);
-            this.m_nPrintQty = int.Parse(sFieldData[2]);
-            this.m_bSortCut = bool.Parse(sFieldData[3]);
+            this.m_nPageNum = int.Parse(sFieldData[StaticConst.PrintInputData.HeaderItemIndex.PageNum]);
+            this.m_nLineNum = int.Parse(sFieldData[StaticConst.PrintInputData.HeaderItemIndex.LineNum]);
+            this.m_nPrintQty = int.Parse(sFieldData[StaticConst.PrintInputData.HeaderItemIndex.PrintQty]);
+            this.m_bSortCut = bool.Parse(sFieldData[StaticConst.PrintInputData.HeaderItemIndex.SortCut]);
         }
         public int PageNum
         {
