@@ -136,11 +136,11 @@ namespace TELRIVIA.MLV5.Common.Print {
 						}
 						int nLayoutType;
 						if (r.HeadLayout > 0) {
-							nLayoutType = 1;
+							nLayoutType = StaticConst.LayoutType.Head;
 						} else if (r.TailLayout > 0) {
-							nLayoutType = 2;
+							nLayoutType = StaticConst.LayoutType.Tail;
 						} else {
-							nLayoutType = 0;
+							nLayoutType = StaticConst.LayoutType.Main;
 						}
 						if (!BuildBodyCommands(nLayoutType, oObjectData, GetCommandType(eCommandType, r), EnumSendTiming.Data, ref BodyCommand)) return EnumResult.Error;
 
@@ -802,11 +802,11 @@ namespace TELRIVIA.MLV5.Common.Print {
 						}
 						int nLayoutType;
 						if (oRecordHead.HeadLayout > 0) {
-							nLayoutType = 1;
+							nLayoutType = StaticConst.LayoutType.Head;
 						} else if (oRecordHead.TailLayout > 0) {
-							nLayoutType = 2;
+							nLayoutType = StaticConst.LayoutType.Tail;
 						} else {
-							nLayoutType = 0;
+							nLayoutType = StaticConst.LayoutType.Main;
 						}
 						if (!CreateFixedDocument(
 										oDesignViewModel,

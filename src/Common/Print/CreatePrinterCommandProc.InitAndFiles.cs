@@ -230,11 +230,11 @@ namespace TELRIVIA.MLV5.Common.Print
             // error and throws.
             switch (nLayoutType)
             {
-                case 0://メインレイアウト(.FDL)データ
+                case StaticConst.LayoutType.Main://メインレイアウト(.FDL)データ
                     this.m_oLayoutFile = oMLFile; break;
-                case 1://ヘッダレイアウト(.FDLH)
+                case StaticConst.LayoutType.Head://ヘッダレイアウト(.FDLH)
                     this.m_oHeadFile = oMLFile; break;
-                case 2://テールレイアウト(.FDLT)
+                case StaticConst.LayoutType.Tail://テールレイアウト(.FDLT)
                     this.m_oTailFile = oMLFile; break;
                 default:
                     throw new InvalidOperationException();
@@ -850,11 +850,11 @@ namespace TELRIVIA.MLV5.Common.Print
         {
             switch (nLayoutType)
             {
-                case 0://メインレイアウト(.FDL)データ
+                case StaticConst.LayoutType.Main://メインレイアウト(.FDL)データ
                     return m_sLayoutPath;
-                case 1://ヘッダレイアウト(.FDLH)
+                case StaticConst.LayoutType.Head://ヘッダレイアウト(.FDLH)
                     return m_sHeadPath;
-                case 2://テールレイアウト(.FDLT)
+                case StaticConst.LayoutType.Tail://テールレイアウト(.FDLT)
                     return m_sTailPath;
                 default:
                     return string.Empty;
@@ -870,11 +870,11 @@ namespace TELRIVIA.MLV5.Common.Print
         {
             switch (nLayoutType)
             {
-                case 0://メインレイアウト(.FDL)データ
+                case StaticConst.LayoutType.Main://メインレイアウト(.FDL)データ
                     return m_oLayoutFile;
-                case 1://ヘッダレイアウト(.FDLH)
+                case StaticConst.LayoutType.Head://ヘッダレイアウト(.FDLH)
                     return m_oHeadFile;
-                case 2://テールレイアウト(.FDLT)
+                case StaticConst.LayoutType.Tail://テールレイアウト(.FDLT)
                     return m_oTailFile;
                 default:
                     return null;

@@ -986,7 +986,7 @@ namespace TELRIVIA.MLV5.Common.Print
             {
                 switch (nLayoutType)
                 {
-                    case 0:
+                    case StaticConst.LayoutType.Main:
                         if (this.m_oLayoutFile == null)
                         {
                             break;
@@ -1005,7 +1005,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             nIndex += StaticConst.PrintVariableData.HeaderItemCount; // 可変データ0は別の項目なので+13でずらす
                         }
                         break;
-                    case 1:
+                    case StaticConst.LayoutType.Head:
                         if (this.m_oHeadFile == null)
                         {
                             break;
@@ -1020,7 +1020,7 @@ namespace TELRIVIA.MLV5.Common.Print
                             nIndex += StaticConst.PrintVariableData.HeaderItemCount + this.LocalVariableCount + this.GlobalVariableCount; // 可変データ0は別の項目なので+13でずらす
                         }
                         break;
-                    case 2:
+                    case StaticConst.LayoutType.Tail:
                         if (this.m_oTailFile == null)
                         {
                             break;
