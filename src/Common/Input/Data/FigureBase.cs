@@ -38,8 +38,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_eLineType;
-				if (flag)
+				if (value != this.m_eLineType)
 				{
 					this.m_eLineType = value;
 					base.NotifyPropertyChanged("LineType");
@@ -62,8 +61,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			set
 			{
 				System.Windows.Media.Color oTemp = this.m_oLineColorSerialize.GetColor();
-				bool flag = value != oTemp;
-				if (flag)
+				if (value != oTemp)
 				{
 					this.m_oLineColorSerialize = new MLColor(value);
 					base.NotifyPropertyChanged("LineColor");
@@ -79,8 +77,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_nBorderThickness;
-				if (flag)
+				if (value != this.m_nBorderThickness)
 				{
 					this.m_nBorderThickness = value;
 					base.NotifyPropertyChanged("BorderThickness");
@@ -101,8 +98,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			set
 			{
 				System.Windows.Media.Color oTemp = this.m_oFillColorSerialize.GetColor();
-				bool flag = value != oTemp;
-				if (flag)
+				if (value != oTemp)
 				{
 					this.m_oFillColorSerialize = new MLColor(value);
 					base.NotifyPropertyChanged("Fill");
@@ -123,8 +119,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_eRotation;
-				if (flag)
+				if (value != this.m_eRotation)
 				{
 					this.m_eRotation = value;
 					base.NotifyPropertyChanged("Rotation");
@@ -145,8 +140,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			// Compares references and raises no notification. Null is accepted.
 			set
 			{
-				bool flag = value != this.m_oLineColorSerialize;
-				if (flag)
+				if (value != this.m_oLineColorSerialize)
 				{
 					this.m_oLineColorSerialize = value;
 				}
@@ -162,8 +156,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_oFillColorSerialize;
-				if (flag)
+				if (value != this.m_oFillColorSerialize)
 				{
 					this.m_oFillColorSerialize = value;
 				}
@@ -197,8 +190,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.Y = value;
@@ -243,8 +235,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.X = value;
@@ -292,8 +283,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			// and raises the notifications.
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.RotatedTop = value;
@@ -332,8 +322,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.RotatedLeft = value;
@@ -377,8 +366,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.Width = value;
@@ -418,8 +406,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				EnumRotation rotation = this.Rotation;
-				switch (rotation)
+				switch (this.Rotation)
 				{
 				case EnumRotation.Rotation0:
 					this.Height = value;
@@ -449,8 +436,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			iClone.LineType = this.LineType;
 			iClone.BorderThickness = this.BorderThickness;
 			iClone.Rotation = this.Rotation;
-			bool flag = this.LineColorSerialize != null;
-			if (flag)
+			if (this.LineColorSerialize != null)
 			{
 				iClone.LineColorSerialize = (this.LineColorSerialize.Clone() as MLColor);
 			}
@@ -458,8 +444,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			{
 				iClone.LineColorSerialize = null;
 			}
-			bool flag2 = this.FillColorSerialize != null;
-			if (flag2)
+			if (this.FillColorSerialize != null)
 			{
 				iClone.FillColorSerialize = (this.FillColorSerialize.Clone() as MLColor);
 			}
