@@ -43,8 +43,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_eInputObjectType;
-				if (flag)
+				if (value != this.m_eInputObjectType)
 				{
 					this.m_eInputObjectType = value;
 					base.NotifyPropertyChanged("InputObjectType");
@@ -60,8 +59,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_sObjectID;
-				if (flag)
+				if (value != this.m_sObjectID)
 				{
 					this.m_sObjectID = value;
 					base.NotifyPropertyChanged("ObjectID");
@@ -77,8 +75,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_sName;
-				if (flag)
+				if (value != this.m_sName)
 				{
 					this.m_sName = value;
 					base.NotifyPropertyChanged("Name");
@@ -94,8 +91,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_nX;
-				if (flag)
+				if (value != this.m_nX)
 				{
 					this.m_nX = value;
 					base.NotifyPropertyChanged("X");
@@ -111,8 +107,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_nY;
-				if (flag)
+				if (value != this.m_nY)
 				{
 					this.m_nY = value;
 					base.NotifyPropertyChanged("Y");
@@ -128,8 +123,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_nWidth;
-				if (flag)
+				if (value != this.m_nWidth)
 				{
 					this.m_nWidth = value;
 					base.NotifyPropertyChanged("Width");
@@ -145,8 +139,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_nHeight;
-				if (flag)
+				if (value != this.m_nHeight)
 				{
 					this.m_nHeight = value;
 					base.NotifyPropertyChanged("Height");
@@ -162,8 +155,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_bCanMouseOperation;
-				if (flag)
+				if (value != this.m_bCanMouseOperation)
 				{
 					this.m_bCanMouseOperation = value;
 					base.NotifyPropertyChanged("CanMouseOperation");
@@ -179,8 +171,7 @@ using System.Xml.Serialization;
 			}
 			set
 			{
-				bool flag = value != this.m_nZOrder;
-				if (flag)
+				if (value != this.m_nZOrder)
 				{
 					this.m_nZOrder = value;
 					base.NotifyPropertyChanged("ZOrder");
@@ -258,9 +249,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
@@ -285,9 +275,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
@@ -310,9 +299,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
@@ -334,9 +322,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
@@ -357,9 +344,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
@@ -381,9 +367,8 @@ using System.Xml.Serialization;
 		{
 			get
 			{
-				bool isRow = this.IsRow;
 				int result;
-				if (isRow)
+				if (this.IsRow)
 				{
 					result = 0;
 				}
