@@ -41,8 +41,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_nA;
-				if (flag)
+				if (value != this.m_nA)
 				{
 					this.m_nA = value;
 					base.NotifyPropertyChanged("A");
@@ -58,8 +57,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_nR;
-				if (flag)
+				if (value != this.m_nR)
 				{
 					this.m_nR = value;
 					base.NotifyPropertyChanged("R");
@@ -75,8 +73,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_nG;
-				if (flag)
+				if (value != this.m_nG)
 				{
 					this.m_nG = value;
 					base.NotifyPropertyChanged("G");
@@ -92,8 +89,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data
 			}
 			set
 			{
-				bool flag = value != this.m_nB;
-				if (flag)
+				if (value != this.m_nB)
 				{
 					this.m_nB = value;
 					base.NotifyPropertyChanged("B");
