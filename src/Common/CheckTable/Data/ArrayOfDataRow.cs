@@ -17,10 +17,10 @@ namespace TELRIVIA.MLV5.Common.CheckTable.Data
 		{
 			ArrayOfDataRow oClone = new ArrayOfDataRow();
 
-			foreach (ArrayOfCheckTableDataItem tianObject in this)
+			foreach (ArrayOfCheckTableDataItem oItem in this)
 			{
 				// A deep copy of each item. A null item would throw here.
-				oClone.Add(tianObject.Clone() as ArrayOfCheckTableDataItem);
+				oClone.Add(oItem.Clone() as ArrayOfCheckTableDataItem);
 			}
 
 			return oClone;
