@@ -539,13 +539,13 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 				int[] nIndexes = null;
 				// An empty string gives null rather than a zero-length array.
 				if ( string.IsNullOrEmpty(sIndexes) ) return nIndexes;
-				string[] sTseireti = sIndexes.Split(new char[] { ',' });
-				nIndexes = new int[sTseireti.Length];
-				for ( int i=0; i<sTseireti.Length; i++ )
+				string[] sIndexParts = sIndexes.Split(new char[] { ',' });
+				nIndexes = new int[sIndexParts.Length];
+				for ( int i=0; i<sIndexParts.Length; i++ )
 				{
 					// One bad entry, for example "1,,3", makes the whole result null through the
 					// catch.
-					nIndexes[i] = int.Parse(sTseireti[i]);
+					nIndexes[i] = int.Parse(sIndexParts[i]);
 				}
 
 
