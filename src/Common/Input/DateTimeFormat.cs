@@ -2340,8 +2340,8 @@ namespace TELRIVIA.MLV5.Common.Input
             {
                 // The invariant culture's calendar is used so the week number does not depend on
                 // the culture of the running thread.
-                var withBlock = System.Globalization.CultureInfo.InvariantCulture.Calendar;
-                System.DayOfWeek dateDayOfWeek = withBlock.GetDayOfWeek(oDateTime);
+                var oCalendar = System.Globalization.CultureInfo.InvariantCulture.Calendar;
+                System.DayOfWeek dateDayOfWeek = oCalendar.GetDayOfWeek(oDateTime);
                 // Monday, Tuesday and Wednesday are moved three days ahead to the Thursday, Friday
                 // or Saturday of the same Monday-based week, so the week number is read from a
                 // later day of that week. Thursday to Sunday are left as they are. For example,
@@ -2354,7 +2354,7 @@ namespace TELRIVIA.MLV5.Common.Input
 
                 // １年のうちの何番目の週かを求める。
                 // http://www.atmarkit.co.jp/fdotnet/dotnettips/919weekcalc/weekcalc.html
-                int nWeek = withBlock.GetWeekOfYear(oDateTime, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday) - 1;
+                int nWeek = oCalendar.GetWeekOfYear(oDateTime, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday) - 1;
                 // nStartWith is 0 for the "JW" tokens and 1 for the "jw" tokens. With the example
                 // above, "%0JW%" prints "00" and "%0jw%" prints "01". "{0:D2}" zero-pads, "{0, 2}"
                 // pads with spaces on the left, and "{0}" adds no padding.
