@@ -6,14 +6,14 @@ namespace TELRIVIA.MLV5.Common.Input.Data
     [Serializable]
     public class ArrayOfCheckDigitItemInput : MLDataCollectionBase<CheckDigitItemInput>
     {
-        #region 実装 [ICloneable].[LNTT:0084].[2010.08.19.START] - メソッド - Clone
+        #region 実装 [ICloneable] - メソッド - Clone
 
         /// <summary>
         /// <para>ICloneableの実装</para>
         /// </summary>
         /// <returns>クローン</returns>
         /// <history>
-        /// <para>(1) 2010.08.19 : 実装 [ICloneable].[LNTT:0084]</para>
+        /// <para>(1) 2010.08.19 : 実装 [ICloneable]</para>
         /// <para>　　新規作成</para>
         /// </history>
         public override object Clone()

@@ -7,14 +7,14 @@ namespace TELRIVIA.MLV5.Common.Sort.Data
     [Serializable]
     public class ArrayOfAssignmentItem : MLDataCollectionBase<AssignmentItem>
     {
-        #region 実装 [ICloneable].[LNTT:0078].[2010.08.19.START] - メソッド - Clone
+        #region 実装 [ICloneable] - メソッド - Clone
 
         /// <summary>
         /// <para>ICloneableの実装</para>
         /// </summary>
         /// <returns>クローン</returns>
         /// <history>
-        /// <para>(1) 2010.08.19 : 実装 [ICloneable].[LNTT:0078]</para>
+        /// <para>(1) 2010.08.19 : 実装 [ICloneable]</para>
         /// <para>　　新規作成</para>
         /// </history>
         public override object Clone()

@@ -106,7 +106,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 
         #endregion
 
-        #region live [ICloneable].([MLV3_8.3.3]).[2010.06.27.START] - メソッド - Clone
+        #region live [ICloneable] - メソッド - Clone
 
         public override object Clone()
         {

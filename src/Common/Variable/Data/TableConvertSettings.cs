@@ -122,14 +122,14 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
 
         #endregion
 
-        #region live [ICloneable].[LNTT:0059].[2010.08.19.START] - メソッド - Clone
+        #region live [ICloneable] - メソッド - Clone
 
         /// <summary>
         /// <para>ICloneableの実装</para>
         /// </summary>
         /// <returns>クローン</returns>
         /// <history>
-        /// <para>(1) 2010.08.19 : live [ICloneable].[LNTT:0059]</para>
+        /// <para>(1) 2010.08.19 : live [ICloneable]</para>
         /// <para>　　新規作成</para>
         /// </history>
         public override object Clone()
