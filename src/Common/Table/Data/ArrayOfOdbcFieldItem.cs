@@ -7,14 +7,14 @@ namespace TELRIVIA.MLV5.Common.Table.Data
     [Serializable]
     public class ArrayOfOdbcFieldItem : MLDataCollectionBase<OdbcFieldItem>
     {
-        #region 実装 [ICloneable].[LNTT:0063].[2010.08.19.START] - メソッド - Clone
+        #region 実装 [ICloneable] - メソッド - Clone
 
         /// <summary>
         /// <para>ICloneableの実装</para>
         /// </summary>
         /// <returns>クローン</returns>
         /// <history>
-        /// <para>(1) 2010.08.19 : 実装 [ICloneable].[LNTT:0063]</para>
+        /// <para>(1) 2010.08.19 : 実装 [ICloneable]</para>
         /// <para>　　新規作成</para>
         /// </history>
         public override object Clone()
@@ -36,7 +36,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
 		/// </summary>
 		/// <returns>テーブルフィールド番号リストアイテム</returns>
 		/// <history>
-		/// <para>(1) 2010.03.05 : [MTMRKSP3].[連携動作].(No.13) - OdbcSettingsDlgの列選択連携で違うテーブル</para>
+		/// <para>(1) 2010.03.05 : [連携動作] - OdbcSettingsDlgの列選択連携で違うテーブル</para>
 		/// </history>
 		public static ArrayOfOdbcFieldItem CreateItemsOfTableFieldNumbers()
 		{
@@ -75,7 +75,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
 		/// <param name="eTableFieldNumber">テーブルフィールド番号リストアイテム</param>
 		/// <returns>テーブルフィールド番号リストアイテム</returns>
 		/// <history>
-		/// <para>(1) 2010.03.05 : [MTMRKSP3].[連携動作].(No.13) - OdbcSettingsDlgの列選択連携で違うテーブル</para>
+		/// <para>(1) 2010.03.05 : [連携動作] - OdbcSettingsDlgの列選択連携で違うテーブル</para>
 		/// </history>
 		public OdbcFieldItem GetFieldItem(EnumTableFieldNumber eTableFieldNumber)
 		{

@@ -177,14 +177,14 @@ namespace TELRIVIA.MLV5.Common.Table.Data
 
         #endregion
 
-        #region 実装 [ICloneable].[LNTT:0061].[2010.08.19.START] - メソッド - Clone
+        #region 実装 [ICloneable] - メソッド - Clone
 
         /// <summary>
         /// <para>ICloneableの実装</para>
         /// </summary>
         /// <returns>クローン</returns>
         /// <history>
-        /// <para>(1) 2010.08.19 : 実装 [ICloneable].[LNTT:0061]</para>
+        /// <para>(1) 2010.08.19 : 実装 [ICloneable]</para>
         /// <para>　　新規作成</para>
         /// </history>
         public override object Clone()
@@ -245,11 +245,8 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oMLEncoding">文字エンコード</param>
         /// <param name="sValue">検索した結果値</param>
         /// <returns>検索結果</returns>
-        /// <remarks>
-        /// <para>ML-5000第5.0版 S-31対応</para>
-        /// </remarks>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         public EnumSearchResult SearchTable(string sTableFileFullPath, EnumTableCell eTableCell, string sCompareValue, MLEncoding oMLEncoding, out string sValue)
         {
@@ -319,7 +316,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oByteEncoding">MLEncoding</param>
         /// <returns>検索結果</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         public EnumSearchResult SearchTableML(string sCompareValue, MLEncoding oByteEncoding, out TableItem oTableItem)
         {
@@ -348,7 +345,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oMLEncoding">MLEncoding</param>
         /// <returns>検索結果</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         public EnumSearchResult SearchTableCompatible(string sCompareValue, MLEncoding oMLEncoding, out TableItem oTableItem)
         {
@@ -498,7 +495,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="sValue">検索で見つかった値</param>
         /// <returns>検索結果</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         public EnumSearchResult SearchTableOdbc(EnumTableCell eTableCell, string sCompareValue, out string sValue)
         {
@@ -584,7 +581,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oTableItem">検索で見つかった項目</param>
         /// <returns>検索結果</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         public EnumSearchResult SearchTableFile(string sTableFileFullPath, string sCompareValue, MLEncoding oByteEncoding, out TableItem oTableItem)
         {
@@ -687,7 +684,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oMLEncoding">MLEncoding</param>
         /// <returns>compatibleData</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         private string GetCompatibleData(string sValue, MLEncoding oMLEncoding)
         {
@@ -711,7 +708,7 @@ namespace TELRIVIA.MLV5.Common.Table.Data
         /// <param name="oByteEncoding">文字エンコード</param>
         /// <returns>検索結果</returns>
         /// <history>
-        /// <para>(1) 2010.03.08 : [MLV3_7.2.5].(I2) - データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
+        /// <para>(1) 2010.03.08 : データベース(ODBC,CSV,TXT)から検索できるようにする。</para>
         /// </history>
         private EnumSearchResult SearchTableItem(TableItem oItem, string sCompareValue, MLEncoding oByteEncoding)
         {
