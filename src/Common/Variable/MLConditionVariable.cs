@@ -199,25 +199,25 @@ namespace TELRIVIA.MLV5.Common.Variable
 				if (nSPos > nBCnt)
 				{
 					//%T[8:9]
-					//TJ765 これは　空文字
+					//これは　空文字
 					sWkValue = string.Empty;
 				}
 				else if (nSPos > nEPos)
 				{
 					//%T[3:2]
-					//TJ765 空文字
+					//空文字
 					sWkValue = string.Empty;
 				}
 				else if (nEPos > nBCnt)
 				{
 					//%T[1:8]
-					//TJ765 5byteまでの取得に変更
+					//5byteまでの取得に変更
 					sWkValue = oEnc.MidB(sWkValue, nSPos, nBCnt - nSPos + 1);
 				}
 				else
 				{
 					//%T[1:3]
-					//TJ765 1文字取得に変更
+					//1文字取得に変更
 					sWkValue = oEnc.MidB(sWkValue, nSPos, nEPos - nSPos + 1);
 				}
 
