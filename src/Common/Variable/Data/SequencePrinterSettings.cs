@@ -152,7 +152,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
     public static int GetUpperLimitValue()
     {
       // Base10前提 wgm.dllのエラーコードから
-      return (int)99999999;
+      return 99999999;
     }
 
     /// <summary>
@@ -163,7 +163,7 @@ namespace TELRIVIA.MLV5.Common.Variable.Data
     public static int GetLowerLimitValue()
     {
       // 仕様上の最低値
-      return (int)0;
+      return 0;
     }
 
     /// <summary>
