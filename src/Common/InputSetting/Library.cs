@@ -392,7 +392,7 @@ namespace TELRIVIA.MLV5.Common.InputSetting
             // Atan2 gives the angle in degrees from -180 to 180, measured from the +X axis. For
             // example, (0,0) to (0,1) gives 90.
             double radian = Math.Atan2(height, width);
-            return (double)(radian * 180 / Math.PI);
+            return radian * 180 / Math.PI;
 
         }
 
