@@ -126,7 +126,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data.InputData
             {
                 bool isRow = pair.Key.IsRow;
                 int fieldIndex = pair.Key.FieldIndex;
-                string fieldUnion = pair.Value;
+                string fieldValue = pair.Value;
 
                 // ヘッダー情報?
 
@@ -134,7 +134,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data.InputData
                 if (!pair.Key.IsRow)
                 {
                     // The header field index must be in range for HeaderValues.Values.
-                    this.HeaderValues.Values[fieldIndex] = fieldUnion;
+                    this.HeaderValues.Values[fieldIndex] = fieldValue;
                     continue;
                 }
 
@@ -157,7 +157,7 @@ namespace TELRIVIA.MLV5.Common.Input.Data.InputData
                 // フィールド名に対し行情報を設定
                 foreach (var rowValue in this.RowValues)
                 {
-                    rowValue.Values[fieldIndex] = fieldUnion;
+                    rowValue.Values[fieldIndex] = fieldValue;
                 }
                 #endregion
 
