@@ -106,12 +106,11 @@ namespace LanbeVo.Designer.Drawing
             public BarRatioSettings(BarcodeSymbol.BarRatioTypes barRatioType)
             {
                 this.mBarRatioType = barRatioType;
-                BarcodeSymbol.BarRatioTypes barRatioTypes = barRatioType;
-                if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow1Wide2)
+                if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow1Wide2)
                 {
-                    if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow1Wide3)
+                    if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow1Wide3)
                     {
-                        if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow2Wide5)
+                        if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow2Wide5)
                         {
                             this.mNarrowSpace = 1;
                             this.mNarrowBar = 1;
@@ -156,12 +155,11 @@ namespace LanbeVo.Designer.Drawing
             public BarRatioSettings(BarcodeSymbol.BarRatioTypes barRatioType, int narrowSpace, int narrowBar, int wideSpace, int wideBar)
             {
                 this.mBarRatioType = barRatioType;
-                BarcodeSymbol.BarRatioTypes barRatioTypes = barRatioType;
-                if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow1Wide2)
+                if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow1Wide2)
                 {
-                    if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow1Wide3)
+                    if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow1Wide3)
                     {
-                        if (barRatioTypes != BarcodeSymbol.BarRatioTypes.Narrow2Wide5)
+                        if (barRatioType != BarcodeSymbol.BarRatioTypes.Narrow2Wide5)
                         {
                             this.mNarrowSpace = narrowSpace;
                             this.mNarrowBar = narrowBar;
@@ -325,8 +323,7 @@ namespace LanbeVo.Designer.Drawing
                     this.mDataBits[i] = (byte)((bitd.bbitp[wordIndex] >> shift) & 255);
                     this.mGuardBarBits[i] = (byte)((bitd.tbitp[wordIndex] >> shift) & 255);
                 }
-                BarcodeSymbol.SymbolTypes symbolTypes = barcodeType;
-                switch (symbolTypes)
+                switch (barcodeType)
                 {
                     case BarcodeSymbol.SymbolTypes.GS1128AnnotationTop:
                     case BarcodeSymbol.SymbolTypes.GS1128AnnotationBottom:
@@ -512,8 +509,7 @@ namespace LanbeVo.Designer.Drawing
         {
             get
             {
-                BarcodeSymbol.SymbolTypes symbolTypes = this.mSymbolType;
-                switch (symbolTypes)
+                switch (this.mSymbolType)
                 {
                     case BarcodeSymbol.SymbolTypes.Ean13:
                     case BarcodeSymbol.SymbolTypes.Ean13Price:
@@ -547,8 +543,7 @@ namespace LanbeVo.Designer.Drawing
         {
             get
             {
-                BarcodeSymbol.SymbolTypes symbolTypes = this.mSymbolType;
-                switch (symbolTypes)
+                switch (this.mSymbolType)
                 {
                     case BarcodeSymbol.SymbolTypes.Ean13:
                     case BarcodeSymbol.SymbolTypes.Ean13Price:
@@ -835,10 +830,9 @@ namespace LanbeVo.Designer.Drawing
                     leftMargin = 0;
                     // The right margin grows only when the text is wider than the bars.
                     rightMargin = System.Math.Max(0, annotationSize.Width - this.mSymbolBitmap.Width);
-                    BarcodeSymbol.SymbolTypes symbolTypes = this.mSymbolType;
-                    if (symbolTypes != BarcodeSymbol.SymbolTypes.GS1128AnnotationTop)
+                    if (this.mSymbolType != BarcodeSymbol.SymbolTypes.GS1128AnnotationTop)
                     {
-                        if (symbolTypes != BarcodeSymbol.SymbolTypes.GS1128AnnotationBottom)
+                        if (this.mSymbolType != BarcodeSymbol.SymbolTypes.GS1128AnnotationBottom)
                         {
                             topMargin = 0;
                             bottomMargin = 0;
