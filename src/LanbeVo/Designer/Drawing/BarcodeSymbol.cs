@@ -330,7 +330,7 @@ namespace LanbeVo.Designer.Drawing
                         {
                             // The text is read as ASCII bytes from the native pointer. dtlen sets
                             // the length; no terminator is looked for.
-                            string annotationText = new string((sbyte*)((void*)bitd.bdtp), 0, (int)bitd.dtlen, Encoding.ASCII);
+                            string annotationText = new string((sbyte*)bitd.bdtp, 0, (int)bitd.dtlen, Encoding.ASCII);
                             StringBuilder stringBuilder = new StringBuilder();
                             // The text is split into groups of 4, 1, 7, 9 and 1 characters,
                             // separated by single spaces. A later group is added only when the
@@ -376,7 +376,7 @@ namespace LanbeVo.Designer.Drawing
                             int count = Math.Min((int)bitd.ktcnt[i], (int)bitd.dtlen - offset);
                             if (count > 0)
                             {
-                                this.mAnnotations[i] = new string((sbyte*)((void*)bitd.bdtp), offset, count, Encoding.ASCII);
+                                this.mAnnotations[i] = new string((sbyte*)bitd.bdtp, offset, count, Encoding.ASCII);
                             }
                             else
                             {
@@ -891,7 +891,7 @@ namespace LanbeVo.Designer.Drawing
                             {
                                 if (brush != null)
                                 {
-                                    ((System.IDisposable)brush).Dispose();
+                                    brush.Dispose();
                                 }
                             }
                         }
@@ -1061,7 +1061,7 @@ namespace LanbeVo.Designer.Drawing
                             {
                                 if (brush != null)
                                 {
-                                    ((System.IDisposable)brush).Dispose();
+                                    brush.Dispose();
                                 }
                             }
                         }
