@@ -825,7 +825,7 @@ namespace LanbeVo.Designer.Drawing
                     System.Drawing.Size annotationSize = new System.Drawing.Size(this.mFontSize.Width * annotation.Length, System.Math.Abs(this.mFontSize.Height));
                     if (annotation.Length > 1)
                     {
-                        annotationSize.Width += (annotation.Length - 1) * 2;
+                        annotationSize.Width += (annotation.Length - 1) * UCC128_ANNOTATION_CHARACTER_PITCH;
                     }
                     leftMargin = 0;
                     // The right margin grows only when the text is wider than the bars.
@@ -840,13 +840,13 @@ namespace LanbeVo.Designer.Drawing
                         else
                         {
                             topMargin = 0;
-                            bottomMargin = annotationSize.Height + 10;
+                            bottomMargin = annotationSize.Height + UCC128_ANNOTATION_GAP;
                         }
                     }
                     else
                     {
                         // This reserves the text band plus a 10-pixel gap above or below the bars.
-                        topMargin = annotationSize.Height + 10;
+                        topMargin = annotationSize.Height + UCC128_ANNOTATION_GAP;
                         bottomMargin = 0;
                     }
 
@@ -861,7 +861,7 @@ namespace LanbeVo.Designer.Drawing
                         }
                         else
                         {
-                            annotationOrigin = new System.Drawing.Point(annotationLeft, this.mSymbolBitmap.Height + 10);
+                            annotationOrigin = new System.Drawing.Point(annotationLeft, this.mSymbolBitmap.Height + UCC128_ANNOTATION_GAP);
                         }
                         System.Drawing.Drawing2D.Matrix savedTransform = g.Transform;
                         try
@@ -880,7 +880,7 @@ namespace LanbeVo.Designer.Drawing
                                     int x = annotationOrigin.X + i * this.mFontSize.Width;
                                     if (i > 1)
                                     {
-                                        x += (i - 1) * 2;
+                                        x += (i - 1) * UCC128_ANNOTATION_CHARACTER_PITCH;
                                     }
                                     System.Drawing.Point charPoint = new System.Drawing.Point(x, annotationOrigin.Y);
                                     System.Drawing.PointF drawPoint = new System.Drawing.PointF(((float)charPoint.X + offsetX) / scaleX, (float)charPoint.Y / scaleY);
