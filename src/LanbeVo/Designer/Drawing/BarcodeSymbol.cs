@@ -947,7 +947,7 @@ namespace LanbeVo.Designer.Drawing
                     topMargin = 0;
                     // The text starts 15 rows above the bottom of the bitmap. Only the part of the
                     // font height beyond those 15 rows adds to the bottom margin.
-                    bottomMargin = System.Math.Abs(this.mFontSize.Height) - 15;
+                    bottomMargin = System.Math.Abs(this.mFontSize.Height) - GUARD_BAR_LAP;
                     bottomMargin = System.Math.Max(0, bottomMargin);
                     if (g != null && this.mFont != null)
                     {
@@ -967,7 +967,7 @@ namespace LanbeVo.Designer.Drawing
                             g.ResetTransform();
                             g.ScaleTransform(scaleX, scaleY);
                             // The text baseline area overlaps the lowest 15 rows of the bitmap.
-                            int annotationTop = this.mSymbolBitmap.Height - 15;
+                            int annotationTop = this.mSymbolBitmap.Height - GUARD_BAR_LAP;
                             // Only the first four groups are ever drawn.
                             int groupCount = System.Math.Min(4, this.mBarcodeDrawingData.Annotations.Length);
                             System.Drawing.Brush brush = new System.Drawing.SolidBrush(foreColor);
