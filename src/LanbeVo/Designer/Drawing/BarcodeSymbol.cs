@@ -1084,13 +1084,13 @@ namespace LanbeVo.Designer.Drawing
                     // black to foreColor, so only the bars are painted, in the chosen colour, over
                     // whatever is already there.
                     ImageAttributes imageAttributes = new ImageAttributes();
-                    ColorMap colorMap = new ColorMap();
-                    colorMap.OldColor = System.Drawing.Color.White;
-                    colorMap.NewColor = System.Drawing.Color.Transparent;
-                    ColorMap colorMap2 = new ColorMap();
-                    colorMap2.OldColor = System.Drawing.Color.Black;
-                    colorMap2.NewColor = foreColor;
-                    ColorMap[] map = new ColorMap[] { colorMap, colorMap2 };
+                    ColorMap whiteToTransparent = new ColorMap();
+                    whiteToTransparent.OldColor = System.Drawing.Color.White;
+                    whiteToTransparent.NewColor = System.Drawing.Color.Transparent;
+                    ColorMap blackToForeColor = new ColorMap();
+                    blackToForeColor.OldColor = System.Drawing.Color.Black;
+                    blackToForeColor.NewColor = foreColor;
+                    ColorMap[] map = new ColorMap[] { whiteToTransparent, blackToForeColor };
                     imageAttributes.SetRemapTable(map, ColorAdjustType.Bitmap);
                     // The bars are placed at the margins, so the text drawn above sits in the
                     // reserved space around them.
