@@ -176,9 +176,8 @@ namespace LanbeVo.Designer.Drawing
         {
 			// A single static lock serialises all instances, so only one native encode call runs
 			// at a time in the process.
-			object lockObject = DataMatrixSymbol.m_oLockObject;
 			Size drawingSize = Size.Empty;
-			lock (lockObject)
+			lock (DataMatrixSymbol.m_oLockObject)
 			{
 				// A non-positive or changed cell size drops the cached bitmap, so a stale symbol
 				// is never reused at a different scale.
