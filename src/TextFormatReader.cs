@@ -301,9 +301,9 @@ namespace TELRIVIA.MLV5
         private void AddFormat(string drawingText)
         {
             // Nesting is counted rather than toggled, so "<b><b>x</b>y</b>" keeps y bold.
-            bool isBold = (0 < this._boldStackCount) ? true : false;
-            bool isItalic = (0 < this._italicStackCount) ? true : false;
-            bool isUnderline = (0 < this._underLineStackCount) ? true : false;
+            bool isBold = (0 < this._boldStackCount);
+            bool isItalic = (0 < this._italicStackCount);
+            bool isUnderline = (0 < this._underLineStackCount);
 
             this._textFormats.Add(new TextFormat(drawingText, isBold, isItalic, isUnderline));
         }
