@@ -23,16 +23,16 @@ namespace TELRIVIA.MLV5.Functions
                 // Exactly two arguments are required: the dividend, then the divisor.
                 if (oArguments.Count != 2) return false;
 
-                decimal nArg0 = new decimal(0);
-                if (!Library.TryParse(oArguments[0], out nArg0)) return false;
+                decimal nDividend = new decimal(0);
+                if (!Library.TryParse(oArguments[0], out nDividend)) return false;
 
-                decimal nArg1 = new decimal(0);
-                if (!Library.TryParse(oArguments[1], out nArg1)) return false;
+                decimal nDivisor = new decimal(0);
+                if (!Library.TryParse(oArguments[1], out nDivisor)) return false;
 
                 // The decimal remainder takes the sign of the dividend, so -7 % 3 gives -1. A zero
                 // divisor throws DivideByZeroException, which is caught below and turned into
                 // false.
-                sOutData = (nArg0 % nArg1).ToString();
+                sOutData = (nDividend % nDivisor).ToString();
                 return true;
             }
             catch
