@@ -225,17 +225,17 @@ namespace TELRIVIA.MLV5
 		/// <returns></returns>
 		public static double ToHalfAdjust(double nValue, int nDigits)
 		{
-			var retVal = Math.Pow(10, nDigits);
+			var nScale = Math.Pow(10, nDigits);
 
-			double wk;
+			double nResult;
 			// Halves round away from zero. With 2 digits, 1.235 gives 1.24 and -1.235 gives -1.24,
 			// subject to binary float error.
 			if ((nValue) <= 0)
-				wk = (Math.Ceiling(nValue * retVal - 0.5)) / retVal;
+				nResult = (Math.Ceiling(nValue * nScale - 0.5)) / nScale;
 			else
-				wk = (Math.Floor(nValue * retVal + 0.5)) / retVal;
+				nResult = (Math.Floor(nValue * nScale + 0.5)) / nScale;
 
-			return wk;
+			return nResult;
 		}
 
 		/// <summary>
@@ -246,16 +246,16 @@ namespace TELRIVIA.MLV5
 		/// <returns></returns>
 		public static double ToRoundUp(double nValue, int nDigits)
 		{
-			var retVal = Math.Pow(10, nDigits);
+			var nScale = Math.Pow(10, nDigits);
 
-			double wk;
+			double nResult;
 			// Rounds away from zero. With 1 digit, 1.21 gives 1.3 and -1.21 gives -1.3.
 			if ((nValue) <= 0)
-				wk = Math.Floor(nValue * retVal) / retVal;
+				nResult = Math.Floor(nValue * nScale) / nScale;
 			else
-				wk = Math.Ceiling(nValue * retVal) / retVal;
+				nResult = Math.Ceiling(nValue * nScale) / nScale;
 
-			return wk;
+			return nResult;
 		}
 
 		/// <summary>
@@ -266,17 +266,17 @@ namespace TELRIVIA.MLV5
 		/// <returns></returns>
 		public static double ToRoundDown(double nValue, int nDigits)
 		{
-			var retVal = Math.Pow(10, nDigits);
+			var nScale = Math.Pow(10, nDigits);
 
-			double wk;
+			double nResult;
 
 			// Truncates toward zero. With 1 digit, 1.29 gives 1.2 and -1.29 gives -1.2.
 			if ((nValue) <= 0)
-				wk = Math.Ceiling(nValue * retVal) / retVal;
+				nResult = Math.Ceiling(nValue * nScale) / nScale;
 			else
-				wk = Math.Floor(nValue * retVal) / retVal;
+				nResult = Math.Floor(nValue * nScale) / nScale;
 
-			return wk;
+			return nResult;
 		}
 
 		/// <summary>
