@@ -851,8 +851,8 @@ namespace TELRIVIA.MLV5
         public static Byte[] GetClassIP(uint nLongIP)
         {
             //２５６で割って、１バイトずつ取り出す
-            Byte[] nClass = new Byte[4];
-            for (int nIndex = 0; nIndex < 4; nIndex++)
+            Byte[] nClass = new Byte[Const.IPAddress.Num];
+            for (int nIndex = 0; nIndex < Const.IPAddress.Num; nIndex++)
             {
                 nClass[nIndex] = (Byte)(nLongIP % 256);
                 nLongIP = nLongIP / 256;
