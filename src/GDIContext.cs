@@ -48,8 +48,7 @@ namespace TELRIVIA.MLV5
 				// デスクトップのグラフィックからHDCを取得する
 				graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
 
-				var oHDC = graphics.GetHdc();
-				hdc = oHDC;
+				hdc = graphics.GetHdc();
 			}
 		}
 
