@@ -41,9 +41,9 @@ namespace TELRIVIA.MLV5
         {
         }
 
-        public DisplayStringAttribute(string v)
+        public DisplayStringAttribute(string sValue)
         {
-            m_sValue = v;
+            m_sValue = sValue;
         }
 
         /// <summary>
