@@ -129,7 +129,7 @@ namespace TELRIVIA.MLV5
                 // EAN13/JAN13
                 case EnumSymbolTypes.JanEan13:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=13-1（最後の文字はチェックデジットのため）、判断し、if分は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の13文字で判断します。。
@@ -160,7 +160,7 @@ namespace TELRIVIA.MLV5
                 // EAN8/JAN8
                 case EnumSymbolTypes.JanEan8:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=8-1（最後の文字はチェックデジットのため）、判断し、if分は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の8文字で判断します。。
@@ -217,7 +217,7 @@ namespace TELRIVIA.MLV5
                 // Itf
                 case EnumSymbolTypes.Itf:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=2-1（最後の文字はチェックデジットのため）、nEvenNumberLength = 1を指定し、判断、nEvenNumberLength == 0 判断は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の2文字、nEvenNumberLength = 0と判断します。
@@ -273,7 +273,7 @@ namespace TELRIVIA.MLV5
                 // Code93
                 case EnumSymbolTypes.Code93:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=1-1（最後の文字はチェックデジットのため）、nEvenNumberLength = 0を指定し、判断、nEvenNumberLength == 0 判断は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の1文字、nEvenNumberLength = 0と判断します。
@@ -390,7 +390,7 @@ namespace TELRIVIA.MLV5
 
                     break;
 
-                case EnumSymbolTypes.StdCartonId_Gs1_128: // 11.140.0.0：機能追加対応【5015：UPC-AのSSCC】
+                case EnumSymbolTypes.StdCartonId_Gs1_128: // UPC-AのSSCC
 
                     // StdCartonIDは、SSCC（17桁）しか設定できない仕様。
                     // 上記以外の長さの文字列 が pasteされた場合は、印刷エラーにする。
@@ -409,9 +409,9 @@ namespace TELRIVIA.MLV5
                     break;
 
                 // UPC-A
-                case EnumSymbolTypes.UpcA_Printer: // 11.109.0.0
+                case EnumSymbolTypes.UpcA_Printer:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=11-1（最後の文字はチェックデジットのため）、判断し、if分は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の11文字で判断します。
@@ -421,7 +421,7 @@ namespace TELRIVIA.MLV5
                     // The range is 11 to 13 digits, or 10 to 12 while editing with a check digit.
                     if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
-                        if (bIsEditMode) // 11.109.0.0 ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
+                        if (bIsEditMode) // ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
                         {
                             nLength_UPCA_Printer_11 = nLength_UPCA_Printer_11 - 1;
                             nLength_UPCA_Printer_13 = nLength_UPCA_Printer_13 - 1;
@@ -437,12 +437,12 @@ namespace TELRIVIA.MLV5
                         throw new ArgumentException();
                     }
 
-                    break; // 11.109.0.0
+                    break;
 
                 // UPC-A
                 case EnumSymbolTypes.UpcA:
 
-                    // 7.12.0.0、チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
+                    // チェックデジットが無しの場合には値はfalseであり、if分は実行しません。
                     // チェックデジット有りの場合には、編集状態は（デザイン入力中）、
                     // 入力（XXX文字）時、XXX=12-1（最後の文字はチェックデジットのため）、判断し、if分は実行しません。
                     // オブジェクトを選択するときは表示し、システム初期値の12文字で判断します。
@@ -450,7 +450,7 @@ namespace TELRIVIA.MLV5
                     // Exactly 12 digits, or 11 while editing with a check digit.
                     if (barcode.CheckDigitType != EnumCheckDigitType.None)
                     {
-                        if (bIsEditMode)    // 11.109.0.0 ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
+                        if (bIsEditMode)    // ML05単独：UPC-Aの場合、チェックディジットを入力しそこなう修正
                         {
                             nLength_UPCA -= 1;
                         }
