@@ -721,13 +721,13 @@ namespace TELRIVIA.MLV5.Common.App.Data
 			str = str.TrimStart(new char[]{});
 
 			//数値と記号のみ取り出す
-			string strNumber1 = LibString.SpanIncluding(str, "0123456789.");
+			string sDigitsAndDots = LibString.SpanIncluding(str, "0123456789.");
 
 			//結果文字列から、数値のみ取り出し
-			sNumber = LibString.SpanIncluding(strNumber1, "0123456789");
+			sNumber = LibString.SpanIncluding(sDigitsAndDots, "0123456789");
 
 			//フル文字列から、抜き取り文字列を抜く
-			if(strNumber1.Length == sNumber.Length)
+			if(sDigitsAndDots.Length == sNumber.Length)
 			{
 				str = string.Empty;
 			}
@@ -735,7 +735,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 			{
 				// Skips the integer part plus the separator; MidB positions are one-based, hence
 				// +2.
-				str = oMLEncoding.MidB(strNumber1, oMLEncoding.LenB(sNumber)+2);
+				str = oMLEncoding.MidB(sDigitsAndDots, oMLEncoding.LenB(sNumber)+2);
 			}
 
 			//前ゼロ除去
