@@ -514,7 +514,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 		{
 
 			// No special flags: data is passed through untouched.
-			if((int)this.m_eSpacialTypeAI == 0)
+			if(this.m_eSpacialTypeAI == EnumSpecialTypeAI.None)
 			{//何もしない
 				return true;
 			}
