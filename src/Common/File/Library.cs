@@ -74,7 +74,6 @@ namespace TELRIVIA.MLV5.Common.File
             }           
         }
 
-        //2012/06/12 障害要望No641対応 メソッドを追加
         /// <summary>MLフォーマットファイルをオープンする</summary>
         /// <param name="sFilePath"> 対象のファイルパス </param>
         /// <param name="eOpenMode"> オープンモード </param>
@@ -1380,7 +1379,6 @@ namespace TELRIVIA.MLV5.Common.File
 
             if (oMLFile.FileType.Equals(EnumFileType.Layout))
             {
-                //  >>20130128_【MLV560対応】ヘッドスピードの保存バグ
                 //  デザインの更新      
                 XElement oSourceDesignSettings = GetElement(oSourceDoc.Root, "DesignSettings");
                 XElement oTargetDesignSettings = GetElement(oNowDoc.Root, "DesignSettings");
@@ -1447,8 +1445,6 @@ namespace TELRIVIA.MLV5.Common.File
 
             // This call checks FileType itself and does nothing for Global files.
             SetTableDisplaySettings(oNowDoc, oMLFile, oSourceDoc);
-
-            //  <<20130128_【MLV560対応】ヘッドスピードの保存バグ
         }
 
         /// <summary>入力オブジェクトの中にあるプレビュー設定の要素を更新する。</summary>

@@ -728,7 +728,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    //拡大してストレッチ表示 E4 でのプレビュー表示位置ずれ に対応する為に3.4 0623版から
+    //拡大してストレッチ表示
     public bool Stretch
     {
       // The setter is declared before the getter, but both take the same lock and culture switch
@@ -777,7 +777,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    //プレビュー表示時の回転 3.4.081_20090716 Warp対応
+    //プレビュー表示時の回転
     public RotationSettings Rotation
     {
       set
@@ -1164,7 +1164,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    // カラー機種フラグを返す (RS5 DP4 2010.12.25 カラー機種の時だけ反応させる)
+    // カラー機種フラグを返す (カラー機種の時だけ反応させる)
     public bool IsColorPrinter()
     {
       lock (m_oLock)
