@@ -1487,18 +1487,18 @@ namespace TELRIVIA.MLV5.Common.File
                 // The outer loop runs over the serialized inputs and the inner loop over the
                 // inputs on disk. On a match, TableDisplaySettings is copied from the serialized
                 // input into the input on disk.
-                foreach (var oNowInput in oNewInputs)
+                foreach (var oNewInput in oNewInputs)
                 {
-                    foreach (var oNewInput in oNowInputs)
+                    foreach (var oNowInput in oNowInputs)
                     {
                         // First throws when an Input has no ObjectID descendant, and that stops
                         // the whole save.
-                        XElement oNowObjectIDElemenmt = oNowInput.Descendants().First(item => item.Name.LocalName == objectIdPropertyName);
                         XElement oNewObjectIDElement = oNewInput.Descendants().First(item => item.Name.LocalName == objectIdPropertyName);
+                        XElement oNowObjectIDElement = oNowInput.Descendants().First(item => item.Name.LocalName == objectIdPropertyName);
 
-                        if (oNowObjectIDElemenmt.Value == oNewObjectIDElement.Value)
+                        if (oNewObjectIDElement.Value == oNowObjectIDElement.Value)
                         {
-                            ReplaceElement(oNowInput, oNewInput, "TableDisplaySettings");
+                            ReplaceElement(oNewInput, oNowInput, "TableDisplaySettings");
                             // Only the first input on disk with the same ObjectID is updated. An
                             // input with no match on disk is left out.
                             break;
