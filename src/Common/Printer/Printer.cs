@@ -118,7 +118,7 @@ namespace TELRIVIA.MLV5.Common.Printer
 			get
 			{
 				// This goes through the getter, so testing for info may load the file.
-				return (this.PrinterInfo == null) ? false : true;
+				return (this.PrinterInfo != null);
 			}
 		}
 

@@ -229,7 +229,7 @@ namespace TELRIVIA.MLV5.Common.Printer
    // inclusive; for example, with the defaults of 1 to 1, only a length of 1 passes.
    return (this.Exist && 
           (this.VerticalMin <= nVerticalLength) && 
-          (nVerticalLength <= this.VerticalMax)) ? true : false;
+          (nVerticalLength <= this.VerticalMax));
   }
   /// <summary>
   /// <para>罫線コマンドサポート可否を取得する。</para>
@@ -240,7 +240,7 @@ namespace TELRIVIA.MLV5.Common.Printer
   {
    return (this.Exist && 
           (this.HorizontalMin <= nHorizontalLength) && 
-          (nHorizontalLength <= this.HorizontalMax)) ? true : false;
+          (nHorizontalLength <= this.HorizontalMax));
   }
   /// <summary>
   /// <para>罫線コマンドサポート可否を取得する。</para>
@@ -253,7 +253,7 @@ namespace TELRIVIA.MLV5.Common.Printer
    // only whole widths from 3 upward. The defaults allow 2 to 99.
    return (this.Exist && 
           (this.WidthMin <= nWidth) && 
-          (nWidth <= this.WidthMax)) ? true : false;
+          (nWidth <= this.WidthMax));
   }
   /// <summary>
   /// <para>罫線コマンドサポート可否を取得する。</para>
@@ -263,7 +263,7 @@ namespace TELRIVIA.MLV5.Common.Printer
   /// <returns>サポート可否</returns>
   public bool InVertical(int nVerticalLength, int nWidth)
   {
-   return (InVerticalLength(nVerticalLength) && InWidth(nWidth)) ? true : false;
+   return (InVerticalLength(nVerticalLength) && InWidth(nWidth));
   }
   /// <summary>
   /// <para>罫線コマンドサポート可否を取得する。</para>
@@ -273,7 +273,7 @@ namespace TELRIVIA.MLV5.Common.Printer
   /// <returns>サポート可否</returns>
   public bool InHorizontal(int nHorizontalLength, int nWidth)
   {
-   return (InHorizontalLength(nHorizontalLength) && InWidth(nWidth)) ? true : false;
+   return (InHorizontalLength(nHorizontalLength) && InWidth(nWidth));
   }
   /// <summary>
   /// <para>罫線コマンドサポート可否を取得する。</para>
@@ -287,7 +287,7 @@ namespace TELRIVIA.MLV5.Common.Printer
   {
    // A rectangle is supported only when its vertical and horizontal ruled lines both fit, each
    // with its own width.
-   return (InVertical(nVerticalLength, nVerticalWidth) && InHorizontal(nHorizontalLength, nHorizontalWidth)) ? true : false;
+   return (InVertical(nVerticalLength, nVerticalWidth) && InHorizontal(nHorizontalLength, nHorizontalWidth));
   }
   #endregion
  }
@@ -468,7 +468,7 @@ namespace TELRIVIA.MLV5.Common.Printer
            (this.m_nVerticalMin <= nVertical) && 
            (nVertical <= this.m_nVerticalMax) && 
            (this.m_nHorizontalMin <= nHorizontal) && 
-           (nHorizontal <= this.m_nHorizontalMax)) ? true : false;
+           (nHorizontal <= this.m_nHorizontalMax));
   }
   #endregion
  }
@@ -650,7 +650,7 @@ namespace TELRIVIA.MLV5.Common.Printer
            (this.HorizontalMin <= nHorizontal) && 
            (nHorizontal <= this.HorizontalMax) && 
            (this.VerticalMin <= nVertical) && 
-           (nVertical <= this.VerticalMax)) ? true : false;
+           (nVertical <= this.VerticalMax));
   }
   #endregion
  }
@@ -835,7 +835,7 @@ namespace TELRIVIA.MLV5.Common.Printer
             ((this.m_nRadiusMin * 2) <= nHorizontal) &&
             (nHorizontal <= (this.m_nRadiusMax * 2)) &&
             (this.WidthMin <= nWidth) &&
-            (nWidth <= this.WidthMax)) ? true : false;
+            (nWidth <= this.WidthMax));
   }
   /// <summary>
   /// <para>円コマンドサポート可否を取得する。</para>
@@ -851,7 +851,7 @@ namespace TELRIVIA.MLV5.Common.Printer
             (this.m_nRadiusMin <= nRadius) &&
             (nRadius <= this.m_nRadiusMax) &&
             (this.WidthMin <= nWidth) &&
-            (nWidth <= this.WidthMax)) ? true : false;
+            (nWidth <= this.WidthMax));
   }
   #endregion
  }
@@ -1097,7 +1097,7 @@ namespace TELRIVIA.MLV5.Common.Printer
                      (this.m_nBaseMin <= nHorizontal) &&
                      (nHorizontal <= this.m_nBaseMax) &&
                      (this.WidthMin <= nWidth) &&
-                     (nWidth <= this.WidthMax)) ? true : false;
+                     (nWidth <= this.WidthMax));
         }
         #endregion
     }
