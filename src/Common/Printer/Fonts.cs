@@ -106,7 +106,7 @@ namespace TELRIVIA.MLV5.Common.Printer
 
             // Null strings leave the flag unset, so a later call with real strings still
             // localizes.
-            if (localizeStrings == null == false)
+            if (localizeStrings != null)
             {
                 if (m_arrayHistory != null)
                 {

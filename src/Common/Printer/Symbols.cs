@@ -161,9 +161,8 @@ namespace TELRIVIA.MLV5.Common.Printer
                 return this;
             }
 
-            // This reads as "localizeStrings is not null". With null input the flag stays false,
-            // so a later call can still localize.
-            if (localizeStrings == null == false)
+            // With null input the flag stays false, so a later call can still localize.
+            if (localizeStrings != null)
             {
                 if (m_arrayHistory != null)
                 {
