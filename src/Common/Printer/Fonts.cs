@@ -156,14 +156,14 @@ namespace TELRIVIA.MLV5.Common.Printer
                 }
 
                 string result = string.Empty;
-                int num = 0;
+                int historyNumber = 0;
                 foreach (var item in Historys)
                 {
                     if (result != string.Empty)
                     {
                         result += "|";
                     }
-                    result += string.Format("変更履歴{0}", ++num);
+                    result += string.Format("変更履歴{0}", ++historyNumber);
                 }
 
                 return result;

@@ -218,14 +218,14 @@ namespace TELRIVIA.MLV5.Common.Printer
                 // This builds pipe-joined headings numbered from 1. For three histories it gives
                 // "変更履歴1|変更履歴2|変更履歴3".
                 string result = string.Empty;
-                int num = 0;
+                int historyNumber = 0;
                 foreach (var item in Historys)
                 {
                     if (result != string.Empty)
                     {
                         result += "|";
                     }
-                    result += string.Format("変更履歴{0}", ++num);
+                    result += string.Format("変更履歴{0}", ++historyNumber);
                 }
 
                 return result;
