@@ -1331,8 +1331,8 @@ namespace TELRIVIA.MLV5.Common.Printer
     /// </summary>
     private Font ChangeFont(Font[] arrayFonts, Font oldFont, double oldDpm, double newDpm)
     {
-      double width = double.MaxValue;
       double height = double.MaxValue;
+      double width = double.MaxValue;
 
       List<Font> fonts = new List<Font>();
 
@@ -1353,24 +1353,22 @@ namespace TELRIVIA.MLV5.Common.Printer
 
         var printerFont = font.Item as PrinterFont;
         var oldPrinterFont = oldFont.Item as PrinterFont;
-        // ewidth is built from Height and eheight from Width, so the names are swapped. Only their
-        // sum is used in the first pass, so the swap does not change that pass. For example, a new
-        // height of 24 dots at 8 dpm is 3 mm; against an old height of 24 dots at 12 dpm, which is
-        // 2 mm, the difference is +1 mm.
-        var ewidth = Library.DotToMm(newDpm, printerFont.Height) - Library.DotToMm(oldDpm, oldPrinterFont.Height);
-        var eheight = Library.DotToMm(newDpm, printerFont.Width) - Library.DotToMm(oldDpm, oldPrinterFont.Width);
+        // For example, a new height of 24 dots at 8 dpm is 3 mm; against an old height of 24 dots
+        // at 12 dpm, which is 2 mm, the difference is +1 mm.
+        var eheight = Library.DotToMm(newDpm, printerFont.Height) - Library.DotToMm(oldDpm, oldPrinterFont.Height);
+        var ewidth = Library.DotToMm(newDpm, printerFont.Width) - Library.DotToMm(oldDpm, oldPrinterFont.Width);
 
         // The signed differences are summed before taking the absolute value. A font 1 mm taller
         // and 1 mm narrower therefore scores 0, the same as an exact match. Both running values
         // start at double.MaxValue, so their sum is +Infinity and the first candidate always wins.
-        if (Math.Abs(width + height) > Math.Abs(ewidth + eheight))
+        if (Math.Abs(height + width) > Math.Abs(eheight + ewidth))
         {
-          width = ewidth;
           height = eheight;
+          width = ewidth;
           fonts.Clear();
           fonts.Add(font);
         }
-        else if (width + height == ewidth + eheight)
+        else if (height + width == eheight + ewidth)
         {
           fonts.Add(font);
         }
@@ -1382,25 +1380,25 @@ namespace TELRIVIA.MLV5.Common.Printer
       if (fonts.Count == 1)
         return fonts.First();
 
-      // The tied candidates replace arrayFonts, and height is reset so the second pass starts from
+      // The tied candidates replace arrayFonts, and width is reset so the second pass starts from
       // +Infinity. Only the Width-based difference is compared here.
       arrayFonts = fonts.ToArray();
       fonts.Clear();
-      height = double.MaxValue;
+      width = double.MaxValue;
 
       foreach (Font font in arrayFonts)
       {
         var printerFont = font.Item as PrinterFont;
         var oldPrinterFont = oldFont.Item as PrinterFont;
-        var eheight = Library.DotToMm(newDpm, printerFont.Width) - Library.DotToMm(oldDpm, oldPrinterFont.Width);
+        var ewidth = Library.DotToMm(newDpm, printerFont.Width) - Library.DotToMm(oldDpm, oldPrinterFont.Width);
 
-        if (Math.Abs(height) > Math.Abs(eheight))
+        if (Math.Abs(width) > Math.Abs(ewidth))
         {
-          height = eheight;
+          width = ewidth;
           fonts.Clear();
           fonts.Add(font);
         }
-        else if (height == eheight)
+        else if (width == ewidth)
         {
           fonts.Add(font);
         }
