@@ -46,7 +46,7 @@ namespace TELRIVIA.MLV5.Common.Printer.Data
 			get { return m_oPrinterDrivers; }
 			set
 			{
-				if ((object)value != (object)m_oPrinterDrivers)
+				if (value != m_oPrinterDrivers)
 				{
 					m_oPrinterDrivers = value;
 					// The notified name is PrinterDrivers, not Drivers, so listeners watching
