@@ -121,7 +121,7 @@ namespace TELRIVIA.MLPreviewComponent
                     int height = 0;
                     if (m_nDpiX > 0)
                     {
-                        height = (int)Math.Round((double)m_oWPFControl.DisplayHeight * (m_nDpiX / LibImage.DpiX));
+                        height = (int)Math.Round(m_oWPFControl.DisplayHeight * (m_nDpiX / LibImage.DpiX));
                     }
                     return height;
                 }
@@ -137,7 +137,7 @@ namespace TELRIVIA.MLPreviewComponent
                     int width = 0;
                     if (m_nDpiX > 0)
                     {
-                        width = (int)Math.Round((double)m_oWPFControl.DisplayWidth * ((double)m_nDpiX / (double)LibImage.DpiX));
+                        width = (int)Math.Round(m_oWPFControl.DisplayWidth * ((double)m_nDpiX / (double)LibImage.DpiX));
                     }
                     return width;
                 }
