@@ -1016,7 +1016,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    //計測のための表示（3.4.0722 希望）　計測の為に面付数分表示するのみ
+    //計測のための表示　計測の為に面付数分表示するのみ
     public int OutputHeader()
     {
       // OutputHeader and OutputTail take the same lock as Output, so neither can run while an
@@ -1041,7 +1041,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    //計測のための表示（3.4.0722 希望）　計測の為に面付数分表示するのみ
+    //計測のための表示　計測の為に面付数分表示するのみ
     public int OutputTail()
     {
       lock (m_oLock)
@@ -1089,7 +1089,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    //レイアウトプレビューのクリア 3.4.072_090625_070709 完全に真白の表示領域に戻る機能
+    //レイアウトプレビューのクリア 完全に真白の表示領域に戻る機能
     public void Clear()
     {
       // Held under the instance lock, so a Clear cannot interleave with an Output or Refresh
@@ -1114,7 +1114,7 @@ namespace TELRIVIA.MLPreviewComponent
       }
     }
 
-    // 3.34 0818 振り分けラベルのプレビュー実施の為の自動更新発行
+    // 振り分けラベルのプレビュー実施の為の自動更新発行
 
     public void Refresh()
     {
