@@ -190,7 +190,7 @@ namespace TELRIVIA.MLPreviewComponent.Preview
             {
                 // Derived from the percentage. For example, 150 gives 1.5 and the default of 100
                 // gives 1.0.
-                return (double)ZoomRatio / 100d;
+                return ZoomRatio / 100d;
             }
         }
 
