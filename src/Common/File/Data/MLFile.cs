@@ -682,7 +682,7 @@ namespace TELRIVIA.MLV5.Common.File.Data
         {
             try
             {
-                List<string> clt = new List<string>();
+                List<string> referFileNames = new List<string>();
 
                 #region 印刷データ
 
@@ -690,14 +690,14 @@ namespace TELRIVIA.MLV5.Common.File.Data
                 {
                     #region 表面
                     //印刷条件のグローバルチェックテーブル参照
-                    IEnumerable<string> fsrv1 = this.DesignSettings.FrontSettings.DesignObjects.Where(oItem => oItem.PrintMode.Equals(EnumPrintMode.Condition) && oItem.PrintConditionSettings.ConditionType == EnumConditionType.GlobalCheckTable).Select(oItem => oItem.PrintConditionSettings.GlobalCheckFileName);
-                    foreach (string itm in fsrv1)
+                    IEnumerable<string> frontCheckTableFiles = this.DesignSettings.FrontSettings.DesignObjects.Where(oItem => oItem.PrintMode.Equals(EnumPrintMode.Condition) && oItem.PrintConditionSettings.ConditionType == EnumConditionType.GlobalCheckTable).Select(oItem => oItem.PrintConditionSettings.GlobalCheckFileName);
+                    foreach (string itm in frontCheckTableFiles)
                     {
                         // Linear Contains keeps the list free of duplicates while preserving
                         // first-seen order; null or empty names are not filtered out.
-                        if (!clt.Contains(itm))
+                        if (!referFileNames.Contains(itm))
                         {
-                            clt.Add(itm);
+                            referFileNames.Add(itm);
                         }
                     }
                     #endregion 表面
@@ -706,12 +706,12 @@ namespace TELRIVIA.MLV5.Common.File.Data
                     if (this.DesignSettings.BackSettings != null)
                     {
                         //印刷条件のグローバルチェックテーブル参照
-                        IEnumerable<string> bsrv1 = this.DesignSettings.BackSettings.DesignObjects.Where(oItem => oItem.PrintMode.Equals(EnumPrintMode.Condition) && oItem.PrintConditionSettings.ConditionType == EnumConditionType.GlobalCheckTable).Select(oItem => oItem.PrintConditionSettings.GlobalCheckFileName);
-                        foreach (string itm in bsrv1)
+                        IEnumerable<string> backCheckTableFiles = this.DesignSettings.BackSettings.DesignObjects.Where(oItem => oItem.PrintMode.Equals(EnumPrintMode.Condition) && oItem.PrintConditionSettings.ConditionType == EnumConditionType.GlobalCheckTable).Select(oItem => oItem.PrintConditionSettings.GlobalCheckFileName);
+                        foreach (string itm in backCheckTableFiles)
                         {
-                            if (!clt.Contains(itm))
+                            if (!referFileNames.Contains(itm))
                             {
-                                clt.Add(itm);
+                                referFileNames.Add(itm);
                             }
                         }
                     }
@@ -728,9 +728,9 @@ namespace TELRIVIA.MLV5.Common.File.Data
                     if (this.InputSettings.PrintOperationSettings.HeaderTailSettings.HasHeaderOutput)
                     {
                         string sFileName = this.InputSettings.PrintOperationSettings.HeaderTailSettings.HeaderFileName;
-                        if (!clt.Contains(sFileName))
+                        if (!referFileNames.Contains(sFileName))
                         {
-                            clt.Add(sFileName);
+                            referFileNames.Add(sFileName);
                         }
                     }
                     #endregion ヘッダー出力
@@ -739,23 +739,23 @@ namespace TELRIVIA.MLV5.Common.File.Data
                     if (this.InputSettings.PrintOperationSettings.HeaderTailSettings.HasTailOutput)
                     {
                         string sFileName = this.InputSettings.PrintOperationSettings.HeaderTailSettings.TailFileName;
-                        if (!clt.Contains(sFileName))
+                        if (!referFileNames.Contains(sFileName))
                         {
-                            clt.Add(sFileName);
+                            referFileNames.Add(sFileName);
                         }
                     }
                     #endregion テール出力
 
-                    List<TELRIVIA.MLV5.Common.Input.Data.Input> nit = this.InputSettings.InputObjects.GetInputItems(EnumGetInputItemsMask.All);
-                    if (nit != null)
+                    List<TELRIVIA.MLV5.Common.Input.Data.Input> inputItems = this.InputSettings.InputObjects.GetInputItems(EnumGetInputItemsMask.All);
+                    if (inputItems != null)
                     {
                         #region データ表示
-                        IEnumerable<string> iptv1 = nit.Where(oItem => oItem.TableDisplaySettings.IsTableDisplay && oItem.TableDisplaySettings.TableReference == EnumTableReference.Global).Select(oItem => oItem.TableDisplaySettings.GlobalTableFile);
-                        foreach (string itm in iptv1)
+                        IEnumerable<string> inputTableFiles = inputItems.Where(oItem => oItem.TableDisplaySettings.IsTableDisplay && oItem.TableDisplaySettings.TableReference == EnumTableReference.Global).Select(oItem => oItem.TableDisplaySettings.GlobalTableFile);
+                        foreach (string itm in inputTableFiles)
                         {
-                            if (!clt.Contains(itm))
+                            if (!referFileNames.Contains(itm))
                             {
-                                clt.Add(itm);
+                                referFileNames.Add(itm);
                             }
                         }
                         #endregion
@@ -764,13 +764,13 @@ namespace TELRIVIA.MLV5.Common.File.Data
                         // Cast assumes every CheckTable-type input check carries
                         // CheckTableSettings; any other type throws and makes the method return
                         // null.
-                        IEnumerable<CheckTableSettings> ncs1 = nit.Where(oItem => oItem.InputCheckSettings.IsInputCheck && oItem.InputCheckSettings.OtherCheckType == EnumOtherCheckType.CheckTable).Select(oItem => oItem.InputCheckSettings.OtherCheckTypeSettings).Cast<CheckTableSettings>();
-                        IEnumerable<string> iptv2 = ncs1.Where(oItem => oItem.CheckTableReference == EnumCheckTableReference.Global).Select(oItem => oItem.GlobalCheckTableFile);
-                        foreach (string itm in iptv2)
+                        IEnumerable<CheckTableSettings> checkTableSettings = inputItems.Where(oItem => oItem.InputCheckSettings.IsInputCheck && oItem.InputCheckSettings.OtherCheckType == EnumOtherCheckType.CheckTable).Select(oItem => oItem.InputCheckSettings.OtherCheckTypeSettings).Cast<CheckTableSettings>();
+                        IEnumerable<string> inputCheckTableFiles = checkTableSettings.Where(oItem => oItem.CheckTableReference == EnumCheckTableReference.Global).Select(oItem => oItem.GlobalCheckTableFile);
+                        foreach (string itm in inputCheckTableFiles)
                         {
-                            if (!clt.Contains(itm))
+                            if (!referFileNames.Contains(itm))
                             {
-                                clt.Add(itm);
+                                referFileNames.Add(itm);
                             }
                         }
                         #endregion
@@ -787,9 +787,9 @@ namespace TELRIVIA.MLV5.Common.File.Data
                     IEnumerable<string> variableTableFiles = Variables.Where(oItem => oItem.EditParameter.TableConvertSettings.IsEnabled && oItem.EditParameter.TableConvertSettings.TableReference == EnumTableReference.Global).Select(oItem => oItem.EditParameter.TableConvertSettings.GlobalTableFile);
                     foreach (string itm in variableTableFiles)
                     {
-                        if (!clt.Contains(itm))
+                        if (!referFileNames.Contains(itm))
                         {
-                            clt.Add(itm);
+                            referFileNames.Add(itm);
                         }
                     }
                     #endregion
@@ -797,7 +797,7 @@ namespace TELRIVIA.MLV5.Common.File.Data
 
                 #endregion
 
-                return clt;
+                return referFileNames;
             }
             catch
             { }
@@ -869,8 +869,8 @@ namespace TELRIVIA.MLV5.Common.File.Data
                 }
                 if (this.Variables != null)
                 {
-                    IEnumerable<TableConvertSettings> ets = this.Variables.Where(oItem => oItem.EditParameter.TableConvertSettings.IsEnabled && oItem.EditParameter.TableConvertSettings.TableReference == EnumTableReference.Global).Select(oItem => oItem.EditParameter.TableConvertSettings);
-                    foreach (TableConvertSettings itm in ets)
+                    IEnumerable<TableConvertSettings> tableConvertSettings = this.Variables.Where(oItem => oItem.EditParameter.TableConvertSettings.IsEnabled && oItem.EditParameter.TableConvertSettings.TableReference == EnumTableReference.Global).Select(oItem => oItem.EditParameter.TableConvertSettings);
+                    foreach (TableConvertSettings itm in tableConvertSettings)
                     {
                         itm.GlobalTableFile = ExchangePath(itm.GlobalTableFile, sAfterFolder, this.FileInfoSettings.PathType);
                     }
@@ -1197,15 +1197,15 @@ namespace TELRIVIA.MLV5.Common.File.Data
             {
                 return false;
             }
-            IEnumerable<TELRIVIA.MLV5.Common.Design.Data.Graphic> grps = DesignObjects.Where(oItem => oItem.ObjectType == EnumObjectType.Graphic && oItem is TELRIVIA.MLV5.Common.Design.Data.Graphic).Select(oItem => oItem as TELRIVIA.MLV5.Common.Design.Data.Graphic);
+            IEnumerable<TELRIVIA.MLV5.Common.Design.Data.Graphic> designGraphics = DesignObjects.Where(oItem => oItem.ObjectType == EnumObjectType.Graphic && oItem is TELRIVIA.MLV5.Common.Design.Data.Graphic).Select(oItem => oItem as TELRIVIA.MLV5.Common.Design.Data.Graphic);
             // No graphic objects means nothing to update, so false is returned.
-            if (grps == null || grps.Count() < 1)
+            if (designGraphics == null || designGraphics.Count() < 1)
             {
                 return false;
             }
 
             bool bRt = false;
-            foreach (TELRIVIA.MLV5.Common.Design.Data.Graphic itm in grps)
+            foreach (TELRIVIA.MLV5.Common.Design.Data.Graphic itm in designGraphics)
             {
                 // Directly entered graphics and preset calls take their size from the pasted pixel
                 // size; other calls take it from the named local or global graphic.
@@ -1304,8 +1304,8 @@ namespace TELRIVIA.MLV5.Common.File.Data
             //親フォントプロパティの参照が無使用のオブジェクトに親フォント自体が参照できないため、親フォントにWindows以外のフォントを設定した場合そのまま戻してしまうので
             //ベースフォントに設定されているフォントをそのまま親フォントに戻す
             //---------------------------------------------------
-            IEnumerable<DesignObject> nodUnUsed = designObjectSettings.DesignObjects.Where(oItem => oItem.IsWindowsFontErrorOnNotUse);
-            foreach (DesignObject oItem in nodUnUsed)
+            IEnumerable<DesignObject> itemsWithFontErrorsOnNotUse = designObjectSettings.DesignObjects.Where(oItem => oItem.IsWindowsFontErrorOnNotUse);
+            foreach (DesignObject oItem in itemsWithFontErrorsOnNotUse)
             {
                 oItem.WindowsFontRecovery();
             }
@@ -1343,8 +1343,8 @@ namespace TELRIVIA.MLV5.Common.File.Data
             {
                 return bRt;
             }
-            IEnumerable<InputObject> ctd = inputSettings.InputObjects.Where(oItem => oItem.IsWindowsFontErrorOnNotUse);
-            foreach (InputObject oItem in ctd)
+            IEnumerable<InputObject> inputItemsWithFontErrorsOnNotUse = inputSettings.InputObjects.Where(oItem => oItem.IsWindowsFontErrorOnNotUse);
+            foreach (InputObject oItem in inputItemsWithFontErrorsOnNotUse)
             {
                 oItem.WindowsFontRecovery();
             }
