@@ -23,11 +23,11 @@ namespace TELRIVIA.MLV5.Common.App.Data
 		{
 			ArrayOfFunctionInfo oClone = new ArrayOfFunctionInfo();
 
-			foreach (FunctionInfo tianObject in this)
+			foreach (FunctionInfo oInfo in this)
 			{
 				// Each function entry is cloned, so the copy does not share any FunctionInfo with
 				// the original.
-				oClone.Add(tianObject.Clone() as FunctionInfo);
+				oClone.Add(oInfo.Clone() as FunctionInfo);
 			}
 
 			return oClone;
