@@ -43,9 +43,7 @@ namespace TELRIVIA.MLV5.Common.App.Data
 		{
 			// Matching is exact and case-sensitive. With duplicate names the first one wins, and
 			// an entry with a null Name throws.
-			FunctionInfo o = this.Where(oItem => oItem.Name.Equals(sFunction)).FirstOrDefault();
-
-			return o;
+			return this.Where(oItem => oItem.Name.Equals(sFunction)).FirstOrDefault();
 		}
 
 		/// <summary>
