@@ -15,8 +15,8 @@ namespace TELRIVIA.MLV5.Common.App.Data
 		public override object Clone()
 		{
 			var oCultureInfo = new ArrayOfMLCultureInfo();
-			foreach (var oUser in this)
-				oCultureInfo.Add(oUser.Clone() as MLCultureInfo);
+			foreach (var oItem in this)
+				oCultureInfo.Add(oItem.Clone() as MLCultureInfo);
 			return oCultureInfo;
 		}
 		#endregion
