@@ -238,24 +238,24 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       Geometry viewClip;
       Geometry redOverlayClip;
       Geometry redErrorOverlayClip;
-      Geometry overlayClip1;
-      Geometry overlayClip2;
-      this.GetOverlayClip(out viewClip, out overlayClip1, out redOverlayClip, out redErrorOverlayClip,
-        out overlayClip2);
+      Geometry reverseOverlayClip;
+      Geometry marginOverlayClip;
+      this.GetOverlayClip(out viewClip, out reverseOverlayClip, out redOverlayClip, out redErrorOverlayClip,
+        out marginOverlayClip);
       this.baseSymbolImage.Clip = viewClip;
       if (redOverlayClip != null)
         this.ShowRedOverlay(redOverlayClip);
       if (redErrorOverlayClip != null)
         this.ShowRedErrorOverlay(redErrorOverlayClip);
-      bool flag = this.m_oViewModel.Settings.DeviceType == EnumDeviceType.ColorPrinter;
+      bool isColorPrinter = this.m_oViewModel.Settings.DeviceType == EnumDeviceType.ColorPrinter;
       if (this.ObjectViewModel.IsEditMode)
       {
-        if (flag)
+        if (isColorPrinter)
           this.CheckValidOverlayColorPrinter();
       }
       // Outside edit mode, colour printers clip the whole shape to the overlay region.
-      if (!this.ObjectViewModel.IsEditMode && flag)
-        this.Clip = overlayClip2;
+      if (!this.ObjectViewModel.IsEditMode && isColorPrinter)
+        this.Clip = marginOverlayClip;
       if (bBack)
         this.ShowBackObjectsOverlay();
       if (!bFrontReverse)
@@ -273,23 +273,22 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     /// </summary>
     public override void CheckValidOverlayColorPrinter()
     {
-      bool flag1 = false;
-      bool flag2 = false;
+      bool bErrorStatusChanged = false;
       string error;
-      bool flag3 = this.IsValidOverlayColorPrinter(out error);
+      bool bValidOverlay = this.IsValidOverlayColorPrinter(out error);
       // A stale colour-overlay error is removed once the overlay becomes valid. A new error is
       // added when it is invalid. UniqueList keeps duplicates out.
       if (this.m_oErrorList.Count > 0 && this.m_oErrorList.Contains(AreaShapeBase.ERROR_COLOR_OVERLAY) &&
-          flag3)
+          bValidOverlay)
       {
         this.m_oErrorList.Remove(AreaShapeBase.ERROR_COLOR_OVERLAY);
-        flag1 = true;
+        bErrorStatusChanged = true;
       }
 
-      if (!flag3)
+      if (!bValidOverlay)
       {
         this.m_oErrorList.AddItem(error);
-        flag1 = true;
+        bErrorStatusChanged = true;
       }
     }
     #endregion
@@ -356,39 +355,39 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // The minimum cell or module size is a quarter of the dots per mm, rounded half away
           // from zero. For example, 8 dpm gives 2 and 12 dpm gives 3. Existing larger values are
           // kept.
-          int num1 = (int) Math.Round(dpm * 0.25, 0, MidpointRounding.AwayFromZero);
+          int minCellSize = (int) Math.Round(dpm * 0.25, 0, MidpointRounding.AwayFromZero);
           object twoDimensionCodeSettings = this.ViewModel.MyData.TwoDimensionCodeSettings;
           if (twoDimensionCodeSettings is BaseQRModelSettings)
           {
             BaseQRModelSettings qrModelSettings = (BaseQRModelSettings) twoDimensionCodeSettings;
-            qrModelSettings.CellSize = Math.Max(qrModelSettings.CellSize, num1);
+            qrModelSettings.CellSize = Math.Max(qrModelSettings.CellSize, minCellSize);
           }
           else if (twoDimensionCodeSettings is MicroQRSettings)
           {
             MicroQRSettings microQrSettings = (MicroQRSettings) twoDimensionCodeSettings;
-            microQrSettings.CellSize = Math.Max(microQrSettings.CellSize, num1);
+            microQrSettings.CellSize = Math.Max(microQrSettings.CellSize, minCellSize);
           }
           else if (twoDimensionCodeSettings is SecurityQRSettings)
           {
             SecurityQRSettings securityQrSettings = (SecurityQRSettings) twoDimensionCodeSettings;
-            securityQrSettings.CellSize = Math.Max(securityQrSettings.CellSize, num1);
+            securityQrSettings.CellSize = Math.Max(securityQrSettings.CellSize, minCellSize);
           }
           else if (twoDimensionCodeSettings is PDF417Settings)
           {
             PDF417Settings pdF417Settings = (PDF417Settings) twoDimensionCodeSettings;
-            pdF417Settings.MinModulePitch = Math.Max(pdF417Settings.MinModulePitch, num1);
-            pdF417Settings.MinModuleWidth = Math.Max(pdF417Settings.MinModuleWidth, num1);
+            pdF417Settings.MinModulePitch = Math.Max(pdF417Settings.MinModulePitch, minCellSize);
+            pdF417Settings.MinModuleWidth = Math.Max(pdF417Settings.MinModuleWidth, minCellSize);
           }
           else if (twoDimensionCodeSettings is MicroPDFSettings)
           {
             MicroPDFSettings microPdfSettings = (MicroPDFSettings) twoDimensionCodeSettings;
-            microPdfSettings.MinModulePitch = Math.Max(microPdfSettings.MinModulePitch, num1);
-            microPdfSettings.MinModuleWidth = Math.Max(microPdfSettings.MinModuleWidth, num1);
+            microPdfSettings.MinModulePitch = Math.Max(microPdfSettings.MinModulePitch, minCellSize);
+            microPdfSettings.MinModuleWidth = Math.Max(microPdfSettings.MinModuleWidth, minCellSize);
           }
           else if (twoDimensionCodeSettings is BaseDataMatrixSettings matrixSettings)
           {
-            matrixSettings.CellSizeH = Math.Max(matrixSettings.CellSizeH, num1);
-            matrixSettings.CellSizeV = Math.Max(matrixSettings.CellSizeV, num1);
+            matrixSettings.CellSizeH = Math.Max(matrixSettings.CellSizeH, minCellSize);
+            matrixSettings.CellSizeV = Math.Max(matrixSettings.CellSizeV, minCellSize);
           }
         }
         finally
@@ -508,7 +507,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         encoding = Encoding.ASCII;
       }
 
-      string empty = string.Empty;
+      string defaultText = string.Empty;
       int length;
       switch (this.ViewModel.MyData.TwoDimensionCodeType)
       {
@@ -516,18 +515,18 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // A count of 0 still yields one character, so the result is never an empty symbol.
           length = Math.Max(dataByteCount, 1);
           length = Math.Min(length, 2681);
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.MicroPdf:
           length = Math.Max(dataByteCount, 1);
           length = Math.Min(length, 366);
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.DataMatrix:
         case EnumSymbolTypes.Gs1_DataMatrix:
           length = Math.Max(dataByteCount, 1);
           length = Math.Min(length, 3116);
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.QrCode_Model1:
           length = Math.Max(dataByteCount, 1);
@@ -611,7 +610,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               break;
           }
 
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.QrCode_Model2:
         case EnumSymbolTypes.SecurityQr:
@@ -711,7 +710,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               break;
           }
 
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         // The GS1 QR caps are slightly below the Model 2 caps for several mode and level pairs.
         case EnumSymbolTypes.Gs1_QrCode:
@@ -793,7 +792,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               break;
           }
 
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.MicroQr:
           length = Math.Max(dataByteCount, 1);
@@ -857,7 +856,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               break;
           }
 
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
         case EnumSymbolTypes.MaxiCode:
           length = Math.Max(dataByteCount, 1);
@@ -879,13 +878,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             }
           }
 
-          empty = new string('0', length);
+          defaultText = new string('0', length);
           break;
       }
 
       // For a digit-only string the byte count depends on the encoding only for multi-byte
       // encodings such as UTF-16. With the encodings chosen above, one '0' gives one byte.
-      return encoding.GetBytes(empty);
+      return encoding.GetBytes(defaultText);
     }
 
     private void OptimizeSymbolSize()
@@ -1048,11 +1047,11 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             if (syabolSize.Width != size.Width || syabolSize.Height != size.Height)
             {
               this.m_oDrawingSymbol = (object) this.CreateSymbolWithErrorCheck();
-              bool flag = this.ViewModel.IsDataError;
+              bool isDataErrorAfterResize = this.ViewModel.IsDataError;
               // The symbol is redrawn a second time only if the error state flipped after the
               // resize. This avoids a double render in the common case.
-              if (isDataError != flag)
-                this.Show(this.m_oDrawingSymbol, flag);
+              if (isDataError != isDataErrorAfterResize)
+                this.Show(this.m_oDrawingSymbol, isDataErrorAfterResize);
             }
           }
         }
@@ -1072,7 +1071,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     {
       if (this.ViewModel.MyData.IsBeginingInit)
         return;
-      Bitmap bitmap1;
+      Bitmap blackWhiteBitmap;
       bool bReverse;
       SymbolColor foreColor;
       SymbolColor backColor;
@@ -1126,7 +1125,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         // is made, and the image is cleared.
         Size drawingSize = qrSymbol.GetDrawingSize(cellSize, version);
         if (drawingSize.IsEmpty) {
-          bitmap1 = null;
+          blackWhiteBitmap = null;
         }
         else {
           // The area follows the drawn size of the symbol, and the user's size does not. It is
@@ -1135,10 +1134,10 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             this.ViewModel.MyData.AreaShapeWidth = drawingSize.Width;
           if (drawingSize.Height > 0 && this.ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             this.ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
-          bitmap1 = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)bitmap1)) {
+          blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
+          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
             using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
-              graphics.FillRectangle(brush, 0, 0, bitmap1.Width, bitmap1.Height);
+              graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             qrSymbol.Draw(cellSize, graphics, ShapeColor.Black, version);
           }
         }
@@ -1164,17 +1163,17 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         }
         Size drawingSize = pdf417Symbol.GetDrawingSize(minModuleWidth, minModulePitch);
         if (drawingSize.IsEmpty) {
-          bitmap1 = null;
+          blackWhiteBitmap = null;
         }
         else {
           if (drawingSize.Width > 0 && ViewModel.MyData.AreaShapeWidth != drawingSize.Width)
             ViewModel.MyData.AreaShapeWidth = drawingSize.Width;
           if (drawingSize.Height > 0 && ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
-          bitmap1 = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)bitmap1)) {
+          blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
+          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
             using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
-              graphics.FillRectangle(brush, 0, 0, bitmap1.Width, bitmap1.Height);
+              graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             pdf417Symbol.Draw(minModuleWidth, minModulePitch, graphics, ShapeColor.Black);
           }
         }
@@ -1194,17 +1193,17 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         }
         Size drawingSize = dataMatrixSymbol.GetDrawingSize(horizontal, vertical);
         if (drawingSize.IsEmpty) {
-          bitmap1 = null;
+          blackWhiteBitmap = null;
         }
         else {
           if (drawingSize.Width > 0 && ViewModel.MyData.AreaShapeWidth != drawingSize.Width)
             ViewModel.MyData.AreaShapeWidth = drawingSize.Width;
           if (drawingSize.Height > 0 && ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
-          bitmap1 = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)bitmap1)) {
+          blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
+          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
             using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
-              graphics.FillRectangle(brush, 0, 0, bitmap1.Width, bitmap1.Height);
+              graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             dataMatrixSymbol.Draw(horizontal, vertical, graphics, ShapeColor.Black);
           }
         }
@@ -1215,7 +1214,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         Size drawingSize = maxiSymbol.GetDrawingSize();
         if (drawingSize.IsEmpty)
         {
-          bitmap1 = (Bitmap) null;
+          blackWhiteBitmap = (Bitmap) null;
         }
         else
         {
@@ -1229,24 +1228,24 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             this.ViewModel.MyData.AreaShapeHeight = this.GetMaxiCodeHeight;
           // The MaxiCode bitmap keeps the base size while the area gets the scaled size.
           // Stretching to the area happens at display time.
-          bitmap1 = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image) bitmap1))
+          blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
+          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image) blackWhiteBitmap))
           {
             using (System.Drawing.Brush brush = (System.Drawing.Brush) new SolidBrush(ShapeColor.White))
-              graphics.FillRectangle(brush, 0, 0, bitmap1.Width, bitmap1.Height);
+              graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             maxiSymbol.Draw(graphics, ShapeColor.Black);
           }
         }
       }
       else
-        bitmap1 = (Bitmap) null;
+        blackWhiteBitmap = (Bitmap) null;
       // The previous bitmap is disposed before it is replaced, because GetPrintUIElement reads
       // SymbolBitmap after OnRefresh. Only the latest render may stay alive.
       if (this.SymbolBitmap != null)
         this.SymbolBitmap.Dispose();
       this.SymbolBitmap = (Bitmap) null;
       BitmapSource bitmapSource;
-      if (bitmap1 == null)
+      if (blackWhiteBitmap == null)
       {
         bitmapSource = (BitmapSource) null;
       }
@@ -1255,7 +1254,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         // The symbol is always drawn in pure black on pure white first. This second bitmap then
         // remaps those two colours to the fore and back colours in one pass, so every symbol type
         // shares the same colouring step.
-        this.SymbolBitmap = new Bitmap(bitmap1.Width, bitmap1.Height, PixelFormat.Format32bppArgb);
+        this.SymbolBitmap = new Bitmap(blackWhiteBitmap.Width, blackWhiteBitmap.Height, PixelFormat.Format32bppArgb);
         using (Graphics graphics = Graphics.FromImage((System.Drawing.Image) this.SymbolBitmap))
         {
           ImageAttributes imageAttributes = new ImageAttributes();
@@ -1274,10 +1273,10 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // into the first bitmap would pass through unchanged, so the Draw calls above must use
           // only ShapeColor.White and ShapeColor.Black.
           imageAttributes.SetRemapTable(map, ColorAdjustType.Bitmap);
-          Rectangle destRect = new Rectangle(0, 0, bitmap1.Width, bitmap1.Height);
-          graphics.DrawImage((System.Drawing.Image) bitmap1, destRect, 0, 0, bitmap1.Width, bitmap1.Height, GraphicsUnit.Pixel, imageAttributes);
+          Rectangle destRect = new Rectangle(0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
+          graphics.DrawImage((System.Drawing.Image) blackWhiteBitmap, destRect, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height, GraphicsUnit.Pixel, imageAttributes);
         }
-        bitmap1.Dispose();
+        blackWhiteBitmap.Dispose();
 
         // The handle starts as zero so that the finally block always has a value to pass to
         // DeleteObject. GetHbitmap returns a GDI handle that the garbage collector does not free,
@@ -1342,7 +1341,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       // The error list is rebuilt on every validation. Any colour overlay error added earlier is
       // dropped here and is added again only if CheckValidOverlayColorPrinter runs later.
       this.m_oErrorList.Clear();
-      bool flag = false;
+      bool isFixedVersion = false;
       int version = 0;
       try
       {
@@ -1388,7 +1387,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
           // A fixed QR version is requested only when version is greater than 0. Zero means
           // automatic, and in that case no version check is done.
-          flag = version > 0;
+          isFixedVersion = version > 0;
           symbolSize = ((QRSymbol) symbol).GetDrawingSize(cellSize, version);
         }
         else if (symbol is Pdf417Symbol)
@@ -1448,20 +1447,20 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         {
           if (this.ViewModel.MyData.DataType == EnumDataType.Variable)
           {
-            string DATANAME;
-            if (!this.ViewModel.CheckVariable(out DATANAME))
+            string dataName;
+            if (!this.ViewModel.CheckVariable(out dataName))
             {
-              throw new InvalidOperationException(DATANAME);
+              throw new InvalidOperationException(dataName);
             }
             else
             {
               // When the version is fixed, the library may still choose a different version to
               // hold the data. That mismatch is reported as a data error rather than drawn
               // silently.
-              if (flag && version != ((QRSymbol) symbol).Version)
+              if (isFixedVersion && version != ((QRSymbol) symbol).Version)
                 throw new InvalidOperationException("Invalid Version Data");
-              DATANAME = "Variable Data";
-              LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME, this.ViewModel.MyData, encoding);
+              dataName = "Variable Data";
+              LibUI.ValidateSymbolData(this.GetSymbolData(), dataName, this.ViewModel.MyData, encoding);
               if (symbolSize.IsEmpty)
                 throw new InvalidOperationException("Invalid Variable Data");
             }
@@ -1471,9 +1470,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           else
             return symbol;
         }
-        string DATANAME1 = "Paste Data";
-        LibUI.ValidateSymbolData(this.GetSymbolData(), DATANAME1, this.ViewModel.MyData, encoding);
-        if (flag && version != ((QRSymbol) symbol).Version)
+        string pasteDataName = "Paste Data";
+        LibUI.ValidateSymbolData(this.GetSymbolData(), pasteDataName, this.ViewModel.MyData, encoding);
+        if (isFixedVersion && version != ((QRSymbol) symbol).Version)
           throw new InvalidOperationException("Invalid Version Data");
         if (symbolSize.IsEmpty)
           throw new InvalidOperationException("Invalid Paste Data");
@@ -1535,8 +1534,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         encoding = Encoding.Default;
       }
 
-      object symbol1 = (object) null;
-      if (symbol1 == null)
+      object symbol = (object) null;
+      if (symbol == null)
       {
         try
         {
@@ -1551,14 +1550,14 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
           // The QR symbol is always built from the current settings, even when bDefaultSymbolData
           // is true. Only the PDF417, DataMatrix and MaxiCode branches switch to default settings.
-          symbol1 = (object) new QRSymbol(symbolType, correctionLevel, mode, data, (byte[]) null, (byte[]) null);
+          symbol = (object) new QRSymbol(symbolType, correctionLevel, mode, data, (byte[]) null, (byte[]) null);
         }
         catch (InvalidOperationException)
         {
         }
       }
 
-      if (symbol1 == null)
+      if (symbol == null)
       {
         try
         {
@@ -1585,7 +1584,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           int pdf417SymbolLineCount = this.GetPdf417SymbolLineCount(settings);
           bool pdf417Reduced = this.GetPdf417Reduced(settings);
           bool pdf417BinaryMode = this.GetPdf417BinaryMode(settings);
-          symbol1 = (object) new Pdf417Symbol(pdf417SymbolType, pdf417SecurityLevel, pdf417DataCodeWord,
+          symbol = (object) new Pdf417Symbol(pdf417SymbolType, pdf417SecurityLevel, pdf417DataCodeWord,
             pdf417SymbolLineCount, pdf417Reduced, pdf417BinaryMode, data);
         }
         catch (InvalidOperationException)
@@ -1593,7 +1592,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         }
       }
 
-      if (symbol1 == null)
+      if (symbol == null)
       {
         try
         {
@@ -1605,7 +1604,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             matrixSettings = this.ViewModel.MyData.TwoDimensionCodeSettings as BaseDataMatrixSettings;
           if (matrixSettings == null)
             throw new InvalidOperationException();
-          symbol1 = (object) new DataMatrixSymbol(dataMatrixSymbolType, matrixSettings.CellParLine,
+          symbol = (object) new DataMatrixSymbol(dataMatrixSymbolType, matrixSettings.CellParLine,
             matrixSettings.LineCount, data, matrixSettings.AutoNullCount);
         }
         catch (InvalidOperationException)
@@ -1613,7 +1612,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         }
       }
 
-      if (symbol1 == null)
+      if (symbol == null)
       {
         try
         {
@@ -1624,8 +1623,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             throw new InvalidOperationException();
           // The postcode is encoded with the same encoding as the data. Other exception types
           // raised by the constructors are not caught here and reach the callers' catch blocks.
-          byte[] bytes = encoding.GetBytes(maxiCodeSettings.PostCode);
-          symbol1 = (object) new MaxiSymbol(maxiMode, bytes, maxiCodeSettings.ServiceClass,
+          byte[] postCode = encoding.GetBytes(maxiCodeSettings.PostCode);
+          symbol = (object) new MaxiSymbol(maxiMode, postCode, maxiCodeSettings.ServiceClass,
             maxiCodeSettings.CountryCode, data);
         }
         catch (InvalidOperationException)
@@ -1634,7 +1633,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       }
 
       // A null result means that no family matched or that every constructor rejected the data.
-      return symbol1;
+      return symbol;
     }
 
     private QRSymbol.SymbolTypes GetQRSymbolType()
@@ -1663,14 +1662,14 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       // it has no H level.
       if (twoDimensionCodeSettings is BaseQRModelSettings || twoDimensionCodeSettings is SecurityQRSettings)
       {
-        EnumErrorCorrectionLevel cells;
+        EnumErrorCorrectionLevel errorCorrectionLevel;
         if (twoDimensionCodeSettings is BaseQRModelSettings)
-          cells = ((BaseQRModelSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
+          errorCorrectionLevel = ((BaseQRModelSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
         else if (twoDimensionCodeSettings is SecurityQRSettings)
-          cells = ((SecurityQRSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
+          errorCorrectionLevel = ((SecurityQRSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
         else
           throw new InvalidOperationException();
-        switch (cells)
+        switch (errorCorrectionLevel)
         {
           case EnumErrorCorrectionLevel.L_7:
             return QRSymbol.ErrorCorrectionLevelTypes.L7;
@@ -1686,8 +1685,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       }
       else if (twoDimensionCodeSettings is MicroQRSettings)
       {
-        EnumMicroQRErrorCorrectionLevel cells = ((MicroQRSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
-        switch (cells)
+        EnumMicroQRErrorCorrectionLevel errorCorrectionLevel = ((MicroQRSettings) twoDimensionCodeSettings).ErrorCorrectionLevel;
+        switch (errorCorrectionLevel)
         {
           case EnumMicroQRErrorCorrectionLevel.L_7:
             return QRSymbol.ErrorCorrectionLevelTypes.L7;
