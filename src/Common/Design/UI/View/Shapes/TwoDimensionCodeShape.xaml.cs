@@ -50,7 +50,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     public TwoDimensionCodeShape(
       TwoDimensionCodeViewModelBase oTwoDimensionCodeViewModel,
       DesignViewModelBase oViewModel)
-      : base(EnumShapeType.TwoDimensionCode, (ShapesViewModelBase) oTwoDimensionCodeViewModel,
+      : base(EnumShapeType.TwoDimensionCode, oTwoDimensionCodeViewModel,
         oViewModel, AreaShapeBase.EnumEffectType.None)
     {
       if (!Library.CanCreateSymbolObject())
@@ -59,7 +59,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       // built from several threads for printing do not overlap while loading XAML.
       lock (TwoDimensionCodeShape.m_oLockObject)
         this.InitializeComponent();
-      this.m_oDrawingSymbol = (object) null;
+      this.m_oDrawingSymbol = null;
       this.m_bReverse = false;
       // Changes inside the settings object trigger a redraw. The subscription is added again
       // whenever the settings object is replaced.
@@ -211,11 +211,11 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           Height = grid.Height,
           Width = grid.Width,
           Stretch = Stretch.Fill,
-          Source = (ImageSource) bitmapSourceFromGda
+          Source = bitmapSourceFromGda
         };
-        grid.Children.Add((UIElement) image);
+        grid.Children.Add(image);
         grid.EndInit();
-        oUI = (UIElement) grid;
+        oUI = grid;
       }
     }
 
@@ -232,7 +232,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     {
       // Old clips and overlays are cleared first so that clip geometry from the previous state
       // cannot linger.
-      this.baseSymbolImage.Clip = (Geometry) null;
+      this.baseSymbolImage.Clip = null;
       this.HideRedOverlay();
       this.HideRedErrorOverlay();
       Geometry viewClip;
@@ -265,7 +265,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
     public override System.Windows.Media.Brush GetAreaShapeBrush()
     {
-      return !this.IsEnableObject ? (System.Windows.Media.Brush) null : (System.Windows.Media.Brush) new ImageBrush(this.baseSymbolImage.Source);
+      return !this.IsEnableObject ? null : new ImageBrush(this.baseSymbolImage.Source);
     }
 
     /// <summary>
@@ -426,7 +426,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     {
       if (this.SymbolBitmap != null)
         this.SymbolBitmap.Dispose();
-      this.SymbolBitmap = (Bitmap) null;
+      this.SymbolBitmap = null;
       base.Dispose();
     }
 
@@ -901,7 +901,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         {
           try
           {
-            this.m_oDrawingSymbol = (object) this.CreateSymbolWithErrorCheck();
+            this.m_oDrawingSymbol = this.CreateSymbolWithErrorCheck();
           }
           catch
           {
@@ -991,7 +991,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         {
           // The field is cleared so that the following Show call is not blocked by the re-entry
           // guard.
-          this.m_oDrawingSymbol = (object) null;
+          this.m_oDrawingSymbol = null;
         }
       }
       catch
@@ -1022,7 +1022,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           IntSize size;
           try
           {
-            this.m_oDrawingSymbol = (object) this.CreateSymbolWithErrorCheck();
+            this.m_oDrawingSymbol = this.CreateSymbolWithErrorCheck();
             DATAERROR = false;
           }
           catch
@@ -1046,7 +1046,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             size = this.ViewModel.MyData.AreaShapeSize;
             if (syabolSize.Width != size.Width || syabolSize.Height != size.Height)
             {
-              this.m_oDrawingSymbol = (object) this.CreateSymbolWithErrorCheck();
+              this.m_oDrawingSymbol = this.CreateSymbolWithErrorCheck();
               bool isDataErrorAfterResize = this.ViewModel.IsDataError;
               // The symbol is redrawn a second time only if the error state flipped after the
               // resize. This avoids a double render in the common case.
@@ -1059,7 +1059,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         {
           // Clearing the field in finally releases the re-entry guard even when validation or
           // drawing throws. Without this, the shape would stop refreshing permanently.
-          this.m_oDrawingSymbol = (object) null;
+          this.m_oDrawingSymbol = null;
         }
       }
       catch
@@ -1089,8 +1089,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         backColor = System.Windows.Media.Colors.White;
       }
 
-      ShapeColor shapeForeColor = ShapeColor.FromArgb((int) foreColor.A, (int) foreColor.R, (int) foreColor.G, (int) foreColor.B);
-      ShapeColor shapeBackColor = ShapeColor.FromArgb((int) backColor.A, (int) backColor.R, (int) backColor.G, (int) backColor.B);
+      ShapeColor shapeForeColor = ShapeColor.FromArgb(foreColor.A, foreColor.R, foreColor.G, foreColor.B);
+      ShapeColor shapeBackColor = ShapeColor.FromArgb(backColor.A, backColor.R, backColor.G, backColor.B);
       int cellSize;
       int version;
 
@@ -1135,8 +1135,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           if (drawingSize.Height > 0 && this.ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             this.ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
           blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
-            using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
+          using (Graphics graphics = Graphics.FromImage(blackWhiteBitmap)) {
+            using (System.Drawing.Brush brush = new SolidBrush(ShapeColor.White))
               graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             qrSymbol.Draw(cellSize, graphics, ShapeColor.Black, version);
           }
@@ -1171,8 +1171,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           if (drawingSize.Height > 0 && ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
           blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
-            using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
+          using (Graphics graphics = Graphics.FromImage(blackWhiteBitmap)) {
+            using (System.Drawing.Brush brush = new SolidBrush(ShapeColor.White))
               graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             pdf417Symbol.Draw(minModuleWidth, minModulePitch, graphics, ShapeColor.Black);
           }
@@ -1201,8 +1201,8 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           if (drawingSize.Height > 0 && ViewModel.MyData.AreaShapeHeight != drawingSize.Height)
             ViewModel.MyData.AreaShapeHeight = drawingSize.Height;
           blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image)blackWhiteBitmap)) {
-            using (System.Drawing.Brush brush = (System.Drawing.Brush)new SolidBrush(ShapeColor.White))
+          using (Graphics graphics = Graphics.FromImage(blackWhiteBitmap)) {
+            using (System.Drawing.Brush brush = new SolidBrush(ShapeColor.White))
               graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             dataMatrixSymbol.Draw(horizontal, vertical, graphics, ShapeColor.Black);
           }
@@ -1214,7 +1214,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         Size drawingSize = maxiSymbol.GetDrawingSize();
         if (drawingSize.IsEmpty)
         {
-          blackWhiteBitmap = (Bitmap) null;
+          blackWhiteBitmap = null;
         }
         else
         {
@@ -1229,25 +1229,25 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // The MaxiCode bitmap keeps the base size while the area gets the scaled size.
           // Stretching to the area happens at display time.
           blackWhiteBitmap = new Bitmap(drawingSize.Width, drawingSize.Height, PixelFormat.Format32bppArgb);
-          using (Graphics graphics = Graphics.FromImage((System.Drawing.Image) blackWhiteBitmap))
+          using (Graphics graphics = Graphics.FromImage(blackWhiteBitmap))
           {
-            using (System.Drawing.Brush brush = (System.Drawing.Brush) new SolidBrush(ShapeColor.White))
+            using (System.Drawing.Brush brush = new SolidBrush(ShapeColor.White))
               graphics.FillRectangle(brush, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
             maxiSymbol.Draw(graphics, ShapeColor.Black);
           }
         }
       }
       else
-        blackWhiteBitmap = (Bitmap) null;
+        blackWhiteBitmap = null;
       // The previous bitmap is disposed before it is replaced, because GetPrintUIElement reads
       // SymbolBitmap after OnRefresh. Only the latest render may stay alive.
       if (this.SymbolBitmap != null)
         this.SymbolBitmap.Dispose();
-      this.SymbolBitmap = (Bitmap) null;
+      this.SymbolBitmap = null;
       BitmapSource bitmapSource;
       if (blackWhiteBitmap == null)
       {
-        bitmapSource = (BitmapSource) null;
+        bitmapSource = null;
       }
       else
       {
@@ -1255,7 +1255,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         // remaps those two colours to the fore and back colours in one pass, so every symbol type
         // shares the same colouring step.
         this.SymbolBitmap = new Bitmap(blackWhiteBitmap.Width, blackWhiteBitmap.Height, PixelFormat.Format32bppArgb);
-        using (Graphics graphics = Graphics.FromImage((System.Drawing.Image) this.SymbolBitmap))
+        using (Graphics graphics = Graphics.FromImage(this.SymbolBitmap))
         {
           ImageAttributes imageAttributes = new ImageAttributes();
           ColorMap colorMap1 = new ColorMap();
@@ -1274,7 +1274,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // only ShapeColor.White and ShapeColor.Black.
           imageAttributes.SetRemapTable(map, ColorAdjustType.Bitmap);
           Rectangle destRect = new Rectangle(0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height);
-          graphics.DrawImage((System.Drawing.Image) blackWhiteBitmap, destRect, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height, GraphicsUnit.Pixel, imageAttributes);
+          graphics.DrawImage(blackWhiteBitmap, destRect, 0, 0, blackWhiteBitmap.Width, blackWhiteBitmap.Height, GraphicsUnit.Pixel, imageAttributes);
         }
         blackWhiteBitmap.Dispose();
 
@@ -1296,7 +1296,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         }
       }
 
-      this.baseSymbolImage.Source = (System.Windows.Media.ImageSource) bitmapSource;
+      this.baseSymbolImage.Source = bitmapSource;
       // The reverse flag passed on is the new value OR the previous value. This means a shape that
       // switches out of reverse still refreshes the front reverse objects once. m_bReverse is
       // updated only after this call, so ShowOverlay still sees the old state.
@@ -1336,7 +1336,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         encoding = Encoding.Default;
       }
 
-      object symbol = (object) null;
+      object symbol = null;
       Size symbolSize = Size.Empty;
       // The error list is rebuilt on every validation. Any colour overlay error added earlier is
       // dropped here and is added again only if CheckValidOverlayColorPrinter runs later.
@@ -1534,7 +1534,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         encoding = Encoding.Default;
       }
 
-      object symbol = (object) null;
+      object symbol = null;
       if (symbol == null)
       {
         try
@@ -1550,7 +1550,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 
           // The QR symbol is always built from the current settings, even when bDefaultSymbolData
           // is true. Only the PDF417, DataMatrix and MaxiCode branches switch to default settings.
-          symbol = (object) new QRSymbol(symbolType, correctionLevel, mode, data, (byte[]) null, (byte[]) null);
+          symbol = new QRSymbol(symbolType, correctionLevel, mode, data, null, null);
         }
         catch (InvalidOperationException)
         {
@@ -1562,7 +1562,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         try
         {
           Pdf417Symbol.SymbolTypes pdf417SymbolType = this.GetPdf417SymbolType();
-          object settings = (object) null;
+          object settings = null;
           // When bDefaultSymbolData is true, default settings replace the user's settings. This
           // lets the fallback sample render even when the user's settings themselves are invalid.
           if (bDefaultSymbolData)
@@ -1570,10 +1570,10 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             switch (pdf417SymbolType)
             {
               case Pdf417Symbol.SymbolTypes.Pdf417:
-                settings = (object) PDF417Settings.GetDefaultData();
+                settings = PDF417Settings.GetDefaultData();
                 break;
               case Pdf417Symbol.SymbolTypes.MicroPdf417:
-                settings = (object) MicroPDFSettings.GetDefaultData();
+                settings = MicroPDFSettings.GetDefaultData();
                 break;
             }
           }
@@ -1584,7 +1584,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           int pdf417SymbolLineCount = this.GetPdf417SymbolLineCount(settings);
           bool pdf417Reduced = this.GetPdf417Reduced(settings);
           bool pdf417BinaryMode = this.GetPdf417BinaryMode(settings);
-          symbol = (object) new Pdf417Symbol(pdf417SymbolType, pdf417SecurityLevel, pdf417DataCodeWord,
+          symbol = new Pdf417Symbol(pdf417SymbolType, pdf417SecurityLevel, pdf417DataCodeWord,
             pdf417SymbolLineCount, pdf417Reduced, pdf417BinaryMode, data);
         }
         catch (InvalidOperationException)
@@ -1597,14 +1597,14 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         try
         {
           DataMatrixSymbol.SymbolTypes dataMatrixSymbolType = this.GetDataMatrixSymbolType();
-          BaseDataMatrixSettings matrixSettings = (BaseDataMatrixSettings) null;
+          BaseDataMatrixSettings matrixSettings = null;
           if (bDefaultSymbolData)
             matrixSettings = BaseDataMatrixSettings.GetDefaultData();
           else
             matrixSettings = this.ViewModel.MyData.TwoDimensionCodeSettings as BaseDataMatrixSettings;
           if (matrixSettings == null)
             throw new InvalidOperationException();
-          symbol = (object) new DataMatrixSymbol(dataMatrixSymbolType, matrixSettings.CellParLine,
+          symbol = new DataMatrixSymbol(dataMatrixSymbolType, matrixSettings.CellParLine,
             matrixSettings.LineCount, data, matrixSettings.AutoNullCount);
         }
         catch (InvalidOperationException)
@@ -1624,7 +1624,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
           // The postcode is encoded with the same encoding as the data. Other exception types
           // raised by the constructors are not caught here and reach the callers' catch blocks.
           byte[] postCode = encoding.GetBytes(maxiCodeSettings.PostCode);
-          symbol = (object) new MaxiSymbol(maxiMode, postCode, maxiCodeSettings.ServiceClass,
+          symbol = new MaxiSymbol(maxiMode, postCode, maxiCodeSettings.ServiceClass,
             maxiCodeSettings.CountryCode, data);
         }
         catch (InvalidOperationException)
@@ -1856,7 +1856,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
       // When the object is neither in edit mode nor previewable, an exception is thrown, which
       // callers treat as a data error.
       if (this.ViewModel.IsEditMode)
-        return (byte[]) null;
+        return null;
       if (this.ViewModel.MyData.CanPreview)
         return this.ViewModel.MyData.GetPreviewDataByte(false);
       throw new InvalidOperationException();
