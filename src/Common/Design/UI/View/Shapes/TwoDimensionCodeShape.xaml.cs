@@ -125,7 +125,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         if (this.m_oMaxiCodeDefaultSize.Width > 0)
           maxiCodeWidth =
             (int) ((double) this.m_oMaxiCodeDefaultSize.Width *
-                   ((double) this.m_oViewModel.Dpm / 8.0));
+                   ((double) this.m_oViewModel.Dpm / MaxiCodeDrawingDefaultDpm));
         return maxiCodeWidth;
       }
     }
@@ -138,7 +138,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
         if (this.m_oMaxiCodeDefaultSize.Height > 0)
           maxiCodeHeight =
             (int) ((double) this.m_oMaxiCodeDefaultSize.Height *
-                   ((double) this.m_oViewModel.Dpm / 8.0));
+                   ((double) this.m_oViewModel.Dpm / MaxiCodeDrawingDefaultDpm));
         return maxiCodeHeight;
       }
     }
