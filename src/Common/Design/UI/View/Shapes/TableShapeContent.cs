@@ -36,9 +36,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 		/// <summary>選択終了セル列<summary>
 		private int m_nSelectEndCol = 0;
 
-		/// <summary>表示状態の透明度</summary>
-		private static double m_nOpacity = 0x00;
-
 		/// <summary>このテーブルの表示状態の透明度</summary>
 		private double m_nShowOpacity = 0x00;
 
@@ -234,9 +231,6 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
 			{
 				oGroup = new System.Windows.Media.DrawingGroup();
 			}
-
-			// ONカラーの濃さで透過用の値を計算しておく
-			m_nOpacity = (double)oOnColor.A / 255.0;
 
 			// ブラシを作る
 			SolidColorBrush oOnBrush = new SolidColorBrush(new Color() { A = 255, R = oOnColor.R, G = oOnColor.G, B = oOnColor.B });
