@@ -19,7 +19,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     /// SheetShape.xaml の相互作用ロジック
     /// 
     /// [メモリーⅠ]
-    /// NET.123(ML)対応機種(DOC-07198関連) 2019/06/17
+    /// NET.123(ML)対応機種 2019/06/17
     /// ・描画領域によるロール紙クリア枠表示機能対応
     /// 
     /// [メモリーⅠ]
@@ -31,11 +31,11 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
     /// ・ロール設置センサー追加対応
     /// 
     /// [メモリーⅠ]
-    /// DOC-06855対応　2017/10/13
+    /// 2017/10/13
     /// ・描画領域のRFID機構配置領域はタグ無指定でもプリンタセットアップの領域で表示する。
     /// 
     /// Rev.32 2016/02/04
-    /// ・FWDOT-114対応 印字不可領域の表示位置修正。
+    /// ・印字不可領域の表示位置修正。
     /// ・印字領域上が未印字の時の印字ビュー僅かに表示
     /// </summary>
     public partial class SheetShape : UserControl, IDisposable
@@ -211,7 +211,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
                     // margins apply only to other device types.
                     if (oSettings.DeviceType == EnumDeviceType.TelriviaPrinter)
                     {
-                        // DOC-06855対応 RFID機構配置領域は有効を使用し機種規定の描画有効領域に統一
+                        // RFID機構配置領域は有効を使用し機種規定の描画有効領域に統一
                         // ドット単位座標で
                         oReturn = new IntRect(0, 0, nWidth, nHeight);
                     }
