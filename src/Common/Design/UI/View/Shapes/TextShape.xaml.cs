@@ -1092,7 +1092,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
         // The overlay is drawn with the reverse state from the previous call, and m_bReverse only
         // takes the new value afterwards. Swapping these two lines would stop the back overlay
         // from being cleared when the background goes away.
-        this.ShowOverlay((bIsAvailableBackGround || (m_bReverse ? true : false)), true);
+        this.ShowOverlay((bIsAvailableBackGround || m_bReverse), true);
         m_bReverse = bIsAvailableBackGround;
 
         // 縦一行固定の位置調整を行う

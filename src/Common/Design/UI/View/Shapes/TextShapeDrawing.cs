@@ -444,13 +444,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes {
 			oParam.GdiLogfont.lfEscapement = oFont.LFEscapement;
 			oParam.GdiLogfont.lfFaceName = oFont.LFFaceName;
 			oParam.GdiLogfont.lfHeight = oFont.LFHeight;
-			oParam.GdiLogfont.lfItalic = oFont.LFItalic== 1 ? true : false;
+			oParam.GdiLogfont.lfItalic = oFont.LFItalic== 1;
 			oParam.GdiLogfont.lfOrientation = oFont.LFOrientation;
 			oParam.GdiLogfont.lfOutPrecision = (FontPrecision)oFont.LFOutPrecision;
 			oParam.GdiLogfont.lfPitchAndFamily = (FontPitchAndFamily)oFont.LFPitchAndFamily;
 			oParam.GdiLogfont.lfQuality = (FontQuality)oFont.LFQuality;
-			oParam.GdiLogfont.lfStrikeOut = oFont.LFStrikeOut == 1 ? true : false;
-			oParam.GdiLogfont.lfUnderline = oFont.LFUnderline == 1 ? true : false;
+			oParam.GdiLogfont.lfStrikeOut = oFont.LFStrikeOut == 1;
+			oParam.GdiLogfont.lfUnderline = oFont.LFUnderline == 1;
 			oParam.GdiLogfont.lfWeight = (Win32APIs.GDI32.FontWeight)oFont.LFWeight;
 			oParam.GdiLogfont.lfWidth = oFont.LFWidth;
 			oParam.GdiCharSet = (LogFontCharSet)oFont.LFCharSet;
