@@ -925,19 +925,19 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
             {
               BaseQRModelSettings qrModelSettings = (BaseQRModelSettings) twoDimensionCodeSettings;
               if (qrModelSettings.CellSize != drawingSymbol.CellSize)
-                qrModelSettings.CellSize = Math.Min(drawingSymbol.CellSize, 99);
+                qrModelSettings.CellSize = Math.Min(drawingSymbol.CellSize, BaseQRModelSettings.Const.CellSize.Max);
             }
             else if (twoDimensionCodeSettings is MicroQRSettings)
             {
               MicroQRSettings microQrSettings = (MicroQRSettings) twoDimensionCodeSettings;
               if (microQrSettings.CellSize != drawingSymbol.CellSize)
-                microQrSettings.CellSize = Math.Min(drawingSymbol.CellSize, 99);
+                microQrSettings.CellSize = Math.Min(drawingSymbol.CellSize, MicroQRSettings.Const.CellSize.Max);
             }
             else if (twoDimensionCodeSettings is SecurityQRSettings)
             {
               SecurityQRSettings securityQrSettings = (SecurityQRSettings) twoDimensionCodeSettings;
               if (securityQrSettings.CellSize != drawingSymbol.CellSize)
-                securityQrSettings.CellSize = Math.Min(drawingSymbol.CellSize, 99);
+                securityQrSettings.CellSize = Math.Min(drawingSymbol.CellSize, SecurityQRSettings.Const.CellSize.Max);
             }
           }
           else if (this.m_oDrawingSymbol is Pdf417Symbol)
@@ -954,9 +954,9 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes
               // written back. Both values are written only when they differ, to avoid raising
               // needless change events.
               if (pdF417Settings.MinModuleWidth != drawingSymbol.MinModuleWidth)
-                pdF417Settings.MinModuleWidth = Math.Min(drawingSymbol.MinModuleWidth, 9);
+                pdF417Settings.MinModuleWidth = Math.Min(drawingSymbol.MinModuleWidth, PDF417Settings.Const.MinModuleWidth.Max);
               if (pdF417Settings.MinModulePitch != drawingSymbol.MinModulePitch)
-                pdF417Settings.MinModulePitch = Math.Min(drawingSymbol.MinModulePitch, 24);
+                pdF417Settings.MinModulePitch = Math.Min(drawingSymbol.MinModulePitch, PDF417Settings.Const.MinModulePitch.Max);
             }
             else if (twoDimensionCodeSettings is MicroPDFSettings)
             {
