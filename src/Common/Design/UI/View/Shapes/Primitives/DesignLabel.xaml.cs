@@ -67,13 +67,13 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes.Primitives
             float nDpiY = LibImage.DpiY;
             double nZoomScale = m_oSettings.GetDisplaySettings(m_bIsBackSheet).ZoomScale;
             // Border線の太さ
-            double nMe = 0;
+            double nBorderThickness = 0;
             // Only the label printer (TelriviaPrinter) gets a border; the colour printer uses thickness 0.
-            if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter) nMe = 1;
+            if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter) nBorderThickness = 1;
             // Dividing by the zoom keeps the on-screen border at 1 px; at zoom 2 the thickness is
             // 0.5. A zero or negative zoom leaves it undivided.
-            if (nZoomScale > 0) nMe /= nZoomScale;
-            this.brdLabel.BorderThickness = new Thickness(nMe);
+            if (nZoomScale > 0) nBorderThickness /= nZoomScale;
+            this.brdLabel.BorderThickness = new Thickness(nBorderThickness);
             // シートタイプ(符号付ラベルの場合は形状は四角)
             switch (m_oSettings.SheetSettings.SheetType)
             {
