@@ -69,7 +69,7 @@ namespace TELRIVIA.MLV5.Common.Design.UI.View.Shapes.Primitives
             // Border線の太さ
             double nBorderThickness = 0;
             // Only the label printer (TelriviaPrinter) gets a border; the colour printer uses thickness 0.
-            if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter) nBorderThickness = 1;
+            if (m_oSettings.DeviceType == EnumDeviceType.TelriviaPrinter) nBorderThickness = BorderThicknessPx;
             // Dividing by the zoom keeps the on-screen border at 1 px; at zoom 2 the thickness is
             // 0.5. A zero or negative zoom leaves it undivided.
             if (nZoomScale > 0) nBorderThickness /= nZoomScale;
