@@ -156,7 +156,7 @@ namespace TELRIVIA.MLV5.Common.Graphic.Data
             int nUsedIndex = 0;
             // Only Numbers up to 999 belong to group 0, so numbers from other groups cannot break
             // the merge.
-            List<int> oUsedRangeList = GetNumbers().Where(oItem => oItem <= 999).OrderBy(oItem => oItem).Distinct().ToList();
+            List<int> oUsedRangeList = GetNumbers().Where(oItem => oItem <= Const.LimitValue.MaxGraphicCountPerGroup).OrderBy(oItem => oItem).Distinct().ToList();
             for (int nNumber = 1; nNumber <= Const.LimitValue.MaxGraphicCountPerGroup; nNumber++)
             {
                 if (oUsedRangeList != null && oUsedRangeList.Count > 0 && nUsedIndex < oUsedRangeList.Count && nNumber == oUsedRangeList[nUsedIndex])
@@ -181,7 +181,7 @@ namespace TELRIVIA.MLV5.Common.Graphic.Data
             List<int> oNumbers = new List<int>();
             int nUsedIndex = 0;
             // Only 1001-1999 is kept, so a used number outside this group cannot block the index.
-            List<int> oUsedRangeList = GetNumbers().Where(oItem => 1000 + 1 <= oItem && oItem <= 1000 + 999).OrderBy(oItem => oItem).Distinct().ToList();
+            List<int> oUsedRangeList = GetNumbers().Where(oItem => 1000 + 1 <= oItem && oItem <= 1000 + Const.LimitValue.MaxGraphicCountPerGroup).OrderBy(oItem => oItem).Distinct().ToList();
             for (int nNumber = 1000 + 1; nNumber <= 1000 + Const.LimitValue.MaxGraphicCountPerGroup; nNumber++)
             {
                 if (oUsedRangeList != null && oUsedRangeList.Count > 0 && nUsedIndex < oUsedRangeList.Count && nNumber == oUsedRangeList[nUsedIndex])
@@ -204,7 +204,7 @@ namespace TELRIVIA.MLV5.Common.Graphic.Data
         {
             List<int> oNumbers = new List<int>();
             int nUsedIndex = 0;
-            List<int> oUsedRangeList = GetNumbers().Where(oItem => 2000 + 1 <= oItem && oItem <= 2000 + 999).OrderBy(oItem => oItem).Distinct().ToList();
+            List<int> oUsedRangeList = GetNumbers().Where(oItem => 2000 + 1 <= oItem && oItem <= 2000 + Const.LimitValue.MaxGraphicCountPerGroup).OrderBy(oItem => oItem).Distinct().ToList();
             for (int nNumber = 2000 + 1; nNumber <= 2000 + Const.LimitValue.MaxGraphicCountPerGroup; nNumber++)
             {
                 if (oUsedRangeList != null && oUsedRangeList.Count > 0 && nUsedIndex < oUsedRangeList.Count && nNumber == oUsedRangeList[nUsedIndex])
@@ -226,7 +226,7 @@ namespace TELRIVIA.MLV5.Common.Graphic.Data
         {
             public struct LimitValue
             {
-                public const int MaxGraphicCount = 999 * 3;
+                public const int MaxGraphicCount = MaxGraphicCountPerGroup * 3;
                 public const int MaxGraphicCountPerGroup = 999;
                 public const int MaxGraphicNameLength = 128;
             }
