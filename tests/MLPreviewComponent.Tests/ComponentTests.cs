@@ -189,8 +189,12 @@ namespace MLPreviewComponent.Tests
             int nEnabled = 0;
             Assert.Equal(0u, oSafety.GetInterfaceSafetyOptions(ref riid, ref nSupported, ref nEnabled));
             Assert.Equal(3, nSupported);
-            Assert.Equal(3, nEnabled);
-            Assert.Equal(0u, oSafety.SetInterfaceSafetyOptions(ref riid, 3, 3));
+            Assert.Equal(0, nEnabled);
+            // The host's request is kept and reported back; an option the control lacks is refused.
+            Assert.Equal(0u, oSafety.SetInterfaceSafetyOptions(ref riid, 3, 1));
+            oSafety.GetInterfaceSafetyOptions(ref riid, ref nSupported, ref nEnabled);
+            Assert.Equal(1, nEnabled);
+            Assert.Equal(0x80004005u, oSafety.SetInterfaceSafetyOptions(ref riid, 4, 4));
         }
     }
 }

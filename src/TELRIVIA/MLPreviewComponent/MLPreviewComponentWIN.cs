@@ -21,6 +21,8 @@ namespace TELRIVIA.MLPreviewComponent
         const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
         const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
         const int S_OK = 0;
+        const uint E_FAIL = 0x80004005;
+        private int m_nEnabledSafetyOptions;
 
         System.Windows.Forms.Integration.ElementHost m_oElementHost;
         MLPreviewComponentWPF m_oWPFControl;
@@ -268,12 +270,18 @@ namespace TELRIVIA.MLPreviewComponent
         public uint GetInterfaceSafetyOptions(ref Guid riid, ref int pdwSupportedOptions, ref int pdwEnabledOptions)
         {
             pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
-            pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
+            pdwEnabledOptions = m_nEnabledSafetyOptions;
             return S_OK;
         }
 
         public uint SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
         {
+            // Only the supported options can be set; the ones the host enables are kept and reported back.
+            if ((dwOptionSetMask & ~(INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA)) != 0)
+            {
+                return E_FAIL;
+            }
+            m_nEnabledSafetyOptions = (m_nEnabledSafetyOptions & ~dwOptionSetMask) | (dwEnabledOptions & dwOptionSetMask);
             return S_OK;
         }
 
