@@ -176,6 +176,11 @@ namespace MLPreviewComponent.Tests
             }
             Assert.Equal(new[] { 450, 300, 450, 300, 450, 300 },
                 new[] { oReverse.Width, oReverse.Height, oRectangle.Width, oRectangle.Height, oTriangle.Width, oTriangle.Height });
+
+            // A horizontal line's end follows its converted start and length: 10 + 100 becomes 15 + 150.
+            var oLine = new Line { X = 10, Y = 20, EndY = 20, Direction = EnumDirection.Horizontal, LineLength = 100, StrokeThickness = 2 };
+            oLine.ExchangeDpm(8, 12, oPrinter, EnumDeviceType.TelriviaPrinter);
+            Assert.Equal(new[] { 165, 30 }, new[] { oLine.EndX, oLine.EndY });
         }
 
         [Fact]

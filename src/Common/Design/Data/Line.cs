@@ -865,6 +865,11 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 
 			base.ExchangeDpm(nOldDpm, nNewDpm, oNewPrinterInfo, oDeviceType);
 
+			// The end points are converted before LineLength, whose setter then derives the end point
+			// of a straight line from the converted X/Y and length.
+			this.EndX = Library.ExchangeDpm(this.EndX, nOldDpm, nNewDpm);
+			this.EndY = Library.ExchangeDpm(this.EndY, nOldDpm, nNewDpm);
+
 			// 変更前のプリンタ設定のDPMから変更するプリンタ設定のDPMに値を転換
 			this.LineLength = Library.ExchangeDpm(this.LineLength, nOldDpm, nNewDpm);
 			// The minimum length is 4 dots for a DPM of 24 and 2 dots otherwise.
@@ -893,11 +898,6 @@ namespace TELRIVIA.MLV5.Common.Design.Data
 				this.StrokeThickness = Library.RoundRange(this.StrokeThickness, Const.StrokeThickness.Min, nMax);
 			}
 			
-			// The end points are converted after LineLength and StrokeThickness, whose setters may
-			// already have rewritten EndX/EndY.
-			this.EndX = Library.ExchangeDpm(this.EndX, nOldDpm, nNewDpm);
-			this.EndY = Library.ExchangeDpm(this.EndY, nOldDpm, nNewDpm);
-
 			// Re-enabled so that later moves carry the end point along again.
 			this.m_bIsEnableUpdateEndPoint = true;
 		}
