@@ -2561,9 +2561,10 @@ namespace TELRIVIA.MLV5
                 int n1ByteCodeLength = 0;
                 try
                 {
-                    // Compares the mask byte at the current index with each byte of the encoded
-                    // '?'. n1ByteCodeLength ends as the number of extra bytes beyond the first,
-                    // unless the mask runs out first.
+                    // Compares the mask bytes from the current index with the bytes of the encoded
+                    // '?', one for one; the spot is masked only when all of them match.
+                    // n1ByteCodeLength ends as the number of extra bytes beyond the first, unless the
+                    // mask runs out first.
                     for (int i1ByteCodeLength = 0; i1ByteCodeLength < aQuestionByte.Length; i1ByteCodeLength++)
                     {
                         if (ib1Index >= oBuffer2.Length)
@@ -2571,7 +2572,7 @@ namespace TELRIVIA.MLV5
                             bIsNextByte = false;
                             break;
                         }
-                        bIsNextByte = (oBuffer2[ib1Index] == aQuestionByte[i1ByteCodeLength]);
+                        bIsNextByte = (i1ByteCodeLength == 0 || bIsNextByte) && ((ib1Index + i1ByteCodeLength) < oBuffer2.Length) && (oBuffer2[ib1Index + i1ByteCodeLength] == aQuestionByte[i1ByteCodeLength]);
 
                         if (1 <= i1ByteCodeLength)
                         {
@@ -3494,7 +3495,7 @@ namespace TELRIVIA.MLV5
                             bIsNextByte = false;
                             break;
                         }
-                        bIsNextByte = (aMaskedByte[i1ByteCodeIndex] == aQuestionByte[i1ByteCodeLength]);
+                        bIsNextByte = (i1ByteCodeLength == 0 || bIsNextByte) && ((i1ByteCodeIndex + i1ByteCodeLength) < aMaskedByte.Length) && (aMaskedByte[i1ByteCodeIndex + i1ByteCodeLength] == aQuestionByte[i1ByteCodeLength]);
 
                         if (1 <= i1ByteCodeLength)
                         {

@@ -50,6 +50,11 @@ namespace MLPreviewComponent.Tests
             Assert.False(LibString.CompareNumberEqual("1a5", "1?5", Sjis, true, true));
             Assert.True(LibString.CompareStringEqual("abc", "???", true, Sjis));
             Assert.False(LibString.CompareStringEqual("abc", "abc ", false, Sjis));
+            // Under a two-byte encoding a mask's '?' is matched on both of its bytes.
+            var oUtf16 = new MLEncoding("utf-16");
+            Assert.True(LibString.CompareStringEqual("ab", "a?", true, oUtf16));
+            Assert.False(LibString.CompareStringEqual("ab", "a\u0100", true, oUtf16));
+            Assert.True(LibString.CompareStringWithinRange("a5", "a?", "a?", true, oUtf16));
         }
     }
 
