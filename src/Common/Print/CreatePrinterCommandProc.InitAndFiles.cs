@@ -721,8 +721,7 @@ namespace TELRIVIA.MLV5.Common.Print
                     // A shared global object is not reused when printing from preset data or a
                     // sort file without global sequence sharing. The global file is instead
                     // re-parsed from the cached stream, so sequence values advanced by this job do
-                    // not leak into the shared copy. The cache entry is then pointed at the new
-                    // object.
+                    // not leak into the shared copy, which the cache entry keeps.
                     if (PrintPresetData != null && m_bIsGlobalSequenceShare == false ||
                         m_oSortFile != null && m_bIsGlobalSequenceShare == false)
                     {
@@ -734,7 +733,6 @@ namespace TELRIVIA.MLV5.Common.Print
                             ShowError("Err04010103", new object[] { sGlobalPath });
                             return false;
                         }
-                        oMLFileInfo.MLFile = m_oGlobalFile;
                     }
                     else
                     {
