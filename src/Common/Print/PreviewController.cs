@@ -357,12 +357,13 @@ namespace TELRIVIA.MLV5.Common.Print
 				{
 					int iPosX = 0;
 					int iPosY = 0;
-					// The front's multiple flag decides, but the back always uses row-first
-					// placement with its own HorizontalNumber, whatever the orientation.
+					// The front's multiple flag decides, and each record's back takes the same cell as
+					// its front: row-first for vertical orientation, column-first otherwise.
 					if( oSettings1.MultipleSettings.IsMultiple )
 					{
-						int iNumberOfX = iDataIndex % oSettings2.MultipleSettings.HorizontalNumber;
-						int iNumberOfY = iDataIndex / oSettings2.MultipleSettings.HorizontalNumber;
+						bool bIsRowFirst = ( oSettings2.MultipleSettings.Orientation == EnumOrientation.Vertical );
+						int iNumberOfX = bIsRowFirst ? iDataIndex % oSettings2.MultipleSettings.HorizontalNumber : iDataIndex / oSettings2.MultipleSettings.VerticalNumber;
+						int iNumberOfY = bIsRowFirst ? iDataIndex / oSettings2.MultipleSettings.HorizontalNumber : iDataIndex % oSettings2.MultipleSettings.VerticalNumber;
 						iPosX = ( ( iNumberOfX * oSettings2.MultipleSettings.SheetWidth ) + ( iNumberOfX * oSettings2.MultipleSettings.GapWidth ) );
 						iPosY = ( ( iNumberOfY * oSettings2.MultipleSettings.SheetHeight ) + ( iNumberOfY * oSettings2.MultipleSettings.GapHeight ) );
 					}
