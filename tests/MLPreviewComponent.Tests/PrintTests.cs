@@ -274,6 +274,71 @@ namespace MLPreviewComponent.Tests
             }
         }
 
+        /// <summary>
+        /// A preset-data job without global sequence sharing re-parses its own copy of the cached
+        /// global file from the start of its stream; the shared cache entry keeps the shared MLFile.
+        /// </summary>
+        [Fact]
+        public void PresetDataJobKeepsTheSharedGlobalFileInTheCache()
+        {
+            string sFolder = NewFolder();
+            try
+            {
+                string sError;
+                MLFile oGlobal = new MLFile(EnumFileType.Global);
+                VariableItem oFix = new VariableItem(EnumVariableType.Fix) { Name = "G", Length = 4 };
+                oFix.FixSettings.FixedData = "GLOB";
+                oFix.Number.Number = 1;
+                oGlobal.Variables.Add(oFix);
+                string sGlobal = Path.Combine(sFolder, "global.mlglex");
+                Assert.True(Library.SaveMLFile(sGlobal, oGlobal, out sError), sError);
+
+                MLFile oLayout = NewLabel(EnumFileType.Layout);
+                oLayout.DesignSettings.GlobalInformationFile = sGlobal;
+                oLayout.DesignSettings.SheetSettings.SheetWidth = 100;
+                oLayout.DesignSettings.SheetSettings.SheetHeight = 50;
+                oLayout.InputSettings.PrintOperationSettings.OtherSettings.IsDetectBadBitmap = false;
+                VariableItem oQty = new VariableItem(EnumVariableType.Input) { Name = "Qty", Length = 4 };
+                oQty.Number.Number = 1;
+                oLayout.Variables.Add(oQty);
+                Input oInput = new Input { ObjectID = "Input1", Name = "Qty", IsPrintNumber = true, InputOrder = 1 };
+                oInput.VariableNumber.Number = 1;
+                oLayout.InputSettings.InputObjects.Add(oInput);
+                Text oText = PrinterFontText(16, null, 1);
+                oText.VariableReference = TELRIVIA.MLV5.Common.Variable.EnumVariableReference.Global;
+                oLayout.DesignSettings.FrontSettings.DesignObjects.Add(oText);
+                string sLayout = Path.Combine(sFolder, "label.mllayx");
+                Assert.True(Library.SaveMLFile(sLayout, oLayout, out sError), sError);
+                oLayout = Library.LoadMLFile(sLayout, out sError);
+                Assert.True(oLayout.HasGlobalObject());
+
+                var oWriter = new PrintFileWriter();
+                PrinterManager oManager = oWriter.Printers();
+                Printer oPrinter = oManager.Printers["CL4NX"];
+                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
+                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+                DateTime dtNow = DateTime.Now;
+                using (FileStream oStream = Library.OpenMLFile(sGlobal, TELRIVIA.MLV5.Common.File.EnumOpenMode.Refer, out sError))
+                using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, new[] { "1" }, false))
+                {
+                    // The shared copy is loaded through the cached stream, as the job that cached it does.
+                    MLFile oShared = Library.LoadMLFile(oStream, out sError);
+                    var oCache = new ArrayOfMLFileInfo { new MLFileInfo(sGlobal, oShared, oStream) };
+                    var oProc = new CreatePrinterCommandProc(null, sLayout, oLayout, string.Empty, null, oPrintFile, dtNow, dtNow, "CL4NX", oManager, oPrinter,
+                        false, string.Empty, false, null, true, true, oCache, false, false, false, false, 0, 0, null, null, true);
+                    oProc.MLComponentPrintInfo = new MLComponentPrintInfo(0, 0, string.Empty, string.Empty, string.Empty, 0, 0, 0, false, false, false, 0,
+                        string.Empty, 0, string.Empty, 0, null, string.Empty, false, false, false, null, null, null);
+                    oProc.PrintPresetData = new PrintPresetData(new List<string> { string.Empty }, oLayout.DesignSettings.MultipleSettings, false);
+                    Assert.Equal(EnumResult.OK, oProc.Run());
+                    Assert.Same(oShared, oCache[0].MLFile);
+                }
+            }
+            finally
+            {
+                Directory.Delete(sFolder, true);
+            }
+        }
+
         [Fact]
         public void PreviewDataIsReadBackByPageAndLine()
         {

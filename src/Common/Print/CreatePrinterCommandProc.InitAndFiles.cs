@@ -720,13 +720,14 @@ namespace TELRIVIA.MLV5.Common.Print
                 {
                     // A shared global object is not reused when printing from preset data or a
                     // sort file without global sequence sharing. The global file is instead
-                    // re-parsed from the cached stream, so sequence values advanced by this job do
-                    // not leak into the shared copy, which the cache entry keeps.
+                    // re-parsed from the start of the cached stream, so sequence values advanced by
+                    // this job do not leak into the shared copy, which the cache entry keeps.
                     if (PrintPresetData != null && m_bIsGlobalSequenceShare == false ||
                         m_oSortFile != null && m_bIsGlobalSequenceShare == false)
                     {
                         //複製したストリームから独立したグローバルファイルオブジェクトを取得する
                         string sError;
+                        oMLFileInfo.FileStream.Seek(0, SeekOrigin.Begin);
                         m_oGlobalFile = TELRIVIA.MLV5.Common.File.Library.LoadMLFile(oMLFileInfo.FileStream, out sError);
                         if (m_oGlobalFile == null)
                         {
