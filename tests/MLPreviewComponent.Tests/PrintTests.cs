@@ -76,6 +76,15 @@ namespace MLPreviewComponent.Tests
             return oText;
         }
 
+        // The stand-in printer data has no base commands: one header and one footer block.
+        private static Printer StandInPrinter(PrinterManager oManager)
+        {
+            Printer oPrinter = oManager.Printers["CL4NX"];
+            oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
+            oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+            return oPrinter;
+        }
+
         private static MLFile NewLabel(EnumFileType eFileType)
         {
             MLFile oFile = new MLFile(eFileType);
@@ -149,11 +158,8 @@ namespace MLPreviewComponent.Tests
                 Assert.Equal(new[] { "1", "0", "1", "False", "1", "PEAR", "654321" }, oLines[1]);
                 Assert.Equal(2, oLines.Count);
 
-                // The stand-in printer data has no base commands: one header and one footer block.
                 PrinterManager oManager = oWriter.Printers();
-                Printer oPrinter = oManager.Printers["CL4NX"];
-                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
-                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+                Printer oPrinter = StandInPrinter(oManager);
 
                 DateTime dtNow = DateTime.Now;
                 CreatePrinterCommandProc oProc;
@@ -248,9 +254,7 @@ namespace MLPreviewComponent.Tests
 
                 var oWriter = new PrintFileWriter();
                 PrinterManager oManager = oWriter.Printers();
-                Printer oPrinter = oManager.Printers["CL4NX"];
-                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
-                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+                Printer oPrinter = StandInPrinter(oManager);
                 DateTime dtNow = DateTime.Now;
                 CreatePrinterCommandProc oProc;
                 using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, new[] { "1 PEAR" }, false))
@@ -314,9 +318,7 @@ namespace MLPreviewComponent.Tests
 
                 var oWriter = new PrintFileWriter();
                 PrinterManager oManager = oWriter.Printers();
-                Printer oPrinter = oManager.Printers["CL4NX"];
-                oPrinter.PrinterInfo.HeaderCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "{^A" } };
-                oPrinter.PrinterInfo.FooterCommands.Command = new[] { new BaseCommand { Standard = true, Block = 1, Command = "^Q[Qty]^Z}" } };
+                Printer oPrinter = StandInPrinter(oManager);
                 DateTime dtNow = DateTime.Now;
                 using (FileStream oStream = Library.OpenMLFile(sGlobal, TELRIVIA.MLV5.Common.File.EnumOpenMode.Refer, out sError))
                 using (MemoryMappedFile oPrintFile = oWriter.Write(oLayout, new[] { "1" }, false))
